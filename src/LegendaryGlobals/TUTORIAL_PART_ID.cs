@@ -1,0 +1,28 @@
+using UnityEngine;
+
+namespace LegendaryGlobals
+{
+	/// <summary>
+	/// Values run without gaps from 0 to 15; the default is OPEN_STARTER_PACK.
+	/// </summary>
+	public enum TUTORIAL_PART_ID
+	{
+		OPEN_STARTER_PACK = 0,
+		EQUIP_CARD = 1,
+		CLICK_ON_CARD_TO_EQUIP = 2,
+		CLICK_ON_QUESTS = 3,
+		CLICK_ON_CAMPAIGNS = 4,
+		CLICK_ON_MISSION = 5,
+		CLICK_ON_START_MISSION = 6,
+		CLICK_ON_GUILDS = 7,
+		BATTLE_FIRST_BATTLE_FINISHED = 8,
+		CHOOSE_YOUR_NAME = 9,
+		GEMS_BOUGHT_CLICK_ON_INBOX = 10,
+		CLICK_ON_POWERUP_CARD = 11,
+		FINISH_POWER_UP = 12,
+		CLICK_ON_CARD_TO_CONSUME = 13,
+		CLICK_ON_EVOLVE = 14,
+		FINISH_EVOLVE = 15
+	}
+
+}
