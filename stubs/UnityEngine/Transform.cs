@@ -1,0 +1,188 @@
+// Stand-in for the Unity engine's Transform and RectTransform: parent and children, sibling order, and
+// positions and scale composed without rotation (the game's 2D UI does not rotate its layout).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.StandIn;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        [NonSerialized] internal Transform parentValue;
+        [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
+        public Vector3 localPosition;
+        public Quaternion localRotation = Quaternion.identity;
+        public Vector3 localScale = Vector3.one;
+
+        public Transform parent
+        {
+            get { return parentValue; }
+            set { SetParent(value); }
+        }
+
+        public Transform root
+        {
+            get
+            {
+                Transform t = this;
+                while (t.parentValue != null)
+                    t = t.parentValue;
+                return t;
+            }
+        }
+
+        public int childCount { get { return children.Count; } }
+
+        public Vector3 lossyScale
+        {
+            get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); }
+        }
+
+        public Vector3 position
+        {
+            get { return parentValue == null ? localPosition : parentValue.position + Vector3.Scale(parentValue.lossyScale, localPosition); }
+            set
+            {
+                if (parentValue == null)
+                {
+                    localPosition = value;
+                    return;
+                }
+                Vector3 scale = parentValue.lossyScale;
+                Vector3 offset = value - parentValue.position;
+                localPosition = new Vector3(Divide(offset.x, scale.x), Divide(offset.y, scale.y), Divide(offset.z, scale.z));
+            }
+        }
+
+        static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
+
+        public Quaternion rotation
+        {
+            get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }
+            set { localRotation = value; }
+        }
+
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+        public Vector3 right { get { return Vector3.right; } }
+        public Vector3 up { get { return Vector3.up; } }
+        public Vector3 forward { get { return Vector3.forward; } }
+
+        public void SetParent(Transform newParent) { SetParent(newParent, true); }
+
+        public void SetParent(Transform newParent, bool worldPositionStays)
+        {
+            if (newParent == parentValue)
+                return;
+            for (Transform t = newParent; t != null; t = t.parentValue)
+                if (t == this)
+                    throw new InvalidOperationException("A transform cannot be its own ancestor.");
+            GameObject go = gameObject;
+            bool activeBefore = go.activeInHierarchy;
+            Vector3 worldPosition = position;
+            Vector3 worldScale = lossyScale;
+
+            if (parentValue != null)
+                parentValue.children.Remove(this);
+            else
+                Player.Roots.Remove(go);
+            parentValue = newParent;
+            if (newParent != null)
+                newParent.children.Add(this);
+            else if (!go.destroyed)
+                Player.Roots.Add(go);
+
+            if (worldPositionStays)
+            {
+                position = worldPosition;
+                Vector3 parentScale = newParent == null ? Vector3.one : newParent.lossyScale;
+                localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
+            }
+            Player.HierarchyActivityChanged(go, activeBefore);
+        }
+
+        public Transform GetChild(int index) { return children[index]; }
+        public int GetSiblingIndex() { return parentValue == null ? Player.Roots.IndexOf(gameObject) : parentValue.children.IndexOf(this); }
+
+        public void SetSiblingIndex(int index)
+        {
+            List<Transform> siblings = parentValue?.children;
+            if (siblings == null)
+                return;
+            siblings.Remove(this);
+            siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
+        }
+
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+
+        public Transform Find(string n)
+        {
+            Transform current = this;
+            foreach (string part in n.Split('/'))
+            {
+                current = current.children.Find(c => c.name == part);
+                if (current == null)
+                    return null;
+            }
+            return current;
+        }
+
+        public bool IsChildOf(Transform other)
+        {
+            for (Transform t = this; t != null; t = t.parentValue)
+                if (t == other)
+                    return true;
+            return false;
+        }
+
+        public void DetachChildren()
+        {
+            foreach (Transform child in children.ToArray())
+                child.SetParent(null);
+        }
+
+        public void Translate(Vector3 translation) { localPosition += translation; }
+        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+
+        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+
+        internal IEnumerable<Transform> SelfAndDescendants()
+        {
+            yield return this;
+            foreach (Transform child in children.ToArray())
+                foreach (Transform t in child.SelfAndDescendants())
+                    yield return t;
+        }
+    }
+
+    public class RectTransform : Transform
+    {
+        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
+        public Vector2 pivot = new Vector2(0.5f, 0.5f);
+        public Vector2 sizeDelta = new Vector2(100f, 100f);
+
+        public Vector2 anchoredPosition
+        {
+            get { return new Vector2(localPosition.x, localPosition.y); }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
+
+        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
+        public Vector2 offsetMin { get; set; }
+        public Vector2 offsetMax { get; set; }
+
+        public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+
+        public enum Axis { Horizontal, Vertical }
+
+        public void SetSizeWithCurrentAnchors(Axis axis, float size)
+        {
+            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
+        }
+    }
+}
