@@ -43,7 +43,7 @@ public class ActiveSkillBehavior_ExtraDamageIfLessTargetsThan : ActiveSkillBehav
 
 
                     BattleManager.instance.DealDamageToEnemy(damage, playerUI, enemyUI);
-                    GuidedParticle gp = Utils.CreateGameObject(BattleManager.instance.Prefab_GuidedParticle, playerUI.gameObject.transform.position);
+                    GuidedParticle gp = Utils.CreateGameObject<GuidedParticle>(BattleManager.instance.Prefab_GuidedParticle, playerUI.gameObject.transform.position);
                     gp.LaunchParticle(0.5f, enemyUI.gameObject, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Projectile_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Impact_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Init_Particle, Owner.CardDefinition.ActiveSkill.UIData.Color);
 
                 }
@@ -66,7 +66,7 @@ public class ActiveSkillBehavior_ExtraDamageIfLessTargetsThan : ActiveSkillBehav
                         damage = Mathf.RoundToInt(damage * Owner.CardDefinition.ActiveSkill.SpecialEffectMultiplier);
 
                     BattleManager.instance.DealDamageToEnemy(damage, playerUI, enemyUI);
-                    GuidedParticle gp = Utils.CreateGameObject(BattleManager.instance.Prefab_GuidedParticle, playerUI.gameObject.transform.position);
+                    GuidedParticle gp = Utils.CreateGameObject<GuidedParticle>(BattleManager.instance.Prefab_GuidedParticle, playerUI.gameObject.transform.position);
                     gp.LaunchParticle(0.5f, enemyUI.gameObject, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Projectile_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Impact_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Init_Particle, Owner.CardDefinition.ActiveSkill.UIData.Color);
                 }
             }

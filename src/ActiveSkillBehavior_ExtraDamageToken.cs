@@ -36,7 +36,7 @@ public class ActiveSkillBehavior_ExtraDamageToken : ActiveSkillBehavior_Base
                 instantiatedElement.CreatorOwner = playerUI.BattleBehaviour;
                 createdElements.Add(instantiatedElement);
 
-                GuidedParticle gp = Utils.CreateGameObject(BattleManager.instance.Prefab_GuidedParticle, playerUI.gameObject.transform.position);
+                GuidedParticle gp = Utils.CreateGameObject<GuidedParticle>(BattleManager.instance.Prefab_GuidedParticle, playerUI.gameObject.transform.position);
                 gp.LaunchParticle(0.5f, instantiatedElement.gameObject, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Projectile_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Impact_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Init_Particle, Owner.CardDefinition.ActiveSkill.UIData.Color, OnParticleLanded);
 
 
@@ -75,7 +75,7 @@ public class ActiveSkillBehavior_ExtraDamageToken : ActiveSkillBehavior_Base
             if (enemyUI != null)
             {
                 BattleManager.instance.DealDamageToEnemy(Owner.TotalSpellEffectAmount, playerBeh, enemyUI);
-                GuidedParticle gp = Utils.CreateGameObject(BattleManager.instance.Prefab_GuidedParticle, token.gameObject.transform.position);
+                GuidedParticle gp = Utils.CreateGameObject<GuidedParticle>(BattleManager.instance.Prefab_GuidedParticle, token.gameObject.transform.position);
                 gp.LaunchParticle(0.5f, enemyUI.gameObject, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Projectile_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Impact_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Init_Particle, Owner.CardDefinition.ActiveSkill.UIData.Color);
             }
         }

@@ -33,7 +33,7 @@ public class ActiveSkillBehavior_HealToken : ActiveSkillBehavior_Base
             PlayerBattleCardUI playerUI = BattleManager.instance.GetPlayerHeroUI(Owner);
             element.CreatorOwner = playerUI.BattleBehaviour;
 
-            GuidedParticle gp = Utils.CreateGameObject(BattleManager.instance.Prefab_GuidedParticle, playerUI.gameObject.transform.position);
+            GuidedParticle gp = Utils.CreateGameObject<GuidedParticle>(BattleManager.instance.Prefab_GuidedParticle, playerUI.gameObject.transform.position);
             gp.LaunchParticle(0.5f, element.gameObject, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Projectile_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Impact_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Init_Particle, Owner.CardDefinition.ActiveSkill.UIData.Color, OnParticleLanded);
 
             base.ApplyEffect();
@@ -51,7 +51,7 @@ public class ActiveSkillBehavior_HealToken : ActiveSkillBehavior_Base
 
         // The heal amount comes from the card that created the token, not from Owner.
         BattleManager.instance.HealPlayer(token.CreatorOwner.OwnerHeroCard.PlayerCard.TotalSpellEffectAmount);
-        GuidedParticle gp = Utils.CreateGameObject(BattleManager.instance.Prefab_GuidedParticle, token.gameObject.transform.position);
+        GuidedParticle gp = Utils.CreateGameObject<GuidedParticle>(BattleManager.instance.Prefab_GuidedParticle, token.gameObject.transform.position);
         gp.LaunchParticle(0.5f, BattleManager.instance.BattlePanel.PlayerHealthbar.gameObject, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Projectile_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Impact_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Init_Particle, Owner.CardDefinition.ActiveSkill.UIData.Color, null, true, true);
 
         base.TokenCreatedByThisSpellCollected(token);

@@ -32,7 +32,7 @@ public class ActiveSkillBehavior_RemoveEnemyAttackTokens : ActiveSkillBehavior_B
                         // of 2 with 5 attack tokens on the rail removes the first 2 in rail order.
                         if (count < Owner.TotalSpellEffectAmount)
                         {
-                            GuidedParticle gp = Utils.CreateGameObject(BattleManager.instance.Prefab_GuidedParticle, playerUI.gameObject.transform);
+                            GuidedParticle gp = Utils.CreateGameObject<GuidedParticle>(BattleManager.instance.Prefab_GuidedParticle, playerUI.gameObject.transform);
                             // The token is not destroyed here but when the particle lands. This
                             // keeps RailElements unchanged while it is being enumerated. A
                             // moving-target launch is used because rail tokens move.

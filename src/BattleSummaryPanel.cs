@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
-using ActorCard;
 using DG.Tweening;
 using UnityEngine.Analytics;
 
@@ -59,7 +58,7 @@ public class BattleSummaryPanel : MenuPanel
     public void PlayStarsAnim()
     {
         // Only campaign battles run star goals. Other battles skip straight to the reward step.
-        if (BattleManager.instance.BattleOrigin == LegendaryGlobals.BATTLE_ORIGIN.CAMPAIGN)
+        if (BattleManager.instance.BattleOrigin == SceneTransportData.BATTLE_ORIGIN.CAMPAIGN)
         {
             MissionStarGoals.Run();
         }
@@ -74,7 +73,7 @@ public class BattleSummaryPanel : MenuPanel
     public override void OnFadeOutStarted(MenuPanel panelWeFadeFrom)
     {
         base.OnFadeOutStarted(panelWeFadeFrom);
-        if (BattleManager.instance.BattleOrigin == LegendaryGlobals.BATTLE_ORIGIN.CAMPAIGN)
+        if (BattleManager.instance.BattleOrigin == SceneTransportData.BATTLE_ORIGIN.CAMPAIGN)
         {
             // The mission must be assigned before PlayStarsAnim runs the star goals.
             MissionStarGoals.Mission = Mission;
@@ -174,7 +173,7 @@ public class BattleSummaryPanel : MenuPanel
 
             // This runs only on victory. The close button is unlocked once the reward UI reports
             // that all rewards have been awarded.
-            TreasureRewardsUISummary = Utils.CreateGameObject(AssetManager.instance.TreasureRewardsUIPrefab, ImmortalUIManager.instance.FrontContentParent.transform, false);
+            TreasureRewardsUISummary = Utils.CreateGameObject<TreasureRewardsUI>(AssetManager.instance.TreasureRewardsUIPrefab, ImmortalUIManager.instance.FrontContentParent.transform, false);
             TreasureRewardsUISummary.Rewards = RewardsToGive;
             TreasureRewardsUISummary.OnAllRewardsAwared += OnAllRewardsAwared;
             TreasureRewardsUISummary.Run();

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
+using LegendaryGlobals;
 
 
 public class ChooseNameWindow : MonoBehaviour

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using LegendaryGlobals;
 using CodeStage.AntiCheat.ObscuredTypes;
-using ItemDefinitions;
+using static ItemDefinitions;
 using GameSparks;
 using GameSparks.Api;
 using GameSparks.Api.Requests;

@@ -17,24 +17,6 @@ public partial class GameSparksManager : MonoBehaviour {
 	/// before its reply arrives replaces the stored callback, so both replies go to the newer
 	/// callback.
 	/// </summary>
-	private System.Action<List<EncounterInfo>> OnGetMyEncounters;
-	private System.Action<GameItems> OnMissionFinished;
-	private System.Action<bool> OnStartMission;
-	private System.Action<GameItems> OnDungeonFinished;
-	private System.Action<bool> OnStartDungeon;
-	private System.Action<bool> OnPayForCampaignDeathRevive;
-	private System.Action OnEncounterInflictDamage;
-	private System.Action<bool> OnClaimEncounterReward;
-	private System.Action OnRemoveFailedEncounter;
-	private System.Action<List<EncounterInfo>> OnCreateEncounter;
-	private System.Action<bool, List<LeaderboardsPlayerInfo>> OnLoadPlayersEventLeaderboards;
-	private System.Action<bool, List<LeaderboardsGuildInfo>> OnLoadGuildEventLeaderboards;
-	private System.Action<bool> OnBuyGooglePlay;
-	private System.Action<bool, List<LeaderboardsPlayerInfo>> OnLoadGuildSoloEventLeaderboards;
-	private System.Action OnGetEventInfo;
-	private System.Action<bool, List<string>> OnRallyAllies;
-	private System.Action<bool, int> OnSendItems;
-	public static GameSparksManager instance;
 
 	///
 	///Encouners

@@ -5,7 +5,6 @@ using TMPro;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Messages;
 using GameSparks.Core;
-using OPS.AntiCheat.Field;
 
 public partial class GameSparksManager : MonoBehaviour
 {

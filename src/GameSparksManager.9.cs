@@ -11,7 +11,6 @@ using UnityEngine.Advertisements;
 
 public partial class GameSparksManager : MonoBehaviour
 {
-    public static GameSparksManager instance = null;
 
 	/// <summary>
 	/// Handles the player-info lookup reply. OnGetPlayerInfo is raised on success and on failure

@@ -123,7 +123,7 @@ public class GameStorePanel : MenuPanel
 
 
 
-        if (StoreID == LegendaryGlobals.STORE_ID.EVENT)
+        if (StoreID == LegendaryGlobals.STORE_ID.EVENT_STORE)
         {
             RestockTime_GO.SetActive(false);
             RestockAndEventTime_GO.SetActive(true);

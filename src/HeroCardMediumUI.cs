@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using PlayerCards;
+using static PlayerCards;
 
 /// <summary>
 /// Medium card view. Most UI references are optional and null-checked, but Portrait_Image,

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using CodeStage.AntiCheat.ObscuredTypes;
-using NativeGallerySample;
 
 /// <summary>
 /// Counts mana-triggering hits. Every ComboMax hits in a row add TotalRecovery mana, and a miss

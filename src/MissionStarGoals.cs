@@ -1,5 +1,5 @@
 using UnityEngine;
-using CampaignMissions;
+using static CampaignMissions;
 using System.Collections;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SimpleSocialPlatform.Model;
 using DG.Tweening;
 using System;
 

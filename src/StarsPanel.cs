@@ -14,7 +14,7 @@ public class StarsPanel : MonoBehaviour
     /// The three lists are index-parallel. Both counts must not exceed Stars_GO.Count. ON and OFF
     /// objects share a slot, so showing 2 of 5 activates five OFF objects and two ON objects.
     /// </summary>
-    public void Setup(int numberOfStars, int numberOfStarsMax)
+    public void Setup(int numberOfStars, int numberOfStarsMax = 3)
     {
         
 

@@ -17,7 +17,7 @@ public class TeamChooserPanel : MenuPanel
     public GameObject TutorialHighLightArrow_GO;
     public Image Banner_Image;
     
-    public override void ShowPanel(MenuPanel lastPanel)
+    public override void ShowPanel(MenuPanel lastPanel = null)
     {
         base.ShowPanel(lastPanel);
     }

@@ -334,10 +334,10 @@ public class Utils : MonoBehaviour
     /// translation is used as a format string with {0}-style placeholders. A translation that is
     /// null or equal to the term is treated as missing: a warning is logged and termID is returned.
     /// </summary>
-    public static string GetLocalizedText (string groupID, string termID, object[] attributes=null)
+    public static string GetLocalizedText (string groupID, string termID, params object[] attributes)
     {
         string text;
-        if (attributes != null) {
+        if (attributes != null && attributes.Length > 0) {
             if (groupID == string.Empty) {
                 text = string.Format(ScriptLocalization.Get(termID), attributes);
             }

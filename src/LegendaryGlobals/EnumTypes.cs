@@ -349,15 +349,17 @@ namespace LegendaryGlobals
 	}
 
 	/// <summary>
-	/// Values are explicit from 0 to 4, so reordering these lines does not change their numbers.
+	/// Values are explicit, so reordering these lines does not change their numbers.
 	/// </summary>
 	public enum GUILD_PROMOTION
 	{
+		NONE = -1,
 		GUILDMASTER = 0,
 		JUDGE = 1,
 		BARON = 2,
 		SOLDIER = 3,
 		SLAVE = 4,
+		MEMBER = 5,
 	}
 
 	/// <summary>

@@ -19,6 +19,7 @@ namespace LegendaryGlobals
 		ENEMY_ATTACK_ARMORED = 8,
 		ENEMY_ATTACK_BOMB = 9,
 		BOOST_TOKEN = 10,
-		CERBEROS_BITE = 11
+		CERBEROS_BITE = 11,
+		DEFENCE = 12
 	}
 }
