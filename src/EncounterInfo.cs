@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using Facebook.Unity;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Facebook.Unity;
 
 /// <summary>
 /// Read-only boss intel: enemy card, card type, max health, reward, vulnerable hero class and the

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine.Purchasing;
-using Facebook.Unity;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using UnityEngine.Analytics;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Sirenix.OdinInspector;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 

@@ -5,7 +5,6 @@ using GameSparks.Api.Requests;
 using GameSparks.Api.Messages;
 using UnityEngine.UI;
 using I2.Loc;
-using RotaryHeart.Lib.SerializableDictionary;
 
 /// <summary>
 /// Popup for an earned achievement, showing its localized texts and its gem reward.

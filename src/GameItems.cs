@@ -7,7 +7,6 @@ using GameSparks;
 using GameSparks.Api;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Messages;
-using Facebook.Unity;
 using UnityEngine.Advertisements;
 
 public class GameItems

@@ -4,7 +4,6 @@ using UnityEngine;
 using GameSparks.Api.Responses;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Messages;
-using Facebook.Unity;
 using GameSparks;
 using UnityEngine.Networking;
 using UnityEngine.Advertisements;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Facebook.Unity;
 using System.Collections.Generic;
 using System;
 

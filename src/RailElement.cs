@@ -1,8 +1,6 @@
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
-using DarkTonic.MasterAudio;
-using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -30,6 +30,9 @@ namespace UnityEngine.StandIn
 
         internal static bool IsLive(GameObject go) { return Roots.Contains(go); }
 
+        /// <summary>Takes a root object out of the scene: it becomes an asset (a prefab) that only its copies bring to life.</summary>
+        public static void MakeAsset(GameObject go) { Roots.Remove(go); }
+
         /// <summary>Queues an action for the start of the next frame, as a network reply would arrive.</summary>
         public static void Post(Action action) { posted.Enqueue(action); }
 

@@ -125,7 +125,6 @@ namespace UnityEngine
         /// <summary>The last address the game asked to open.</summary>
         public static string StandInOpenedUrl { get; private set; }
 
-        public static event Action<bool> focusChanged;
 
         public static void Quit()
         {

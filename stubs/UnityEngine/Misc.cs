@@ -1,0 +1,50 @@
+// Stand-in for the Unity engine's small namespaces that src/ names: UnityEngine.EventSystems (UIBehaviour, the UI
+// components' base; no pointer is ever over the UI), UnityEngine.Analytics (custom events are logged),
+// UnityEngine.Serialization, UnityEngine.Assertions and UnityEngine.Networking (src/ only imports these three).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Start() { }
+    }
+
+    public class EventSystem : MonoBehaviour
+    {
+        public static EventSystem current { get; set; }
+
+        void OnEnable() { current = this; }
+        void OnDisable() { if (current == this) current = null; }
+
+        public bool IsPointerOverGameObject() { return false; }
+    }
+}
+
+namespace UnityEngine.Analytics
+{
+    public static class Analytics
+    {
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+            Debug.Log("Analytics event " + customEventName);
+        }
+    }
+}
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
+}
+
+namespace UnityEngine.Assertions
+{
+    public static class Assert { }
+}
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequest { }
+}
