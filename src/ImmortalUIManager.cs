@@ -1,0 +1,165 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using LegendaryGlobals;
+
+/// <summary>
+/// The UI that lives through scene loads: the screen fader, toasts, loading screen, badges, the
+/// panels every scene may open, and the main navigation. The store panel is home.
+/// </summary>
+public class ImmortalUIManager : MonoBehaviour
+{
+    public enum TRANSITION_TYPE
+    {
+        NONE,
+        OPEN_STORE,
+        OPEN_CARDS,
+        OPEN_GUILD,
+        OPEN_INBOX
+    }
+
+    public const string MAIN_MENU_SCENE_NAME = "MainMenu";
+    public const string BATTLE_SCENE_NAME = "Battle";
+
+    public static ImmortalUIManager instance;
+
+    public ScreenFader ScreenFader;
+    public NotificationPanel NotificationPanel;
+    public LoadingScreen LoadingScreen;
+    public GameObject FrontContentParent;
+    public InboxMessageCountLabel InboxMessageCountLabel;
+    public GuildMessageCountLabel GuildMessageCountLabel;
+
+    public PlayerProfilePanel PlayerProfilePanel;
+    public GuildProfilePanel GuildProfilePanel;
+    public CardInfoPanel CardInfoPanel;
+    public DeckIntelPanel DeckIntelPanel;
+    public ShopPanel ShopPanel;
+    public PackInfoPanel PackInfoPanel;
+    public OpenPacksPanel OpenPacksPanel;
+    public GameStorePanel GameStorePanel;
+    public CardsPanel CardsPanel;
+    public InboxPanel InboxPanel;
+
+    /// <summary>
+    /// The shown panel and the one before it; ScreenFader sets both when a transition starts.
+    /// </summary>
+    public MenuPanel ActivePanel { get; set; }
+    public MenuPanel LastPanel { get; set; }
+
+    /// <summary>
+    /// Which main button opened the screen being used.
+    /// </summary>
+    public TRANSITION_TYPE ActiveMainPanelType { get; set; }
+
+    public SCENE_IDENTIFIER ActiveScene { get; private set; }
+
+    void Awake()
+    {
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
+        DontDestroyOnLoad(gameObject);
+        ActiveScene = GetSceneIdentifier(SceneManager.GetActiveScene().name);
+        SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    void OnDestroy()
+    {
+        if (instance == this)
+        {
+            SceneManager.sceneLoaded -= OnSceneLoaded;
+        }
+    }
+
+    static SCENE_IDENTIFIER GetSceneIdentifier(string sceneName)
+    {
+        return sceneName == BATTLE_SCENE_NAME ? SCENE_IDENTIFIER.BATTLE_SCENE : SCENE_IDENTIFIER.MAIN_MENU_SCENE;
+    }
+
+    /// <summary>
+    /// Back in the main menu after a battle, the player lands home again.
+    /// </summary>
+    void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        ActiveScene = GetSceneIdentifier(scene.name);
+        if (ActiveScene == SCENE_IDENTIFIER.MAIN_MENU_SCENE && GameInfoManager.instance.AllDataLoaded)
+        {
+            StoreButton_Clicked();
+            TutorialManager.instance.CheckToShowTutorialMessage();
+        }
+    }
+
+    /// <summary>
+    /// Home: the store panel, with nothing to go back to.
+    /// </summary>
+    public void StoreButton_Clicked()
+    {
+        ActiveMainPanelType = TRANSITION_TYPE.OPEN_STORE;
+        MainMenuManager.instance.StoreWindow.ShowPanel(null);
+    }
+
+    public void CardsButton_Clicked()
+    {
+        ActiveMainPanelType = TRANSITION_TYPE.OPEN_CARDS;
+        CardsPanel.ShowPanel(MainMenuManager.instance.StoreWindow);
+    }
+
+    /// <summary>
+    /// A guild member gets the guild chat, anyone else the join-guild panel (which itself shows
+    /// the rank still missing below ServerDefinitions.MinimumRankForGuildJoin).
+    /// </summary>
+    public void GuildButton_Clicked()
+    {
+        TutorialPart tutorialPart = TutorialManager.instance.GetTutorialPart(TUTORIAL_PART_ID.CLICK_ON_GUILDS);
+        if (tutorialPart.IsAvailable)
+        {
+            tutorialPart.MarkAsFinished();
+        }
+
+        ActiveMainPanelType = TRANSITION_TYPE.OPEN_GUILD;
+        if (GameInfoManager.instance.PlayerInfo.IsInGuild)
+        {
+            MainMenuManager.instance.GuildWindow.ShowPanel(MainMenuManager.instance.StoreWindow);
+        }
+        else
+        {
+            MainMenuManager.instance.JoinGuildWindow.ShowPanel(MainMenuManager.instance.StoreWindow);
+        }
+    }
+
+    public void InboxButton_Clicked()
+    {
+        TutorialPart tutorialPart = TutorialManager.instance.GetTutorialPart(TUTORIAL_PART_ID.GEMS_BOUGHT_CLICK_ON_INBOX);
+        if (tutorialPart.IsAvailable)
+        {
+            tutorialPart.MarkAsFinished();
+        }
+
+        ActiveMainPanelType = TRANSITION_TYPE.OPEN_INBOX;
+        InboxPanel.ShowPanel(MainMenuManager.instance.StoreWindow);
+    }
+
+    public void ShowGameStore(STORE_ID storeId)
+    {
+        GameStorePanel.Setup(storeId);
+        GameStorePanel.ShowPanel(ActivePanel);
+    }
+
+    /// <summary>
+    /// SceneTransportData must already hold the battle's setup. The menu panels go with the scene.
+    /// </summary>
+    public void StartBattle()
+    {
+        if (ActivePanel != null)
+        {
+            ActivePanel.HidePanel();
+        }
+        ActivePanel = null;
+        LastPanel = null;
+        ActiveMainPanelType = TRANSITION_TYPE.NONE;
+        SceneManager.LoadScene(BATTLE_SCENE_NAME);
+    }
+}

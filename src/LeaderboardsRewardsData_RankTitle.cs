@@ -1,0 +1,4 @@
+public class LeaderboardsRewardsData_RankTitle : LeaderboardsRewardsDataBase
+{
+    public LeaderboardEventRewardsDefinitions.EventRewardDefiniton RewardInfo;
+}

@@ -1,0 +1,4 @@
+public class LeaderboardsRewardsData_RewardsGuildTreasury : LeaderboardsRewardsDataBase
+{
+    public GameItems Rewards;
+}

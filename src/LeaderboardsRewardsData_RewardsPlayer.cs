@@ -1,0 +1,4 @@
+public class LeaderboardsRewardsData_RewardsPlayer : LeaderboardsRewardsDataBase
+{
+    public GameItems Rewards;
+}
