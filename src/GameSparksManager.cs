@@ -14,7 +14,6 @@ using LegendaryGlobals;
 using UnityEngine.SocialPlatforms;
 
 using UnityEngine.Networking;
-using GameSparks.Api.Requests.ScriptServices;
 
 /// <summary>
 /// Script za hru umístit na objekt GameManager.prefabu.

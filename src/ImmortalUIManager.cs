@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using LegendaryGlobals;
 
 /// <summary>
@@ -28,6 +29,12 @@ public class ImmortalUIManager : MonoBehaviour
     public GameObject FrontContentParent;
     public InboxMessageCountLabel InboxMessageCountLabel;
     public GuildMessageCountLabel GuildMessageCountLabel;
+
+    //Top bar: the player's name and main currencies
+    public Text PlayerName_Text;
+    public VC_Label Gems_Label;
+    public VC_Label Gold_Label;
+    public VC_Label Energy_Label;
 
     public PlayerProfilePanel PlayerProfilePanel;
     public GuildProfilePanel GuildProfilePanel;
@@ -64,6 +71,24 @@ public class ImmortalUIManager : MonoBehaviour
         DontDestroyOnLoad(gameObject);
         ActiveScene = GetSceneIdentifier(SceneManager.GetActiveScene().name);
         SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    void Start()
+    {
+        Gems_Label.Setup(VC_TYPE.GEMS);
+        Gold_Label.Setup(VC_TYPE.GOLD);
+        Energy_Label.Setup(VC_TYPE.ENERGY);
+    }
+
+    /// <summary>
+    /// The name is re-read every frame, like the balances of the VC labels.
+    /// </summary>
+    void Update()
+    {
+        if (GameInfoManager.instance.AllDataLoaded)
+        {
+            PlayerName_Text.text = GameInfoManager.instance.PlayerInfo.PlayerName;
+        }
     }
 
     void OnDestroy()

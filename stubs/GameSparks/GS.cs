@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using GameSparks.Api.Messages;
-using GameSparks.Api.Requests.ScriptServices;
 
 namespace GameSparks.Core
 {

@@ -3,7 +3,6 @@
 // the message to its class's Listener on the next frame.
 using System;
 using System.IO;
-using GameSparks.Api.Requests.ScriptServices;
 using GameSparks.Core;
 using UnityEngine;
 

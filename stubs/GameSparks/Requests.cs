@@ -2,7 +2,6 @@
 // hands it to the stand-in server, whose reply reaches the callback on the next frame.
 using System;
 using System.Collections.Generic;
-using GameSparks.Api.Requests.ScriptServices;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
 

@@ -8,7 +8,7 @@ using GameSparks.Core;
 using UnityEngine;
 using UnityEngine.StandIn;
 
-namespace GameSparks.Api.Requests.ScriptServices
+namespace GameSparks.Core
 {
     internal static class StandInServer
     {

@@ -1,0 +1,183 @@
+// Builds a scene in code, as the Unity editor's saved scene would hold it: root objects carrying the game's
+// components, then every serialized reference field still null filled with a blank placeholder (a new child
+// carrying that component, or the scene's top-level object of that game type), and the other serialized fields
+// given the values Unity's loading gives them (empty strings and lists, new serializable objects).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    public class SceneBuilder
+    {
+        /// <summary>Prefab fields (by field name) and the component their users take from the instance.</summary>
+        public static readonly Dictionary<string, Type> PrefabComponents = new Dictionary<string, Type>();
+
+        /// <summary>Fields ("Type.Field") that the game sets at run time: the scene leaves them empty.</summary>
+        public static readonly HashSet<string> LeftEmpty = new HashSet<string>();
+
+        /// <summary>List fields ("Type.Field") the editor filled with so many blank objects.</summary>
+        public static readonly Dictionary<string, int> ListSizes = new Dictionary<string, int>();
+
+        /// <summary>Other values ("Type.Field") set in the editor.</summary>
+        public static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+
+        /// <summary>The prefabs made so far, by field name.</summary>
+        public static readonly Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
+
+        static readonly Assembly standIns = typeof(Object).Assembly;
+        readonly List<GameObject> roots = new List<GameObject>();
+        readonly List<Component> unit = new List<Component>();
+        static Sprite blankSprite;
+
+        /// <summary>An inactive root carrying the given components; it comes to life in Activate.</summary>
+        public GameObject Root(string name, params Type[] components)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            roots.Add(go);
+            foreach (Type t in components)
+                unit.Add(go.AddComponent(t));
+            return go;
+        }
+
+        /// <summary>Fills the placeholders, then brings the roots to life in the order they were made.</summary>
+        public void Activate()
+        {
+            FillAll(unit);
+            foreach (GameObject root in roots)
+                root.SetActive(true);
+        }
+
+        static void FillAll(List<Component> scope)
+        {
+            for (int i = 0; i < scope.Count; i++)
+                Fill(scope[i], scope);
+            foreach (MenuPanel panel in scope.OfType<MenuPanel>())
+                panel.Canvas_GO.SetActive(false);
+        }
+
+        static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (Type t = type; t != null && t.Assembly != standIns && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && (f.Attributes & FieldAttributes.NotSerialized) == 0
+                        && !f.IsInitOnly && !LeftEmpty.Contains(t.Name + "." + f.Name))
+                        yield return f;
+        }
+
+        static void Fill(Component owner, List<Component> scope)
+        {
+            Transform parent = owner.transform;
+            if (owner is MenuPanel panel)
+            {
+                if (panel.Canvas_GO == null)
+                    panel.Canvas_GO = Child("Canvas_GO", parent);
+                parent = panel.Canvas_GO.transform;
+            }
+            List<Object> held = new List<Object>();
+            foreach (FieldInfo f in SerializedFields(owner.GetType()))
+            {
+                object value = f.GetValue(owner);
+                if (Values.TryGetValue(f.DeclaringType.Name + "." + f.Name, out object set))
+                    f.SetValue(owner, set);
+                else if (typeof(Object).IsAssignableFrom(f.FieldType))
+                {
+                    if (value as Object == null)
+                        f.SetValue(owner, Placeholder(f, parent, scope, held));
+                    held.Add(f.GetValue(owner) as Object);
+                }
+                else if (value is IList list && list.Count == 0 && ListSizes.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int size))
+                {
+                    Type element = list is Array ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+                    for (int i = 0; i < size; i++)
+                        list.Add(Placeholder(f.Name + i, element, parent, scope, held));
+                }
+                else if (value == null)
+                    f.SetValue(owner, Loaded(f.FieldType, 0));
+            }
+        }
+
+        /// <summary>What Unity's loading puts in a serialized field that holds no object: "", an empty list, a new object.</summary>
+        static object Loaded(Type type, int depth)
+        {
+            if (type == typeof(string))
+                return "";
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                return Activator.CreateInstance(type);
+            if (type.IsArray)
+                return Array.CreateInstance(type.GetElementType(), 0);
+            if (depth > 7 || !type.IsClass || !type.IsDefined(typeof(SerializableAttribute), false) || type.GetConstructor(Type.EmptyTypes) == null
+                || typeof(Delegate).IsAssignableFrom(type) || typeof(IDictionary).IsAssignableFrom(type) || type.Assembly == standIns)
+                return null;
+            object made = Activator.CreateInstance(type);
+            foreach (FieldInfo f in SerializedFields(type))
+                if (f.GetValue(made) == null && !typeof(Object).IsAssignableFrom(f.FieldType))
+                    f.SetValue(made, Loaded(f.FieldType, depth + 1));
+            return made;
+        }
+
+        static GameObject Child(string name, Transform parent)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent, false);
+            return child;
+        }
+
+        static Object Placeholder(FieldInfo f, Transform parent, List<Component> scope, List<Object> held)
+        {
+            if (f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+            {
+                GameObject prefab = Prefab(f.Name, f.FieldType == typeof(GameObject) ? null : f.FieldType);
+                return f.FieldType == typeof(GameObject) ? (Object)prefab : prefab.GetComponent(f.FieldType);
+            }
+            return Placeholder(f.Name, f.FieldType, parent, scope, held);
+        }
+
+        /// <summary>
+        /// The scene's object of a game type at the top of the scene (a manager, a panel) is reused, unless another
+        /// field of the same owner holds it already; else a new child.
+        /// </summary>
+        static Object Placeholder(string name, Type type, Transform parent, List<Component> scope, List<Object> held)
+        {
+            if (type == typeof(GameObject))
+                return Child(name, parent);
+            if (typeof(Transform).IsAssignableFrom(type))
+                return Child(name, parent).transform;
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                Component existing = scope.FirstOrDefault(c => c.GetType() == type && type.Assembly != standIns && !held.Contains(c)
+                    && (c.transform.parent == null || c.transform.parent.parent == null));
+                if (existing != null || type.IsAbstract)
+                    return existing;
+                Component made = Child(name, parent).AddComponent(type);
+                scope.Add(made);
+                return made;
+            }
+            if (type == typeof(Sprite) || type == typeof(Object))
+                return blankSprite ?? (blankSprite = new Sprite { name = "blank" });
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
+                return ScriptableObject.CreateInstance(type);
+            if (!type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
+                return (Object)Activator.CreateInstance(type);
+            return null;
+        }
+
+        /// <summary>A blank prefab (an asset, not in the scene) carrying the component its users take from it; one a field name.</summary>
+        public static GameObject Prefab(string fieldName, Type component = null)
+        {
+            if (Prefabs.TryGetValue(fieldName, out GameObject prefab))
+                return prefab;
+            prefab = Prefabs[fieldName] = new GameObject(fieldName);
+            Player.MakeAsset(prefab);
+            if (component != null || PrefabComponents.TryGetValue(fieldName, out component))
+                FillAll(new List<Component> { prefab.AddComponent(component) });
+            return prefab;
+        }
+    }
+}

@@ -1,0 +1,103 @@
+// The game's scenes, built in code (Unity scenes and prefabs are not written): which root objects carry
+// which of the game's components, and the few things the editor set by hand. The rest of each scene is blank
+// placeholders (see SceneBuilder).
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    public static class Scenes
+    {
+        public const string First = ImmortalUIManager.MAIN_MENU_SCENE_NAME;
+
+        /// <summary>Prefab fields and the component their users take from an instance.</summary>
+        const string Prefabs =
+            "AchievementMessage_Prefab=GSAchievementMessageUI AffinityBonusEntryPrefab=AffinityBonusEntryUI "
+            + "AwakenEffectUIPrefab=AwakenEffectUI CampaignMissionUIEntryPrefab=CampaignMissionEntryUI "
+            + "CardReward_Prefab=CardReward ChooseItemEntry_Prefab=ChooseItemOfferEntryUI "
+            + "ChooseNameWindow_Prefab=ChooseNameWindow CountryChooserWindowPrefab=CountryChooser "
+            + "CountryEntryUI_Prefab=CountryEntryUI CraftItemsRequirements_Prefab=GenericRewardUI "
+            + "DamageDoneInfo_Prefab=DamageDoneInfoEntryUI DamageLabel_Prefab=DamageLabel DeckIntelPrefab=DeckIntel "
+            + "DialyStagedReward_Prefab=DailyStagedRewardEntryUI DungeonEntryPrefab=DungeonEntryUI "
+            + "DungeonMissionEntryUI_Prefab=DungeonMissionEntryUI EditGuildWindowPrefab=EditGuildProfileWindow "
+            + "EditPlayerWindowPrefab=EditPlayerProfileWindow EncounterEntry_Prefab=EncounterBaseInfoUI "
+            + "EncounterInfoPrefab=EncounterBaseInfoUI EnemyHeroUI_Prefab=EnemyBattleCardUI "
+            + "EvolveEffectUIPrefab=CardEvolveEffectUI GameItemPrefab=GenericRewardUI GenericRewardPrefab=GenericRewardUI "
+            + "GenericReward_Evolve_Prefab=GenericRewardUI GenericReward_Prefab=GenericRewardUI "
+            + "GoodieTimerEntryPrefab=GoodieTimerEntryUI GuildSlayerBonusEntryPrefab=GuildBossSlayerBonusEntryUI "
+            + "GuildmemberEntry_Prefab=GuildmemberEntryUI HeroCardPrefab=HeroCardMediumUI "
+            + "HeroClassChooserWindowPrefab=HeroClassChooserWindow HeroClassEntryUI_Prefab=HeroClassEntryUI "
+            + "HeroClassTalentEntryPrefab=HeroClassTalentEntryUI HeroClassTalentEntryUI_Prefab=HeroClassTalentEntryUI "
+            + "HistoryEntry_Prefab=GuildTreasuryHistoryEntryUI InboxDescription_Prefab=InboxDescriptionUI "
+            + "InboxEntryIU_Prefab=InboxEntryUI InboxMessageEntryIU_Prefab=InboxMessageEntryUI "
+            + "InboxRateMeEntryIU_Prefab=InboxRateMeEntryUI InventoryButtonPrefab=InventoryButton "
+            + "ItemDescription_Prefab=ItemDescriptionUI ItemEntryIU_Prefab=ItemEntryUI ItemEntry_Prefab=ItemEntryUI "
+            + "ItemHintPrefab=ItemHintUI ItemToSendPrefab=GenericRewardUI JoinGuild_Entry_Prefab=JoinGuildEntryUI "
+            + "LeaderboardsGuildsEntry_Prefab=LeaderboardsGuildEntryUI "
+            + "LeaderboardsPlayerRewardEntry_Prefab=LeaderboardPlayerRewardEntryUI "
+            + "LeaderboardsPlayersEntry_Prefab=LeaderboardsPlayersEntryUI "
+            + "LeaderboardsPlayersSoloEntry_Prefab=LeaderboardsPlayersEntryUI "
+            + "LeaderboardsRewardTitleEntry_Prefab=LeaderboardPlayerRewardEntryUI LoginDeniedMessagePrefab=LoginDeniedMessage "
+            + "MissionReward_Prefab=GenericRewardUI NoGuildFound_Prefab=JoinGuildEntryUI "
+            + "OfferEntry_Prefab=GuildMarketOfferEntryUI OfferedItemPrefab=GenericRewardUI "
+            + "PackItemEntry_Prefab=RewardPackButtonUI PackOpeningEffect_Prefab=PackOpeningEffect "
+            + "PassiveAbilityPrefab=PassiveSkillEntryUI PassiveSkillEntryPrefab=PassiveSkillEntryUI "
+            + "PlayerHeroUI_Prefab=PlayerBattleCardUI PlayerPortraitEntryUI_Prefab=PortraitEntryUI "
+            + "PortraitChooserWindowPrefab=PortraitChooser PowerUpEffectUIPrefab=CardPowerUpEffectUI "
+            + "Prefab_DeckPanelPrefab=DeckPanel Prefab_EmptyCardInDeckPrefab=HeroCardMediumUI "
+            + "Prefab_GuidedParticle=GuidedParticle Prefab_HeroCardMediumUI=HeroCardMediumUI "
+            + "Prefab_Particle_AttackImpact_Prefab=ParticleSystem Prefab_Particle_AttackInit_Prefab=ParticleSystem "
+            + "Prefab_Particle_Attack_Prefab=ParticleSystem PromoDealPrefab=PromoDeal PromotionTitle_Prefab=PromotionTitle "
+            + "PromptWindowAdvancedPrefab=PromptWindowAdvanced PromptWindowInputFieldPrefab=PromptWindowInputField "
+            + "PromptWindowPrefab=PromptWindow RailElement_Prefab=RailElement RankGainedUIPrefab=RankGainedEffectUI "
+            + "RateMeStarsChooserPrefab=RateMeStarsChooser RateMeWindowPrefab=RateMeWindow "
+            + "RequestedItemPrefab=GenericRewardUI RewardPackButtonPrefab=RewardPackButtonUI RewardPrefab=GenericRewardUI "
+            + "Reward_Prefab=GenericRewardUI StoreItemEntry_Prefab=StoreItemEntryUI "
+            + "TooManyHeroesWindowPrefab=TooManyHereoesWindow TreasureRewardsUIPrefab=TreasureRewardsUI "
+            + "VictoryConditionPrefab=EncounterVictoryCondition WorldSlayerBonusEntryPrefab=WorldBossSlayerBonusEntryUI ";
+
+        /// <summary>List fields the editor filled with so many objects.</summary>
+        const string Lists = "DecksListUI.DeckPlaces=3 DeckPanel.CardPlaces_GO=5 StarsPanel.Stars_GO=7 StarsPanel.StarsON_GO=7 StarsPanel.StarsOFF_GO=7";
+
+        public static void Register()
+        {
+            SceneBuilder.Prefabs.Clear();
+            foreach (string pair in Prefabs.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                SceneBuilder.PrefabComponents[pair.Split('=')[0]] = FindType(pair.Split('=')[1]);
+            foreach (string pair in Lists.Split(' '))
+                SceneBuilder.ListSizes[pair.Split('=')[0]] = int.Parse(pair.Split('=')[1]);
+            SceneBuilder.Values["SwipePanel.MaxIndexCount"] = 3;
+            SceneManager.StandInRegister(ImmortalUIManager.MAIN_MENU_SCENE_NAME, BuildMainMenu);
+            SceneManager.StandInRegister(ImmortalUIManager.BATTLE_SCENE_NAME, BuildBattle);
+        }
+
+        static Type FindType(string name)
+        {
+            return typeof(GameInfoManager).Assembly.GetType(name) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + name, true);
+        }
+
+        /// <summary>
+        /// The first load also brings the objects that live through scene loads: the GameManager
+        /// (GameSparks and the loaded data) and the immortal UI with the asset managers.
+        /// </summary>
+        static void BuildMainMenu()
+        {
+            SceneBuilder scene = new SceneBuilder();
+            if (GameInfoManager.instance == null)
+            {
+                scene.Root("GameManager", typeof(GameSparksManager), typeof(GameInfoManager), typeof(ServerTime), typeof(EventInfo), typeof(SceneTransportData));
+                scene.Root("ImmortalUI", typeof(ImmortalUIManager), typeof(TutorialManager), typeof(AssetManager), typeof(CardManager), typeof(AudioManager), typeof(ImageManager));
+            }
+            scene.Root("MainMenu", typeof(MainMenuManager), typeof(QuestsMenuManager));
+            scene.Activate();
+        }
+
+        static void BuildBattle()
+        {
+            SceneBuilder scene = new SceneBuilder();
+            scene.Root("Battle", typeof(BattleManager));
+            scene.Activate();
+        }
+    }
+}

@@ -1,0 +1,148 @@
+// One run of the game under the host: the scenes, the player loop and the typed commands. The tests drive
+// the game through it too.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using GameSparks.Core;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    public class Session
+    {
+        /// <summary>Simulated time the loop runs after each command, so replies, coroutines and tweens settle.</summary>
+        public const float SettleSeconds = 2f;
+
+        /// <summary>A fresh game: empty PlayerPrefs (then what prepare sets), the first scene loaded, GameSparks online.</summary>
+        public static Session Start(Action prepare = null)
+        {
+            Player.Reset();
+            GS.StandInReset();
+            prepare?.Invoke();
+            Scenes.Register();
+            SceneManager.StandInLoadNow(Scenes.First);
+            Player.Run(SettleSeconds);
+            GS.StandInConnect();
+            Player.Run(SettleSeconds);
+            return new Session();
+        }
+
+        public string Execute(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            string rest = line.Trim().Length > words[0].Length ? line.Trim().Substring(words[0].Length).Trim() : "";
+            switch (words[0])
+            {
+                case "click":
+                    Click(words[1], words.Length > 2 ? words[2] : "");
+                    break;
+                case "type":
+                    Type(words[1], words.Length > 2 ? words[2] : "");
+                    break;
+                case "wait":
+                    Player.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+                    return "";
+                case "show":
+                    return Show();
+                case "message":
+                    GS.StandInDeliverMessage(rest);
+                    break;
+                default:
+                    throw new ArgumentException("unknown command '" + words[0] + "'");
+            }
+            Player.Run(SettleSeconds);
+            return "";
+        }
+
+        /// <summary>The scene's active component whose type is named so; "Type#2" is the second one.</summary>
+        public static Component Find(string target)
+        {
+            string[] parts = target.Split('#');
+            int index = parts.Length > 1 ? int.Parse(parts[1]) - 1 : 0;
+            Component[] found = Object.FindObjectsOfType<Component>().Where(c => c.GetType().Name == parts[0]).ToArray();
+            if (index >= found.Length)
+                throw new ArgumentException("no active " + target + " in the scene");
+            return found[index];
+        }
+
+        public void Click(string target, string args)
+        {
+            int dot = target.LastIndexOf('.');
+            Component component = Find(target.Substring(0, dot));
+            string methodName = target.Substring(dot + 1);
+            string[] words = args.Length == 0 ? new string[0] : args.Split(' ');
+            MethodInfo method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                .Where(m => m.Name == methodName)
+                .OrderBy(m => Math.Abs(m.GetParameters().Length - words.Length)).FirstOrDefault();
+            if (method == null)
+                throw new ArgumentException("no public " + methodName + " on " + target.Substring(0, dot));
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] values = new object[parameters.Length];
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                string word = i == parameters.Length - 1 && words.Length > parameters.Length ? string.Join(" ", words.Skip(i)) : (i < words.Length ? words[i] : null);
+                values[i] = word == null ? (parameters[i].HasDefaultValue ? parameters[i].DefaultValue : null) : Convert(word, parameters[i].ParameterType);
+            }
+            try
+            {
+                method.Invoke(component, values);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
+        }
+
+        static object Convert(string word, System.Type type)
+        {
+            if (type == typeof(string))
+                return word;
+            if (type.IsEnum)
+                return Enum.Parse(type, word);
+            return System.Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Sets an InputField's text as a player types it, then ends the edit.</summary>
+        public void Type(string target, string text)
+        {
+            int dot = target.LastIndexOf('.');
+            Component component = Find(target.Substring(0, dot));
+            FieldInfo field = component.GetType().GetField(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (field == null || !(field.GetValue(component) is InputField input))
+                throw new ArgumentException("no InputField " + target);
+            input.text = text;
+            input.onEndEdit.Invoke(text);
+        }
+
+        /// <summary>Every active Text (but empty ones) and InputField: its object's path and its text, in scene order.</summary>
+        public string Show()
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (GameObject root in Player.RootObjects)
+                Show(root.transform, root.name, sb);
+            return sb.ToString();
+        }
+
+        static void Show(Transform t, string path, StringBuilder sb)
+        {
+            if (!t.gameObject.activeInHierarchy)
+                return;
+            foreach (Component c in t.gameObject.GetComponents<Component>())
+            {
+                if (c is Text text && text.enabled && !string.IsNullOrEmpty(text.text))
+                    sb.Append(path).Append(": ").AppendLine(text.text);
+                else if (c is InputField input)
+                    sb.Append(path).Append(" [input]: ").AppendLine(input.text);
+            }
+            foreach (Transform child in t)
+                Show(child, path + "/" + child.name, sb);
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using GameSparks.Core;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Job "log in and load": the start, through the host's scenes and player loop.</summary>
+    [Collection("game")]
+    public class StartTests
+    {
+        const string Account = "{\"userId\": \"player-0001\", \"displayName\": \"Ayla\", \"currencies\": {\"GEMS\": 123, \"GOLD\": 4567, \"ENERGY\": 8}, "
+            + "\"scriptData\": {\"LastLoginDate\": 1717243200000, \"XP\": 0, \"League\": \"WOODEN\", \"Division\": 1, \"RecordBattleLog\": 0, \"Guild\": \"\"}}";
+
+        [Fact]
+        public void DeviceLoginReachesTheHomePanelWithTheServersPlayer()
+        {
+            using (new TestServer().Answer("AccountDetailsRequest", Account))
+            {
+                string screen = Session.Start().Show();
+
+                Assert.Contains("ImmortalUI/PlayerName_Text: Ayla", screen);
+                Assert.Contains("ImmortalUI/Gems_Label/Amount_Text: 123", screen);
+                Assert.Contains("ImmortalUI/Gold_Label/Amount_Text: 4,567", screen);
+                Assert.Contains("ImmortalUI/Energy_Label/Amount_Text: 8", screen);
+                Assert.True(GameInfoManager.instance.AllDataLoaded);
+                Assert.Same(MainMenuManager.instance.StoreWindow, ImmortalUIManager.instance.ActivePanel);
+                Assert.Equal("DEVICE_ID", PlayerPrefs.GetString("LOGGED_WITH"));
+                Assert.Equal("player-0001", PlayerPrefs.GetString("DEVICE_PLAYER_ID"));
+            }
+        }
+
+        [Fact]
+        public void GooglePlayLoginTakesItsOwnRouteToTheHomePanel()
+        {
+            using (TestServer server = new TestServer())
+            {
+                server.Answer("GooglePlayConnectRequest", server.Read("DeviceAuthenticationRequest"));
+                Session.Start(() =>
+                {
+                    PlayerPrefs.SetString("LOGGED_WITH", "GOOGLE_PLAY");
+                    PlayerPrefs.SetString("DEVICE_PLAYER_ID", "device-player");
+                    PlayerPrefs.SetString("GOOGLE_PLAY_PLAYER_ID", "player-0001");
+                });
+
+                Assert.Contains(GS.StandInSent, s => s.Name == "GooglePlayConnectRequest");
+                Assert.DoesNotContain(GS.StandInSent, s => s.Name == "DeviceAuthenticationRequest");
+                Assert.True(GameInfoManager.instance.AllDataLoaded);
+                Assert.Equal("GOOGLE_PLAY", PlayerPrefs.GetString("LOGGED_WITH"));
+            }
+        }
+
+        [Fact]
+        public void FailedLoginShowsTheServerErrorAndLoadsNothing()
+        {
+            using (new TestServer().Answer("DeviceAuthenticationRequest", "{\"error\": {\"DETAILS\": \"UNRECOGNISED\"}}"))
+            {
+                string screen = Session.Start().Show();
+
+                Assert.Contains("Message_Text: SERVER ERROR: DETAILS : UNRECOGNISED", screen);
+                Assert.DoesNotContain("PlayerName_Text", screen);
+                Assert.False(GameInfoManager.instance.AllDataLoaded);
+                Assert.Null(ImmortalUIManager.instance.ActivePanel);
+            }
+        }
+    }
+}
