@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Object = UnityEngine.Object;
@@ -26,6 +27,11 @@ namespace Host
 
         /// <summary>Other values ("Type.Field") set in the editor.</summary>
         public static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+
+        /// <summary>ScriptableObject assets by list field ("Type.Field"): each one's field values, from the shipped data file.</summary>
+        public static readonly Dictionary<string, List<Dictionary<string, JsonElement>>> Assets =
+            JsonSerializer.Deserialize<Dictionary<string, List<Dictionary<string, JsonElement>>>>(
+                typeof(SceneBuilder).Assembly.GetManifestResourceStream("Host.ScriptableObjects.json"));
 
         /// <summary>The prefabs made so far, by field name.</summary>
         public static readonly Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
@@ -92,6 +98,11 @@ namespace Host
                         f.SetValue(owner, Placeholder(f, parent, scope, held));
                     held.Add(f.GetValue(owner) as Object);
                 }
+                else if (value is IList assets && assets.Count == 0 && Assets.TryGetValue(f.DeclaringType.Name + "." + f.Name, out List<Dictionary<string, JsonElement>> data))
+                {
+                    foreach (Dictionary<string, JsonElement> fields in data)
+                        assets.Add(Asset(f.FieldType.GetGenericArguments()[0], fields, parent, scope, held));
+                }
                 else if (value is IList list && list.Count == 0 && ListSizes.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int size))
                 {
                     Type element = list is Array ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
@@ -101,6 +112,20 @@ namespace Host
                 else if (value == null)
                     f.SetValue(owner, Loaded(f.FieldType, 0));
             }
+        }
+
+        /// <summary>A ScriptableObject asset with the given field values; its other references are placeholders.</summary>
+        static ScriptableObject Asset(Type type, Dictionary<string, JsonElement> fields, Transform parent, List<Component> scope, List<Object> held)
+        {
+            ScriptableObject asset = ScriptableObject.CreateInstance(type);
+            foreach (FieldInfo f in SerializedFields(type))
+            {
+                if (fields.TryGetValue(f.Name, out JsonElement v))
+                    f.SetValue(asset, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v.GetString()) : v.Deserialize(f.FieldType));
+                else if (typeof(Object).IsAssignableFrom(f.FieldType))
+                    f.SetValue(asset, Placeholder(f, parent, scope, held));
+            }
+            return asset;
         }
 
         /// <summary>What Unity's loading puts in a serialized field that holds no object: "", an empty list, a new object.</summary>

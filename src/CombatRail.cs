@@ -6,7 +6,6 @@ using GameSparks.Core;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
-using UnityEngine.Purchasing.Security;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 

@@ -5,7 +5,6 @@ using GameSparks.Api.Responses;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Messages;
 using GameSparks;
-using UnityEngine.Networking;
 using UnityEngine.Advertisements;
 
 public partial class GameSparksManager : MonoBehaviour

@@ -13,7 +13,6 @@ using UnityEngine;
 using LegendaryGlobals;
 using UnityEngine.SocialPlatforms;
 
-using UnityEngine.Networking;
 
 /// <summary>
 /// Script za hru umístit na objekt GameManager.prefabu.

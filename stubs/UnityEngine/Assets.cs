@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's art and canvas types (Sprite, RectOffset, Canvas, CanvasGroup): they hold
+// Stand-in for the Unity engine's art and canvas types (Sprite, RectOffset, Canvas): they hold
 // their values and draw nothing.
 using System;
 
@@ -15,10 +15,5 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         public static void ForceUpdateCanvases() { }
-    }
-
-    public sealed class CanvasGroup : Behaviour
-    {
-        public float alpha = 1f;
     }
 }

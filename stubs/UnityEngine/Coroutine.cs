@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's coroutines and yield instructions (null, WaitForSeconds,
-// WaitForSecondsRealtime, WaitUntil, WaitWhile, WaitForEndOfFrame, nested IEnumerator and Coroutine).
+// WaitForSecondsRealtime, WaitUntil, WaitForEndOfFrame, nested IEnumerator and Coroutine).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,8 +10,6 @@ namespace UnityEngine
     public class YieldInstruction { }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public sealed class WaitForSeconds : YieldInstruction
     {
@@ -39,20 +37,6 @@ namespace UnityEngine
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -129,8 +113,6 @@ namespace UnityEngine
                 if (current is CustomYieldInstruction custom && !custom.keepWaiting)
                     continue;
                 if (current is Coroutine other && other.done)
-                    continue;
-                if (current is AsyncOperation)
                     continue;
                 return;
             }

@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine's small namespaces that src/ names: UnityEngine.EventSystems (UIBehaviour, the UI
-// components' base; no pointer is ever over the UI), UnityEngine.Analytics (custom events are logged),
-// UnityEngine.Serialization, UnityEngine.Assertions and UnityEngine.Networking (src/ only imports these three).
+// Stand-in for the Unity engine's small namespaces that src/ uses: UnityEngine.EventSystems (UIBehaviour, the UI
+// components' base; no pointer is ever over the UI) and UnityEngine.Analytics (custom events are logged).
 using System;
 using System.Collections.Generic;
 
@@ -31,20 +30,4 @@ namespace UnityEngine.Analytics
             Debug.Log("Analytics event " + customEventName);
         }
     }
-}
-
-namespace UnityEngine.Serialization
-{
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
-}
-
-namespace UnityEngine.Assertions
-{
-    public static class Assert { }
-}
-
-namespace UnityEngine.Networking
-{
-    public class UnityWebRequest { }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         [NonSerialized] string objectName;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return instanceId; }
 
@@ -41,8 +40,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Player.Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { Player.Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Player.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Player.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -76,9 +73,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false); }
         public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false); }
 
-        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
         public static Object[] FindObjectsOfType(Type type)
@@ -97,8 +91,6 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
-
     public sealed class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
@@ -112,12 +104,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, true) { }
 
-        public GameObject(string name, params Type[] componentTypes) : this(name, true)
-        {
-            foreach (Type type in componentTypes)
-                AddComponent(type);
-        }
-
         internal GameObject(string name, bool asRoot)
         {
             this.name = name;
@@ -130,8 +116,6 @@ namespace UnityEngine
 
         public Transform transform { get { return rectTransform; } }
         public GameObject gameObject { get { return this; } }
-        public bool activeSelf { get { return activeSelfValue; } }
-        public bool isStatic { get; set; }
 
         public bool activeInHierarchy
         {
@@ -173,9 +157,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
@@ -199,10 +181,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public bool CompareTag(string value) { return tag == value; }
-
-        public void SendMessage(string methodName, object value = null) { Player.SendMessage(this, methodName, value); }
-
         public static GameObject Find(string name)
         {
             string[] path = name.Trim('/').Split('/');
@@ -211,11 +189,6 @@ namespace UnityEngine
                     if (t.name == path[path.Length - 1] && t.gameObject.activeInHierarchy)
                         return t.gameObject;
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.tag == tag);
         }
     }
 
@@ -234,14 +207,11 @@ namespace UnityEngine
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public bool TryGetComponent<T>(out T component) { return owner.TryGetComponent(out component); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-        public bool CompareTag(string value) { return owner.CompareTag(value); }
-        public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -269,8 +239,6 @@ namespace UnityEngine
         [NonSerialized] internal bool started;
         [NonSerialized] internal bool enableCalled;
 
-        public bool useGUILayout { get; set; }
-
         public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
@@ -286,9 +254,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopCoroutine(IEnumerator routine) { Player.StopCoroutines(this, c => c.Routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Player.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(string methodName) { Player.StopCoroutines(this, c => c.methodName == methodName); }
         public void StopAllCoroutines() { Player.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Player.AddInvoke(this, methodName, time, -1f); }

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public bool isTrigger = true;
         public Vector2 offset;
 
         /// <summary>The box in world space; a collider without a size of its own covers its RectTransform.</summary>
@@ -35,28 +34,5 @@ namespace UnityEngine
         }
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 scale = transform.lossyScale;
-                return new Bounds(transform.position + Vector3.Scale(scale, offset), new Vector3(2 * radius * scale.x, 2 * radius * scale.y, 0f));
-            }
-        }
-    }
-
-    public class Rigidbody2D : Component
-    {
-        public bool isKinematic;
-        public Vector2 velocity;
-    }
-
-    public struct ContactFilter2D
-    {
-        public bool useTriggers;
-    }
+    public struct ContactFilter2D { }
 }

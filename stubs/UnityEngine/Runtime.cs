@@ -12,10 +12,7 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
 
         public static float timeScale
@@ -26,7 +23,6 @@ namespace UnityEngine
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             unscaledTime += dt;
             deltaTime = dt * scale;
             time += deltaTime;
@@ -35,7 +31,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
+            time = deltaTime = unscaledTime = 0f;
             frameCount = 0;
             scale = 1f;
         }
@@ -48,15 +44,9 @@ namespace UnityEngine
         /// <summary>When false, Log lines are not printed (warnings and errors still are).</summary>
         public static bool StandInVerbose = true;
 
-        /// <summary>Raised for every error and exception logged; tests use it to see faults the game swallowed.</summary>
-        public static event Action<LogType, string> StandInLogged;
-
-        public static bool isDebugBuild { get { return true; } }
-
         static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
-            StandInLogged?.Invoke(type, text);
             if (type == LogType.Log && !StandInVerbose)
                 return;
             Console.Out.WriteLine((type == LogType.Log ? "" : type.ToString().ToUpperInvariant() + ": ") + text);
@@ -64,20 +54,14 @@ namespace UnityEngine
 
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void Log(object message, Object context) { Write(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
         public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception); }
         public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void Break() { }
     }
 
     public static class PlayerPrefs
@@ -85,7 +69,6 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
         public static void Save() { }
 
@@ -101,29 +84,14 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
-
-    public enum SystemLanguage { English, Czech, German, French, Spanish, Italian, Russian, Portuguese, Chinese, Japanese, Korean, Polish, Unknown }
-
     public static class Application
     {
         /// <summary>The app's version; the host may set it.</summary>
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.example.game";
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static int targetFrameRate { get; set; } = 30;
-        public static string persistentDataPath { get { return System.IO.Path.GetTempPath(); } }
-        public static bool runInBackground { get; set; }
 
         /// <summary>Set when the game asked to quit; the host ends its run then.</summary>
         public static bool StandInQuitRequested { get; private set; }
-
-        /// <summary>The last address the game asked to open.</summary>
-        public static string StandInOpenedUrl { get; private set; }
 
 
         public static void Quit()
@@ -134,7 +102,6 @@ namespace UnityEngine
 
         public static void OpenURL(string url)
         {
-            StandInOpenedUrl = url;
             Debug.Log("Application.OpenURL: " + url);
         }
     }

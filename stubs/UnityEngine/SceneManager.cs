@@ -9,53 +9,37 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool isLoaded { get { return name != null; } }
     }
 
     public enum LoadSceneMode { Single, Additive }
 
     public static class SceneManager
     {
-        static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
+        static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static string pending;
         static Scene active;
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-        /// <summary>Registers the code that builds a scene; the build index is the order of registration.</summary>
+        /// <summary>Registers the code that builds a scene.</summary>
         public static void StandInRegister(string name, Action build)
         {
-            scenes.RemoveAll(s => s.Key == name);
-            scenes.Add(new KeyValuePair<string, Action>(name, build));
+            scenes[name] = build;
         }
-
-        public static int sceneCountInBuildSettings { get { return scenes.Count; } }
 
         public static Scene GetActiveScene() { return active; }
 
         public static void LoadScene(string sceneName) { pending = sceneName; }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { pending = sceneName; }
-        public static void LoadScene(int sceneBuildIndex) { pending = scenes[sceneBuildIndex].Key; }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            pending = sceneName;
-            return new AsyncOperation();
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(scenes[sceneBuildIndex].Key); }
 
         /// <summary>Loads a scene at once (the host's first scene, or a test's).</summary>
         public static void StandInLoadNow(string sceneName)
         {
-            int index = scenes.FindIndex(s => s.Key == sceneName);
-            if (index < 0)
+            if (!scenes.TryGetValue(sceneName, out Action build))
                 throw new ArgumentException("Scene '" + sceneName + "' is not registered.");
             pending = null;
             Player.UnloadScene();
-            active = new Scene { name = sceneName, buildIndex = index };
-            scenes[index].Value();
+            active = new Scene { name = sceneName };
+            build();
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
 

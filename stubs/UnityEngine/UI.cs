@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.UI components: they hold their values, and their UnityEvents
-// (Button.onClick, Toggle/Slider/InputField/ScrollRect.onValueChanged, InputField.onEndEdit) invoke their
+// (Button.onClick, Toggle/Slider/InputField.onValueChanged, InputField.onEndEdit) invoke their
 // listeners. Nothing is drawn; layout rebuilds do nothing.
 using System;
 using UnityEngine.Events;
@@ -18,10 +18,7 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        float fill = 1f;
         public Sprite sprite;
-
-        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
     }
 
     public class Text : MaskableGraphic
@@ -123,26 +120,7 @@ namespace UnityEngine.UI
         public void StandInSubmit() { onEndEdit.Invoke(textValue); }
     }
 
-    public class ScrollRect : UIBehaviour
-    {
-        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-
-        Vector2 position = Vector2.one;
-        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-
-        /// <summary>Where the view is (0..1 each way; beyond it while pulled past an edge); setting it is a scroll.</summary>
-        public Vector2 normalizedPosition
-        {
-            get { return position; }
-            set
-            {
-                if (value == position)
-                    return;
-                position = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-    }
+    public class ScrollRect : UIBehaviour { }
 
     public static class LayoutRebuilder
     {

@@ -52,18 +52,12 @@ namespace UnityEngine.Purchasing
 
         public static CodelessIAPStoreListener Instance { get { return instance ??= new CodelessIAPStoreListener(); } }
 
-        /// <summary>Puts a product in the catalog with its store texts (the host does this; there is no store).</summary>
-        public void StandInAddProduct(string id, string title, string description, string price)
-        {
-            products[id] = new Product { definition = new ProductDefinition(id), metadata = new ProductMetadata(title, description, price) };
-        }
-
-        /// <summary>A product not in the catalog has its id as title and empty description and price.</summary>
+        /// <summary>There is no store catalog: a product has its id as title and empty description and price.</summary>
         public Product GetProduct(string productID)
         {
             string id = productID ?? "";
             if (!products.ContainsKey(id))
-                StandInAddProduct(id, id, "", "");
+                products[id] = new Product { definition = new ProductDefinition(id), metadata = new ProductMetadata(id, "", "") };
             return products[id];
         }
 
@@ -95,10 +89,4 @@ namespace UnityEngine.Purchasing
         /// <summary>What a click on the button does: asks the store to buy productId.</summary>
         public void PurchaseProduct() { CodelessIAPStoreListener.Instance.Purchase(this); }
     }
-}
-
-namespace UnityEngine.Purchasing.Security
-{
-    // src/ only imports this namespace.
-    public interface IPurchaseReceipt { }
 }
