@@ -17,7 +17,7 @@ public class TeamChooserPanel : MenuPanel
     public GameObject TutorialHighLightArrow_GO;
     public Image Banner_Image;
     
-    public override void ShowPanel(MenuPanel lastPanel = null)
+    public override void ShowPanel(MenuPanel lastPanel)
     {
         base.ShowPanel(lastPanel);
     }

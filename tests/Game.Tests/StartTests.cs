@@ -51,6 +51,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PlayerInAGuildAlsoLoadsTheGuildAndItsChat()
+        {
+            const string member = "\"scriptData\": {\"LastLoginDate\": 1717243200000, \"PlayerPortraitId\": \"PORTRAIT_COMMON_1\", \"HeroClass\": \"NONE\"}";
+            using (new TestServer()
+                .Answer("AccountDetailsRequest", Account.Replace("\"Guild\": \"\"", "\"Guild\": \"G1\""))
+                .Answer("GetTeamRequest", "{\"teams\": [{\"teamId\": \"G1\", \"owner\": {\"id\": \"player-0001\", \"displayName\": \"Ayla\", \"online\": true, " + member + "}, "
+                    + "\"members\": [{\"id\": \"p2\", \"displayName\": \"Bo\", \"online\": false, " + member + "}]}], "
+                    + "\"scriptData\": {\"results_Data\": {\"recruitmentType\": \"OPEN\", \"description\": \"\", \"nationality\": \"CZ\", \"promotions\": [{\"id\": \"p2\", \"promotion\": \"JUDGE\"}]}}}")
+                .Answer("ListTeamChatRequest", "{\"messages\": [{\"message\": \"hi\", \"who\": \"Bo\", \"fromId\": \"p2\", \"when\": 1717243100000}]}"))
+            {
+                Session.Start();
+
+                GuildInfo guild = GameInfoManager.instance.PlayerInfo.GuildInfo;
+                Assert.True(GameInfoManager.instance.AllDataLoaded);
+                Assert.Equal("G1", guild.GuildID);
+                Assert.Equal(LegendaryGlobals.GUILD_PROMOTION.JUDGE, guild.GetGuildMember("p2").Promotion);
+                Assert.Equal("hi", Assert.Single(GameInfoManager.instance.GuildChatMessages).Body);
+            }
+        }
+
+        [Fact]
+        public void DeniedLoginShowsTheReasonAndThePlayerId()
+        {
+            using (new TestServer().Answer("DeviceAuthenticationRequest", "{\"error\": {\"loginDenied\": \"MAINTENANCE\", \"playerId\": \"player-0001\"}}"))
+            {
+                string screen = Session.Start().Show();
+
+                Assert.Contains("LoginDeniedMessagePrefab(Clone)/Description_Text: MM_LoginFailed_Maintenance", screen);
+                Assert.Contains("LoginDeniedMessagePrefab(Clone)/PlayerId_Input [input]: player-0001", screen);
+                Assert.False(GameInfoManager.instance.AllDataLoaded);
+            }
+        }
+
+        [Fact]
         public void FailedLoginShowsTheServerErrorAndLoadsNothing()
         {
             using (new TestServer().Answer("DeviceAuthenticationRequest", "{\"error\": {\"DETAILS\": \"UNRECOGNISED\"}}"))
