@@ -42,18 +42,14 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal string methodName;
         internal object waitingFor;
         internal bool done;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         float resumeAt;
 
-        internal IEnumerator Routine { get; }
-
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            Routine = routine;
             stack.Push(routine);
         }
 

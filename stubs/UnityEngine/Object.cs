@@ -247,11 +247,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            IEnumerator routine = (IEnumerator)Player.CallMessage(this, methodName, value, true);
-            Coroutine coroutine = Player.StartCoroutine(this, routine);
-            if (coroutine != null)
-                coroutine.methodName = methodName;
-            return coroutine;
+            return Player.StartCoroutine(this, (IEnumerator)Player.CallMessage(this, methodName, value, true));
         }
 
         public void StopAllCoroutines() { Player.StopCoroutines(this, c => true); }
@@ -260,8 +256,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Player.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Player.CancelInvokes(this, null); }
         public void CancelInvoke(string methodName) { Player.CancelInvokes(this, methodName); }
-        public bool IsInvoking() { return Player.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Player.IsInvoking(this, methodName); }
     }
 
     public class ScriptableObject : Object

@@ -275,21 +275,24 @@ namespace UnityEngine.StandIn
             return found;
         }
 
-        /// <summary>Calls a message by name, as Unity does: a missing method is skipped, an exception is logged.</summary>
-        internal static object CallMessage(MonoBehaviour mb, string name, object arg, bool required)
+        /// <summary>
+        /// Calls a message by name, as Unity does: a missing method is skipped, an exception is logged, and a
+        /// returned routine (IEnumerator Start) runs as a coroutine, unless StartCoroutine asked for it.
+        /// </summary>
+        internal static object CallMessage(MonoBehaviour mb, string name, object arg, bool forCoroutine)
         {
             MethodInfo method = FindMethod(mb.GetType(), name);
             if (method == null)
             {
-                if (required)
-                    Debug.LogError("Method " + name + " not found on " + mb.GetType().Name);
+                if (forCoroutine)
+                    Debug.LogError("Coroutine '" + name + "' couldn't be started on " + mb.GetType().Name);
                 return null;
             }
             object[] args = method.GetParameters().Length == 1 ? new[] { arg } : null;
             try
             {
                 object result = method.Invoke(mb, args);
-                if (result is IEnumerator routine && !(method.ReturnType == typeof(IEnumerator) && required))
+                if (result is IEnumerator routine && !forCoroutine)
                 {
                     StartCoroutine(mb, routine);
                     return null;
@@ -341,11 +344,6 @@ namespace UnityEngine.StandIn
         internal static void CancelInvokes(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == owner && (method == null || i.method == method));
         }
 
         class InvokeEntry
