@@ -118,7 +118,7 @@ namespace Host
             if (field == null || !(field.GetValue(component) is InputField input))
                 throw new ArgumentException("no InputField " + target);
             input.text = text;
-            input.onEndEdit.Invoke(text);
+            input.StandInSubmit();
         }
 
         /// <summary>Every active Text (but empty ones) and InputField: its object's path and its text, in scene order.</summary>
