@@ -250,7 +250,7 @@ namespace UnityEngine
             return Player.StartCoroutine(this, (IEnumerator)Player.CallMessage(this, methodName, value, true));
         }
 
-        public void StopAllCoroutines() { Player.StopCoroutines(this, c => true); }
+        public void StopAllCoroutines() { Player.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time) { Player.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Player.AddInvoke(this, methodName, time, repeatRate); }

@@ -24,7 +24,7 @@ namespace UnityEngine.StandIn
         public static event Action OnUpdate;
 
         /// <summary>Default length of one simulated frame, in seconds.</summary>
-        public const float FrameTime = 1f / 30f;
+        const float FrameTime = 1f / 30f;
 
         public static IEnumerable<GameObject> RootObjects { get { return Roots.ToArray(); } }
 
@@ -44,7 +44,7 @@ namespace UnityEngine.StandIn
                 RunFrame(FrameTime);
         }
 
-        public static void RunFrame(float dt)
+        static void RunFrame(float dt)
         {
             Time.Advance(dt);
 
@@ -147,7 +147,7 @@ namespace UnityEngine.StandIn
                 CallMessage(mb, "OnDisable", null, false);
             }
             if (c is MonoBehaviour owner)
-                coroutines.RemoveAll(co => co.owner == owner);
+                StopCoroutines(owner);
         }
 
         internal static void EnabledChanged(Behaviour b)
@@ -245,7 +245,7 @@ namespace UnityEngine.StandIn
                 if (mb.awoken)
                     CallMessage(mb, "OnDestroy", null, false);
                 behaviours.Remove(mb);
-                coroutines.RemoveAll(co => co.owner == mb);
+                StopCoroutines(mb);
                 invokes.RemoveAll(i => i.owner == mb);
             }
             c.destroyed = true;
@@ -331,9 +331,9 @@ namespace UnityEngine.StandIn
 
         internal static void Finished(Coroutine c) { coroutines.Remove(c); }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> match)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            coroutines.RemoveAll(c => c.owner == owner && match(c));
+            coroutines.RemoveAll(c => c.owner == owner);
         }
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
