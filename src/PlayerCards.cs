@@ -150,8 +150,8 @@ public class PlayerCards
     }
 
     /// <summary>
-    /// Sums each card's raw TotalPower and does not use the weighted formula in
-    /// GetCardStatAfterDeckBonuses, so the result can differ from GetTotalPowerAfterBonuses.
+    /// Sums each card's raw TotalPower, without the deck bonuses of GetCardStatAfterDeckBonuses,
+    /// so the result can differ from GetTotalPowerAfterBonuses.
     /// </summary>
     public int GetTotalPower()
     {
@@ -542,11 +542,21 @@ public class PlayerCards
             }
         }
 
+        /// <summary>
+        /// A base stat of the definition grown by the card's level and rarity: each level adds
+        /// StatMultiplierByLevel of it and each rarity step multiplies that by StatMultiplierByRarity
+        /// more. Attack 100 at level 10, rarity 1, with 0.05 and 0.2: 100 * 1.5 * 1.2 = 180.
+        /// </summary>
+        int GetGrownStat(int _baseStat)
+        {
+            return Mathf.RoundToInt(_baseStat * (1f + (int)Level * CardDefinition.StatMultiplierByLevel) * (1f + (int)Rarity * CardDefinition.StatMultiplierByRarity));
+        }
+
         ObscuredInt TotalAttack
         {
             get
             {
-                return 9999999;
+                return GetGrownStat(CardDefinition.Attack);
 
             }
 
@@ -555,7 +565,7 @@ public class PlayerCards
         {
             get
             {
-                return 9999999;
+                return GetGrownStat(CardDefinition.Health);
             }
 
         }
@@ -563,15 +573,19 @@ public class PlayerCards
         {
             get
             {
-                return 9999999;
+                return GetGrownStat(CardDefinition.Recovery);
             }
 
         }
+        /// <summary>
+        /// The weighting of GetCardStatAfterDeckBonuses without the deck's bonuses:
+        /// (attack*1.5 + health + recovery*10) / 4.
+        /// </summary>
         public ObscuredInt TotalPower
         {
             get
             {
-                return 9999999;
+                return Mathf.RoundToInt((TotalAttack * 1.5f + TotalHealth + TotalRecovery * 10f) / 4f);
             }
         }
 

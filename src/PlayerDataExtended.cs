@@ -63,9 +63,9 @@ public class PlayerDataExtended
 
     public int GetMaxCardCapacity()
     {
-        // The cap is fixed at 9,999,999, so IsCardCapacityExceeded is true only above that many
-        // cards.
-        int _capacity = 9999999; //DEF_MAX_CAPACITY
+        // The server's base size plus one increment for each one bought: 50 + 2 * 10 = 70.
+        int _capacity = GameInfoManager.instance.ServerDefinitions.CardCapacitySize
+            + CardCapacityIncrementBought * GameInfoManager.instance.ServerDefinitions.CardCapacitySizeIncrement;
         return _capacity;
     }
 
