@@ -103,11 +103,20 @@ namespace Host
                     foreach (Dictionary<string, JsonElement> fields in data)
                         assets.Add(Asset(f.FieldType.GetGenericArguments()[0], fields, parent, scope, held));
                 }
-                else if (value is IList list && list.Count == 0 && ListSizes.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int size))
+                else if ((value == null || value is IList { Count: 0 }) && ListSizes.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int size))
                 {
-                    Type element = list is Array ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+                    Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+                    IList list = f.FieldType.IsArray ? Array.CreateInstance(element, size) : (IList)value ?? (IList)Activator.CreateInstance(f.FieldType);
                     for (int i = 0; i < size; i++)
-                        list.Add(Placeholder(f.Name + i, element, parent, scope, held));
+                    {
+                        Object item = Placeholder(f.Name + i, element, parent, scope, held);
+                        held.Add(item);
+                        if (list.IsFixedSize)
+                            list[i] = item;
+                        else
+                            list.Add(item);
+                    }
+                    f.SetValue(owner, list);
                 }
                 else if (value == null)
                     f.SetValue(owner, Loaded(f.FieldType, 0));
@@ -193,14 +202,19 @@ namespace Host
             return null;
         }
 
-        /// <summary>A blank prefab (an asset, not in the scene) carrying the component its users take from it; one a field name.</summary>
+        /// <summary>
+        /// A blank prefab (an asset, not in the scene) carrying the component its users take from it; one a field name.
+        /// The table's component wins over the field's type (a field typed as a base class).
+        /// </summary>
         public static GameObject Prefab(string fieldName, Type component = null)
         {
             if (Prefabs.TryGetValue(fieldName, out GameObject prefab))
                 return prefab;
             prefab = Prefabs[fieldName] = new GameObject(fieldName);
             Player.MakeAsset(prefab);
-            if (component != null || PrefabComponents.TryGetValue(fieldName, out component))
+            if (PrefabComponents.TryGetValue(fieldName, out Type listed))
+                component = listed;
+            if (component != null)
                 FillAll(new List<Component> { prefab.AddComponent(component) });
             return prefab;
         }

@@ -14,7 +14,7 @@ namespace Host
         /// <summary>Prefab fields and the component their users take from an instance.</summary>
         const string Prefabs =
             "AchievementMessage_Prefab=GSAchievementMessageUI AffinityBonusEntryPrefab=AffinityBonusEntryUI "
-            + "AwakenEffectUIPrefab=AwakenEffectUI CampaignMissionUIEntryPrefab=CampaignMissionEntryUI "
+            + "AwakenEffectUIPrefab=AwakenEffectUI CampaignMissionUIEntryPrefab=CampaignMissionEntryUI cellViewPrefab=TrippleCardCellView "
             + "CardReward_Prefab=CardReward ChooseItemEntry_Prefab=ChooseItemOfferEntryUI "
             + "ChooseNameWindow_Prefab=ChooseNameWindow CountryChooserWindowPrefab=CountryChooser "
             + "CountryEntryUI_Prefab=CountryEntryUI CraftItemsRequirements_Prefab=GenericRewardUI "
@@ -58,7 +58,7 @@ namespace Host
             + "VictoryConditionPrefab=EncounterVictoryCondition WorldSlayerBonusEntryPrefab=WorldBossSlayerBonusEntryUI ";
 
         /// <summary>List fields the editor filled with so many objects.</summary>
-        const string Lists = "DecksListUI.DeckPlaces=3 DeckPanel.CardPlaces_GO=5 StarsPanel.Stars_GO=7 StarsPanel.StarsON_GO=7 StarsPanel.StarsOFF_GO=7";
+        const string Lists = "DecksListUI.DeckPlaces=3 DeckPanel.CardPlaces_GO=5 StarsPanel.Stars_GO=7 StarsPanel.StarsON_GO=7 StarsPanel.StarsOFF_GO=7 TrippleCardCellView.cardsCellView=3";
 
         public static void Register()
         {

@@ -44,6 +44,9 @@ public class DeckIntel : MonoBehaviour {
 		// DeckIntelPanel creates a new DeckIntel for every Setup call.
 		foreach(PlayerCards.PlayerCard playerCard in _deck.DeckCards.CardsList)
 		{
+			// Empty slots (NONE) have no definition and add no entry.
+			if(playerCard.CardId == LegendaryGlobals.CARD_ID.NONE)
+				continue;
 			foreach(CardSkillsDefinitions.PassiveSkillDefinition passiveSkill in playerCard.CardDefinition.GetPassiveSkillsWhichAreActiveForEvent(_eventType))
 			{
 				PassiveSkillEntryUI passiveUI = Utils.CreateGameObject<PassiveSkillEntryUI>(PassiveAbilityPrefab, PassivesParent_GO.transform, false);
