@@ -4,6 +4,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 
 namespace Host
 {
@@ -68,6 +69,7 @@ namespace Host
             foreach (string pair in Lists.Split(' '))
                 SceneBuilder.ListSizes[pair.Split('=')[0]] = int.Parse(pair.Split('=')[1]);
             SceneBuilder.Values["SwipePanel.MaxIndexCount"] = 3;
+            SceneBuilder.LeftEmpty.Add("PlayerProfilePanel.EditPlayerProfileWindow_Temp");
             SceneManager.StandInRegister(ImmortalUIManager.MAIN_MENU_SCENE_NAME, BuildMainMenu);
             SceneManager.StandInRegister(ImmortalUIManager.BATTLE_SCENE_NAME, BuildBattle);
         }
@@ -91,6 +93,8 @@ namespace Host
             }
             scene.Root("MainMenu", typeof(MainMenuManager), typeof(QuestsMenuManager));
             scene.Activate();
+            // Nothing in the game spawns the class teaser: it stands on the home panel and sets itself up when home first shows.
+            Object.Instantiate(SceneBuilder.Prefab("ChooseClassTeaserWindow", typeof(ChooseClassTeaserWindow)), MainMenuManager.instance.StoreWindow.Canvas_GO.transform);
         }
 
         static void BuildBattle()

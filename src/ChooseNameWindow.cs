@@ -66,10 +66,15 @@ public class ChooseNameWindow : MonoBehaviour
 
 
     /// <summary>
-    /// Marks the tutorial step finished and copies the field into local player info before closing.
+    /// Once the server took the name, marks the tutorial step finished and copies the field into
+    /// local player info before closing. A refused name leaves the window open.
     /// </summary>
     private void OnNameChanged(bool result)
     {
+        if (!result)
+        {
+            return;
+        }
         TutorialManager.instance.GetTutorialPart(TUTORIAL_PART_ID.CHOOSE_YOUR_NAME).MarkAsFinished();
         ImmortalUIManager.instance.NotificationPanel.Show("Name change successful!", (int)NOTIFICATION_TYPE.ERROR);
 

@@ -126,6 +126,14 @@ public class ImmortalUIManager : MonoBehaviour
         MainMenuManager.instance.StoreWindow.ShowPanel(null);
     }
 
+    /// <summary>
+    /// The top bar's portrait: the player's own profile.
+    /// </summary>
+    public void PlayerProfileButton_Clicked()
+    {
+        PlayerProfilePanel.SetAndShowPanel(GameInfoManager.instance.PlayerInfo, ActivePanel);
+    }
+
     public void CardsButton_Clicked()
     {
         ActiveMainPanelType = TRANSITION_TYPE.OPEN_CARDS;

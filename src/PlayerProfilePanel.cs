@@ -99,8 +99,8 @@ public class PlayerProfilePanel : MenuPanel {
         }
      
         // If either part is missing, the panel stays hidden until the server fetch completes and
-        // the callback shows it.
-        if(PlayerInfo.PlayerDataExtended == null || PlayerInfo.GuildInfo == null) {
+        // the callback shows it. A player without a guild has no guild part to miss.
+        if(PlayerInfo.PlayerDataExtended == null || (PlayerInfo.GuildInfo == null && PlayerInfo.PlayerDataExtended.GuildId != string.Empty)) {
             Debug.Log("PlayerInfo.PlayerDataExtended je NULL jdu ho ziskat");
             PlayerInfo.GetAllInfoFromGS(OnGetAllInfoFromGS);     
         }
@@ -135,7 +135,13 @@ public class PlayerProfilePanel : MenuPanel {
     }
 
     public void ChangeName(string _name) {
-        GameSparksManager.instance.ChangeName(_name);
+        // Once the server took the name, it shows here and on the top bar.
+        GameSparksManager.instance.ChangeName(_name, result => {
+            if(result) {
+                GameInfoManager.instance.PlayerInfo.PlayerName = _name;
+                PlayeName_Text.text = _name;
+            }
+        });
     }
 
     public override void ShowPanel(MenuPanel lastPanel) {

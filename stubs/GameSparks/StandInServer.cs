@@ -1,6 +1,7 @@
 // Stand-in for the GameSparks server: answers each request with the JSON file named after its event key or
 // request type (event_GetGameDefinitions.json, DeviceAuthenticationRequest.json) from the server folder;
-// a request with no file gets an error. Replies arrive on the next frame, in request order.
+// a file also named after one of the request's values answers that request only (event_GetPlayerDataOther.p2.json
+// for the player p2); a request with no file gets an error. Replies arrive on the next frame, in request order.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,6 +39,9 @@ namespace GameSparks.Core
         {
             Sent.Add((name, request.JSON));
             string file = Path.Combine(Folder, name + ".json");
+            foreach (object value in request.BaseData.Values)
+                if (value is string s && File.Exists(Path.Combine(Folder, name + "." + s + ".json")))
+                    file = Path.Combine(Folder, name + "." + s + ".json");
             string json = File.Exists(file) ? File.ReadAllText(file)
                 : "{\"error\": {\"standIn\": \"no answer file " + name + ".json\"}}";
             return new GSRequestData(json);

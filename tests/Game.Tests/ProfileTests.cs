@@ -1,0 +1,172 @@
+using System.Linq;
+using GameSparks.Core;
+using Host;
+using LegendaryGlobals;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Jobs "choose a name", "edit the profile" and "view a player's profile", through the host's scenes and loop.</summary>
+    [Collection("game")]
+    public class ProfileTests
+    {
+        static PlayerDataExtended Me => GameInfoManager.instance.PlayerInfo.PlayerDataExtended;
+
+        static string Sent(string name) => GS.StandInSent.Last(s => s.Name == name).Json;
+
+        [Fact]
+        public void ChosenNameShowsOnTheTopBarAndTheProfile()
+        {
+            using (new TestServer())
+            {
+                Session session = Session.Start();
+                session.Execute("type ChooseNameWindow.PlayerName Robert");
+                session.Execute("click ChooseNameWindow.OkButtonClicked");
+                session.Execute("click ImmortalUIManager.PlayerProfileButton_Clicked");
+                string named = session.Show();
+                session.Execute("click PlayerProfilePanel.ChangeName Roberta");
+                string renamed = session.Show();
+
+                Assert.Contains("\"displayName\":\"Robert\"", GS.StandInSent.First(s => s.Name == "ChangeUserDetailsRequest").Json);
+                Assert.Contains("ImmortalUI/PlayerName_Text: Robert", named);
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayeName_Text: Robert", named);
+                Assert.DoesNotContain("ChooseNameWindow", named);
+                Assert.True(TutorialManager.instance.IsPartFinished(TUTORIAL_PART_ID.CHOOSE_YOUR_NAME));
+                Assert.Contains("ImmortalUI/PlayerName_Text: Roberta", renamed);
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayeName_Text: Roberta", renamed);
+            }
+        }
+
+        [Fact]
+        public void RefusedNameShowsTheWindowsMessageAndSendsNothing()
+        {
+            using (new TestServer())
+            {
+                Session session = Session.Start();
+                session.Execute("type ChooseNameWindow.PlayerName Admin");
+                session.Execute("click ChooseNameWindow.OkButtonClicked");
+                string screen = session.Show();
+
+                Assert.Contains("Message_Text: Invalid player name! Choose different one, please", screen);
+                Assert.Contains("ChooseNameWindow_Prefab(Clone)/PlayerName [input]: Admin", screen);
+                Assert.DoesNotContain(GS.StandInSent, s => s.Name == "ChangeUserDetailsRequest");
+            }
+        }
+
+        [Fact]
+        public void NameTheServerRefusesIsNotTaken()
+        {
+            using (new TestServer().Answer("ChangeUserDetailsRequest", "{\"error\": {\"DISPLAY_NAME\": \"TAKEN\"}}"))
+            {
+                Session session = Session.Start();
+                session.Execute("type ChooseNameWindow.PlayerName Robert");
+                session.Execute("click ChooseNameWindow.OkButtonClicked");
+                string screen = session.Show();
+
+                Assert.Contains("Message_Text: SERVER ERROR: DISPLAY_NAME : TAKEN", screen);
+                Assert.Contains("ImmortalUI/PlayerName_Text: Guest", screen);
+                Assert.Contains("ChooseNameWindow_Prefab(Clone)/PlayerName [input]: Robert", screen);
+                Assert.False(TutorialManager.instance.IsPartFinished(TUTORIAL_PART_ID.CHOOSE_YOUR_NAME));
+            }
+        }
+
+        [Fact]
+        public void EditedProfileIsSavedAndShown()
+        {
+            using (new TestServer().Answer("event_GetItems", "{\"scriptData\": {\"results_data\": [{\"items\": [{\"itemId\": \"PORTRAIT_COMMON_1\", \"count\": 1}, {\"itemId\": \"PORTRAIT_COMMON_2\", \"count\": 1}]}]}}"))
+            {
+                Session session = Session.Start();
+                session.Execute("click ImmortalUIManager.PlayerProfileButton_Clicked");
+                session.Execute("click PlayerProfilePanel.EditPlayerProfileClicked");
+                bool classOffered = ImmortalUIManager.instance.PlayerProfilePanel.EditPlayerProfileWindow_Temp.ChooseClass_GO.activeInHierarchy;
+                session.Execute("click EditPlayerProfileWindow.ChangePortraitClicked");
+                session.Execute("click PortraitEntryUI#2.ButtonClicked");
+                session.Execute("click EditPlayerProfileWindow.ChangeCountryClicked");
+                session.Execute("click CountryEntryUI#2.ButtonClicked");
+                session.Execute("type EditPlayerProfileWindow.Bio_Input Dragons beware.");
+                session.Execute("click EditPlayerProfileWindow.OnBioEdited");
+                session.Execute("click EditPlayerProfileWindow.NextGuildInviteType true");
+                session.Execute("click EditPlayerProfileWindow.SaveChangesClicked");
+                string screen = session.Show();
+
+                Assert.False(classOffered);
+                Assert.EndsWith("\"eventKey\":\"event_SavePlayerProfile\",\"playerPortrait\":\"PORTRAIT_COMMON_2\",\"playerBio\":\"Dragons beware.\","
+                    + "\"playerCountry\":\"CZ\",\"guildInviteType\":\"NO_GUILD_INVITES\",\"heroClass\":\"NONE\"}", Sent("event_SavePlayerProfile"));
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayerBio_Text: Dragons beware.", screen);
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayerCountry_Text: Czech Republic", screen);
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/GuildInvites_Text: NO_GUILD_INVITES", screen);
+                Assert.DoesNotContain("EditPlayerWindowPrefab", screen);
+                Assert.Equal("PORTRAIT_COMMON_2", ImmortalUIManager.instance.PlayerProfilePanel.PlayerPortrait_Image.sprite.name);
+                Assert.Equal(ITEM_ID.PORTRAIT_COMMON_2, Me.PlayerPortraitId);
+            }
+        }
+
+        [Fact]
+        public void ClassTeaserOpensTheClassChoiceOnceTheRankIsReached()
+        {
+            using (TestServer server = new TestServer())
+            {
+                server.Answer("event_GetPlayerDataOther", server.Read("event_GetPlayerDataOther").Replace("\"xp\": 0", "\"xp\": 50"));
+                Session session = Session.Start();
+                string teaser = session.Show();
+                session.Execute("click ChooseClassTeaserWindow.ContinueClicked");
+                bool classOffered = ImmortalUIManager.instance.PlayerProfilePanel.EditPlayerProfileWindow_Temp.ChooseClass_GO.activeInHierarchy;
+                session.Execute("click HeroClassEntryUI#3.ButtonClicked");
+                session.Execute("click EditPlayerProfileWindow.SaveChangesClicked");
+                string screen = session.Show();
+
+                Assert.Contains("ChooseClassTeaserWindow(Clone)/Description_Text: Choose Class!", teaser);
+                Assert.True(classOffered);
+                Assert.Contains("\"heroClass\":\"MAGE\"", Sent("event_SavePlayerProfile"));
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/HeroClass_Text: HeroClass/MAGE", screen);
+                Assert.Equal(HERO_CLASS.MAGE, Me.HeroClass);
+            }
+        }
+
+        [Fact]
+        public void ClassTeaserBelowTheRankOnlyCloses()
+        {
+            using (new TestServer())
+            {
+                Session session = Session.Start();
+                string teaser = session.Show();
+                session.Execute("click ChooseClassTeaserWindow.ContinueClicked");
+                string screen = session.Show();
+
+                Assert.Contains("ChooseClassTeaserWindow(Clone)/Description_Text: Term/ClassTeaserDesc", teaser);
+                Assert.DoesNotContain("ChooseClassTeaserWindow", screen);
+                Assert.DoesNotContain("HeroClassChooserWindow", screen);
+                Assert.DoesNotContain("PlayerProfilePanel", screen);
+            }
+        }
+
+        [Fact]
+        public void GuildMembersRowShowsThatPlayersProfile()
+        {
+            const string member = "\"scriptData\": {\"LastLoginDate\": 1717243200000, \"PlayerPortraitId\": \"PORTRAIT_COMMON_1\", \"HeroClass\": \"NONE\"}";
+            using (TestServer server = new TestServer())
+            {
+                server.Answer("AccountDetailsRequest", server.Read("AccountDetailsRequest").Replace("\"Guild\": \"\"", "\"Guild\": \"Dragons\""))
+                    .Answer("GetTeamRequest", "{\"teams\": [{\"teamId\": \"Dragons\", \"owner\": {\"id\": \"p2\", \"displayName\": \"Bo\", \"online\": true, " + member + "}, "
+                        + "\"members\": [{\"id\": \"player-0001\", \"displayName\": \"Guest\", \"online\": true, " + member + "}]}], "
+                        + "\"scriptData\": {\"results_Data\": {\"recruitmentType\": \"OPEN\", \"description\": \"\", \"nationality\": \"CZ\", "
+                        + "\"promotions\": [{\"id\": \"p2\", \"promotion\": \"GUILDMASTER\"}, {\"id\": \"player-0001\", \"promotion\": \"SOLDIER\"}]}}}")
+                    .Answer("ListTeamChatRequest", "{\"messages\": []}");
+                Session session = Session.Start();
+                session.Execute("click ImmortalUIManager.GuildButton_Clicked");
+                session.Execute("click GuildChatPanel.GuildInfoButtonClicked");
+                session.Execute("click GuildmemberEntryUI.Button_Clicked");
+                string screen = session.Show();
+
+                Assert.Contains("\"playerID\":\"p2\"", Sent("event_GetPlayerDataOther"));
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayeName_Text: Bo", screen);
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayerRank_Text: RANK 10", screen);
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayerCountry_Text: United Kingdom", screen);
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/HeroClass_Text: HeroClass/WARRIOR", screen);
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/GuildName_Text: Dragons", screen);
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/GuildPromotion_Text: GuildPromotion/GUILDMASTER", screen);
+                Assert.Equal("PORTRAIT_COMMON_2", ImmortalUIManager.instance.PlayerProfilePanel.PlayerPortrait_Image.sprite.name);
+            }
+        }
+    }
+}
