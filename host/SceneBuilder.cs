@@ -190,6 +190,8 @@ namespace Host
                 if (existing != null || type.IsAbstract)
                     return existing;
                 Component made = Child(name, parent).AddComponent(type);
+                if (made is I2.Loc.Localize)
+                    made.gameObject.AddComponent<UnityEngine.UI.Text>(); // a Localize sits on the text it localizes
                 scope.Add(made);
                 return made;
             }

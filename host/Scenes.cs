@@ -95,6 +95,10 @@ namespace Host
             scene.Activate();
             // Nothing in the game spawns the class teaser: it stands on the home panel and sets itself up when home first shows.
             Object.Instantiate(SceneBuilder.Prefab("ChooseClassTeaserWindow", typeof(ChooseClassTeaserWindow)), MainMenuManager.instance.StoreWindow.Canvas_GO.transform);
+            // The editor placed the quest lists inside the quests panel.
+            QuestsMenuManager quests = QuestsMenuManager.instance;
+            foreach (GameObject list in new[] { quests.DungeonsList_GO, quests.GoodieTimersList_GO })
+                list.transform.SetParent(quests.QuestsPanel.Canvas_GO.transform, false);
         }
 
         static void BuildBattle()

@@ -143,8 +143,16 @@ public class GoodieTimers
             }
         }
 
+        /// <summary>
+        /// A start the server refused arrives as DateTime.MinValue and changes nothing.
+        /// </summary>
         private void OnGoodieTimerStarted(DateTime _startTime)
         {
+            if (_startTime == DateTime.MinValue)
+            {
+                return;
+            }
+
             GameInfoManager.instance.PlayerCurrecy.SubVC(Definition.PriceType,Definition.Price);
             StartTime = GameInfoManager.instance.ServerTime.GetSoftTime();
 

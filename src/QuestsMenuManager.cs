@@ -45,6 +45,7 @@ public class QuestsMenuManager : MonoBehaviour
     /// </summary>
     public void QuestsButton_Clicked()
     {
+        FinishTutorialPart(LegendaryGlobals.TUTORIAL_PART_ID.CLICK_ON_QUESTS);
         ImmortalUIManager.instance.ActiveMainPanelType = ImmortalUIManager.TRANSITION_TYPE.NONE;
         RefreshQuests();
         QuestsPanel.ShowPanel(MainMenuManager.instance.StoreWindow);
@@ -73,7 +74,22 @@ public class QuestsMenuManager : MonoBehaviour
 
     public void CampaignButton_Clicked()
     {
+        FinishTutorialPart(LegendaryGlobals.TUTORIAL_PART_ID.CLICK_ON_CAMPAIGNS);
         CampaignPanel.ShowPanel(ImmortalUIManager.instance.ActivePanel);
+    }
+
+    /// <summary>
+    /// The tutorial step of a quest button is done when it is the one to do; its hint gives way to
+    /// the next step's.
+    /// </summary>
+    void FinishTutorialPart(LegendaryGlobals.TUTORIAL_PART_ID partId)
+    {
+        TutorialPart tutorialPart = TutorialManager.instance.GetTutorialPart(partId);
+        if (tutorialPart.IsAvailable)
+        {
+            tutorialPart.MarkAsFinished();
+            TutorialManager.instance.CheckToShowTutorialMessage();
+        }
     }
 
     public void EncountersButton_Clicked()

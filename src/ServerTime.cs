@@ -129,6 +129,9 @@ public class ServerTime : MonoBehaviour {
         // TimePassedForNextEnergy is in milliseconds. For example, 120000 already passed puts the
         // next energy 3 min ahead.
         EnergyStartingTime = this.GetSoftTime().AddMinutes(5).AddMilliseconds(-TimePassedForNextEnergy);
+        // From the server's time on the trigger is armed, so energy already due (300000 ms passed)
+        // is raised at the next check.
+        TriggerEnergyGainedTriggered = false;
     }
 
     public void RefreshHardTimeFromServer()

@@ -1,7 +1,9 @@
 // Stand-in for the GameSparks server: answers each request with the JSON file named after its event key or
-// request type (event_GetGameDefinitions.json, DeviceAuthenticationRequest.json) from the server folder;
-// a file also named after one of the request's values answers that request only (event_GetPlayerDataOther.p2.json
-// for the player p2); a request with no file gets an error. Replies arrive on the next frame, in request order.
+// request type (event_GetGameDefinitions.json, DeviceAuthenticationRequest.json) from the server folder,
+// or from the default folder where another folder has no such file (so a player's folder holds only what
+// differs); a file also named after one of the request's values answers that request only
+// (event_GetPlayerDataOther.p2.json for the player p2); a request with no file gets an error. Replies
+// arrive on the next frame, in request order.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,6 +41,8 @@ namespace GameSparks.Core
         {
             Sent.Add((name, request.JSON));
             string file = Path.Combine(Folder, name + ".json");
+            if (!File.Exists(file))
+                file = Path.Combine(FindDefault(), name + ".json");
             foreach (object value in request.BaseData.Values)
                 if (value is string s && File.Exists(Path.Combine(Folder, name + "." + s + ".json")))
                     file = Path.Combine(Folder, name + "." + s + ".json");
