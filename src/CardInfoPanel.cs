@@ -181,6 +181,11 @@ public class CardInfoPanel : MenuPanel
 
     public void Evolve_Clicked()
     {
+        if (TutorialManager.instance.GetTutorialPart(LegendaryGlobals.TUTORIAL_PART_ID.CLICK_ON_EVOLVE).IsAvailable == true)
+        {
+            TutorialManager.instance.GetTutorialPart(LegendaryGlobals.TUTORIAL_PART_ID.CLICK_ON_EVOLVE).MarkAsFinished();
+        }
+
         MainMenuManager.instance.EvolveWindow.SetupPanel(CardInfo);
         MainMenuManager.instance.EvolveWindow.ShowPanel(this);
     }

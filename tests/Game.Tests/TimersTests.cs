@@ -173,6 +173,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EvolveButtonFinishesItsTutorialStepSoTheEvolveOneOpens()
+        {
+            using (TestServer server = new TestServer())
+            {
+                string parts = string.Join(", ", Array.ConvertAll(Array.FindAll(TutorialManager.PartsOrder, p => p < TUTORIAL_PART_ID.CLICK_ON_EVOLVE),
+                    p => "{\"partId\": \"" + p + "\", \"isFinished\": true}"));
+                server.Answer("event_GetPlayerDataOther", PlayerData(server, NoTutorial, "\"tutorialParts\": [" + parts + "]"));
+                Session session = Session.Start();
+                session.Execute("click HeroCardMediumUI.CardClicked");
+                session.Execute("click CardInfoPanel.Evolve_Clicked");
+
+                Assert.Contains(GS.StandInSent, s => s.Name == "event_TutorialPartFinished" && s.Json.Contains("CLICK_ON_EVOLVE"));
+                Assert.True(TutorialManager.instance.GetTutorialPart(TUTORIAL_PART_ID.FINISH_EVOLVE).IsAvailable);
+            }
+        }
+
+        [Fact]
         public void ServerMessagesAreShownByWhatTheyAreHandedTo()
         {
             using (TestServer server = new TestServer())
