@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Object = UnityEngine.Object;
@@ -28,6 +29,9 @@ namespace Host
         /// <summary>Other values ("Type.Field") set in the editor.</summary>
         public static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 
+        /// <summary>Objects the editor placed under a component's object (a panel's canvas) that no field references.</summary>
+        public static readonly Dictionary<Type, Type[]> Placed = new Dictionary<Type, Type[]>();
+
         /// <summary>ScriptableObject assets by list field ("Type.Field"): each one's field values, from the shipped data file.</summary>
         public static readonly Dictionary<string, List<Dictionary<string, JsonElement>>> Assets =
             JsonSerializer.Deserialize<Dictionary<string, List<Dictionary<string, JsonElement>>>>(
@@ -36,6 +40,7 @@ namespace Host
         /// <summary>The prefabs made so far, by field name.</summary>
         public static readonly Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
 
+        static readonly JsonSerializerOptions EnumNames = new JsonSerializerOptions { Converters = { new JsonStringEnumConverter() } };
         static readonly Assembly standIns = typeof(Object).Assembly;
         readonly List<GameObject> roots = new List<GameObject>();
         readonly List<Component> unit = new List<Component>();
@@ -90,6 +95,8 @@ namespace Host
             foreach (FieldInfo f in SerializedFields(owner.GetType()))
             {
                 object value = f.GetValue(owner);
+                if (value == null && typeof(IList).IsAssignableFrom(f.FieldType) && !f.FieldType.IsArray)
+                    f.SetValue(owner, value = Loaded(f.FieldType, 0));
                 if (Values.TryGetValue(f.DeclaringType.Name + "." + f.Name, out object set))
                     f.SetValue(owner, set);
                 else if (typeof(Object).IsAssignableFrom(f.FieldType))
@@ -121,6 +128,9 @@ namespace Host
                 else if (value == null)
                     f.SetValue(owner, Loaded(f.FieldType, 0));
             }
+            if (Placed.TryGetValue(owner.GetType(), out Type[] placed))
+                foreach (Type t in placed)
+                    scope.Add(Child(t.Name, parent).AddComponent(t));
         }
 
         /// <summary>A ScriptableObject asset with the given field values; its other references are placeholders.</summary>
@@ -130,7 +140,7 @@ namespace Host
             foreach (FieldInfo f in SerializedFields(type))
             {
                 if (fields.TryGetValue(f.Name, out JsonElement v))
-                    f.SetValue(asset, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v.GetString()) : v.Deserialize(f.FieldType));
+                    f.SetValue(asset, v.Deserialize(f.FieldType, EnumNames));
                 else if (typeof(Object).IsAssignableFrom(f.FieldType))
                     f.SetValue(asset, Placeholder(f, parent, scope, held));
             }
@@ -174,8 +184,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The scene's object of a game type at the top of the scene (a manager, a panel) is reused, unless another
-        /// field of the same owner holds it already; else a new child.
+        /// The scene's one object of a game type at the top of the scene (a manager, a panel) is reused, unless another
+        /// field of the same owner holds it already; else (none, or several, as the top bar's labels) a new child.
         /// </summary>
         static Object Placeholder(string name, Type type, Transform parent, List<Component> scope, List<Object> held)
         {
@@ -185,8 +195,9 @@ namespace Host
                 return Child(name, parent).transform;
             if (typeof(Component).IsAssignableFrom(type))
             {
-                Component existing = scope.FirstOrDefault(c => c.GetType() == type && type.Assembly != standIns && !held.Contains(c)
-                    && (c.transform.parent == null || c.transform.parent.parent == null));
+                Component[] top = scope.Where(c => c.GetType() == type && type.Assembly != standIns
+                    && (c.transform.parent == null || c.transform.parent.parent == null)).ToArray();
+                Component existing = top.Length == 1 && !held.Contains(top[0]) ? top[0] : null;
                 if (existing != null || type.IsAbstract)
                     return existing;
                 Component made = Child(name, parent).AddComponent(type);

@@ -3,6 +3,8 @@
 // placeholders (see SceneBuilder).
 using System;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 
@@ -56,10 +58,16 @@ namespace Host
             + "RequestedItemPrefab=GenericRewardUI RewardPackButtonPrefab=RewardPackButtonUI RewardPrefab=GenericRewardUI "
             + "Reward_Prefab=GenericRewardUI StoreItemEntry_Prefab=StoreItemEntryUI "
             + "TooManyHeroesWindowPrefab=TooManyHereoesWindow TreasureRewardsUIPrefab=TreasureRewardsUI "
-            + "VictoryConditionPrefab=EncounterVictoryCondition WorldSlayerBonusEntryPrefab=WorldBossSlayerBonusEntryUI ";
+            + "VCLabelPrefab=VC_Label VictoryConditionPrefab=EncounterVictoryCondition WorldSlayerBonusEntryPrefab=WorldBossSlayerBonusEntryUI ";
 
         /// <summary>List fields the editor filled with so many objects.</summary>
-        const string Lists = "DecksListUI.DeckPlaces=3 DeckPanel.CardPlaces_GO=5 StarsPanel.Stars_GO=7 StarsPanel.StarsON_GO=7 StarsPanel.StarsOFF_GO=7 TrippleCardCellView.cardsCellView=3";
+        const string Lists = "DecksListUI.DeckPlaces=3 PackOpeningEffect.CardPlaces=5 DeckPanel.CardPlaces_GO=5 StarsPanel.Stars_GO=7 StarsPanel.StarsON_GO=7 StarsPanel.StarsOFF_GO=7 TrippleCardCellView.cardsCellView=3";
+
+        /// <summary>Objects the editor placed under a panel (or object) that no field references.</summary>
+        const string Placed = "ShopPanel=ShopItemUI,ShopItemUI,InappDealWindow InappDealWindow=Purchasing.IAPButton StorePanel=PromoDealsTab";
+
+        /// <summary>The store's products behind the shop rows' and the in-app deal's buttons, in that order.</summary>
+        const string Products = "gems_500 gems_1200 gems_10000_deal";
 
         public static void Register()
         {
@@ -68,6 +76,8 @@ namespace Host
                 SceneBuilder.PrefabComponents[pair.Split('=')[0]] = FindType(pair.Split('=')[1]);
             foreach (string pair in Lists.Split(' '))
                 SceneBuilder.ListSizes[pair.Split('=')[0]] = int.Parse(pair.Split('=')[1]);
+            foreach (string pair in Placed.Split(' '))
+                SceneBuilder.Placed[FindType(pair.Split('=')[0])] = Array.ConvertAll(pair.Split('=')[1].Split(','), FindType);
             SceneBuilder.Values["SwipePanel.MaxIndexCount"] = 3;
             SceneBuilder.LeftEmpty.Add("PlayerProfilePanel.EditPlayerProfileWindow_Temp");
             SceneManager.StandInRegister(ImmortalUIManager.MAIN_MENU_SCENE_NAME, BuildMainMenu);
@@ -86,7 +96,8 @@ namespace Host
         static void BuildMainMenu()
         {
             SceneBuilder scene = new SceneBuilder();
-            if (GameInfoManager.instance == null)
+            bool first = GameInfoManager.instance == null;
+            if (first)
             {
                 scene.Root("GameManager", typeof(GameSparksManager), typeof(GameInfoManager), typeof(ServerTime), typeof(EventInfo), typeof(SceneTransportData));
                 scene.Root("ImmortalUI", typeof(ImmortalUIManager), typeof(TutorialManager), typeof(AssetManager), typeof(CardManager), typeof(AudioManager), typeof(ImageManager));
@@ -99,6 +110,26 @@ namespace Host
             QuestsMenuManager quests = QuestsMenuManager.instance;
             foreach (GameObject list in new[] { quests.DungeonsList_GO, quests.GoodieTimersList_GO })
                 list.transform.SetParent(quests.QuestsPanel.Canvas_GO.transform, false);
+            if (first)
+                WireShop(ImmortalUIManager.instance.ShopPanel);
+        }
+
+        /// <summary>The editor's wiring of the shop: each IAP button's product and its purchase events to its row's panel or window.</summary>
+        static void WireShop(ShopPanel shop)
+        {
+            string[] products = Products.Split(' ');
+            ShopItemUI[] rows = shop.GetComponentsInChildren<ShopItemUI>(true);
+            for (int i = 0; i < rows.Length; i++)
+                Wire(rows[i].InappButton, products[i], shop.OnItemPurchased, shop.OnPurchaseFailed);
+            InappDealWindow deal = shop.GetComponentInChildren<InappDealWindow>(true);
+            Wire(deal.GetComponentInChildren<IAPButton>(true), products[rows.Length], deal.OnItemPurchased, deal.OnPurchaseFailed);
+        }
+
+        static void Wire(IAPButton button, string productId, UnityAction<Product> completed, UnityAction<Product, PurchaseFailureReason> failed)
+        {
+            button.productId = productId;
+            button.onPurchaseComplete.AddListener(completed);
+            button.onPurchaseFailed.AddListener(failed);
         }
 
         static void BuildBattle()

@@ -715,8 +715,7 @@ public partial class GameSparksManager : MonoBehaviour
             Debug.Log("Pack opened!" + response.JSONString);
 
             // Rewards are parsed the same way as in OpenCardPackCallback, with a missing rarity
-            // becoming 0. The caller gets only the items, so a failed purchase shows up as an
-            // empty GameItems.
+            // becoming 0. The caller gets only the items; a failed purchase reaches it as null.
             List<GSData> _CardsInPackData = response.ScriptData.GetGSDataList("rewards_list");
             int cardRarity = 0;
             foreach (GSData item in _CardsInPackData)
@@ -741,7 +740,7 @@ public partial class GameSparksManager : MonoBehaviour
         }
         if (OnPurchaseStoreItem != null)
         {
-            OnPurchaseStoreItem(itemsInfo);
+            OnPurchaseStoreItem(response.HasErrors ? null : itemsInfo);
         }
     }
     #endregion

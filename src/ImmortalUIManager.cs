@@ -175,8 +175,13 @@ public class ImmortalUIManager : MonoBehaviour
         InboxPanel.ShowPanel(MainMenuManager.instance.StoreWindow);
     }
 
+    /// <summary>
+    /// The store's currency labels are found under the panel's canvas, so the canvas is on while
+    /// the store is set up.
+    /// </summary>
     public void ShowGameStore(STORE_ID storeId)
     {
+        GameStorePanel.Canvas_GO.SetActive(true);
         GameStorePanel.Setup(storeId);
         GameStorePanel.ShowPanel(ActivePanel);
     }

@@ -1,9 +1,10 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows one reward pack: its current tier, price and possible rewards, and the button that opens
-/// it in the OpenPacksPanel.
+/// Shows one reward pack: its current tier, price, featured reward and possible rewards, and the
+/// button that opens it in the OpenPacksPanel.
 /// </summary>
 public class PackInfoPanel : MenuPanel
 {
@@ -16,6 +17,7 @@ public class PackInfoPanel : MenuPanel
     public GameObject GuaranteedRewards_GO;
     public GameObject RandomRewards_GO;
     public GameObject Reward_Prefab;
+    public RewardTeaser RewardTeaser;
 
     LegendaryGlobals.REWARD_PACK_ID PackId;
 
@@ -45,11 +47,15 @@ public class PackInfoPanel : MenuPanel
         Price_Image.sprite = AssetManager.instance.ImageManager.GetVCIcon(pack.CurrencyType);
         Portrait_Image.sprite = pack.RewardPackUI.Portrait_Image;
 
+        // The tier may feature its first guaranteed reward instead of the pack's teaser; only
+        // RandomRewardsToShow of the random rewards are listed.
+        Utils.DestroyAllChildren(RewardTeaser.FeaturedRewardPlace.transform);
+        RewardTeaser.Setup(tier.FeatureFirstGuarateedCard ? tier.RewardsGuaranteed[0] : pack.TeaserReward);
         Utils.DestroyAllChildren(GuaranteedRewards_GO.transform);
         foreach (GameItems.GameItem item in tier.RewardsGuaranteed)
             Utils.CreateGameObject<GenericRewardUI>(Reward_Prefab, GuaranteedRewards_GO.transform).Item = item;
         Utils.DestroyAllChildren(RandomRewards_GO.transform);
-        foreach (GameItems.GameItem item in tier.RewardsRandom)
+        foreach (GameItems.GameItem item in tier.RewardsRandom.Take(tier.RandomRewardsToShow))
             Utils.CreateGameObject<GenericRewardUI>(Reward_Prefab, RandomRewards_GO.transform).Item = item;
 
         Open_Button.interactable = pack.IsPackAvailable;
