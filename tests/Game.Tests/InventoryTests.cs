@@ -161,9 +161,7 @@ namespace Game.Tests
         {
             using (TestServer server = new TestServer())
             {
-                server.Answer("event_GetGameDefinitions", server.Read("event_GetGameDefinitions").Replace("\"dailyStagedRewards_data\": []",
-                        "\"dailyStagedRewards_data\": [{\"id\": \"SPRING_REWARDS\", \"durationDays\": 7}]"))
-                    .Answer("event_GetPlayerDataOther", server.Read("event_GetPlayerDataOther").Replace("\"xp\": 0", "\"xp\": 50")
+                server.Answer("event_GetPlayerDataOther", server.Read("event_GetPlayerDataOther").Replace("\"xp\": 0", "\"xp\": 50")
                         .Replace("\"dailyStagedRewards\": []", "\"dailyStagedRewards\": [{\"dailyStageRewardId\": \"SPRING_REWARDS\", \"endDate\": 1717500000000, \"lastDateClaimed\": 0, \"dayStagesClaimed\": 2}]"));
                 Session session = Session.Start();
                 Assert.Contains("ImmortalUI/InboxMessageCountLabel/Count_Text: 2", session.Show());

@@ -81,6 +81,7 @@ namespace Game.Tests
             using (TestServer server = new TestServer())
             {
                 Session session = Session.Start();
+                int cards = GameInfoManager.instance.PlayerInfo.PlayerDataExtended.Cards.CardsList.Count;
                 session.Execute("click RewardPackButtonUI.ButtonClicked");
                 Assert.Contains("PackInfoPanel/Canvas_GO/RewardTeaser/FeaturedRewardPlace/GenericRewardPrefab(Clone)/Name_Text: Items/RED_DRAGON", session.Show());
 
@@ -95,7 +96,7 @@ namespace Game.Tests
                 Assert.Contains("OpenPacksPanel/Canvas_GO/PackOpeningEffectPlace_GO/PackOpeningEffect_Prefab(Clone)/CardPlaces0/CardReward_Prefab(Clone)/GenericReward_Prefab(Clone)/Name_Text: Items/RED_DRAGON", screen);
                 Assert.Contains("CardPlaces1/CardReward_Prefab(Clone)/GenericReward_Prefab(Clone)/Name_Text: Items/IMP", screen);
                 Assert.True(ImmortalUIManager.instance.OpenPacksPanel.Continue_GO.activeInHierarchy);
-                Assert.Equal(5, GameInfoManager.instance.PlayerInfo.PlayerDataExtended.Cards.CardsList.Count);
+                Assert.Equal(cards + 2, GameInfoManager.instance.PlayerInfo.PlayerDataExtended.Cards.CardsList.Count);
             }
         }
 
