@@ -26,6 +26,12 @@ namespace Host
         /// <summary>List fields ("Type.Field") the editor filled with so many blank objects.</summary>
         public static readonly Dictionary<string, int> ListSizes = new Dictionary<string, int>();
 
+        /// <summary>Fields ("Type.Field") whose object the editor put in a container object of its own (which the code shows and hides).</summary>
+        public static readonly HashSet<string> Contained = new HashSet<string>();
+
+        /// <summary>Events ("Type.Field.event", the event of the object in that field) wired in the editor to a method of the owner.</summary>
+        public static readonly Dictionary<string, string> EditorCalls = new Dictionary<string, string>();
+
         /// <summary>Other values ("Type.Field") set in the editor.</summary>
         public static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 
@@ -131,6 +137,12 @@ namespace Host
             if (Placed.TryGetValue(owner.GetType(), out Type[] placed))
                 foreach (Type t in placed)
                     scope.Add(Child(t.Name, parent).AddComponent(t));
+            foreach (KeyValuePair<string, string> call in EditorCalls.Where(c => c.Key.StartsWith(owner.GetType().Name + ".")))
+            {
+                string[] path = call.Key.Split('.');
+                object holder = owner.GetType().GetField(path[1]).GetValue(owner);
+                ((UnityEngine.Events.UnityEvent)holder.GetType().GetField(path[2]).GetValue(holder)).StandInAddPersistentListener(owner, call.Value);
+            }
         }
 
         /// <summary>A ScriptableObject asset with the given field values; its other references are placeholders.</summary>
@@ -175,6 +187,8 @@ namespace Host
 
         static Object Placeholder(FieldInfo f, Transform parent, List<Component> scope, List<Object> held)
         {
+            if (Contained.Contains(f.DeclaringType.Name + "." + f.Name))
+                parent = Child(f.Name + "_Holder", parent).transform;
             if (f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
             {
                 GameObject prefab = Prefab(f.Name, f.FieldType == typeof(GameObject) ? null : f.FieldType);

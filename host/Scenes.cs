@@ -69,6 +69,15 @@ namespace Host
         /// <summary>The store's products behind the shop rows' and the in-app deal's buttons, in that order.</summary>
         const string Products = "gems_500 gems_1200 gems_10000_deal";
 
+        /// <summary>Animation events wired in the editor to a method of the animation's owner.</summary>
+        const string EditorCalls =
+            "CardPowerUpEffectUI.ShowCardAnim.onComplete=ShowRarityUpEffect CardEvolveEffectUI.ShowCardAnim.onComplete=ShowRarityUpEffect "
+            + "AwakenEffectUI.ShowCardAnim.onComplete=ShowAwakenUpEffect FortuneFavorOffer.AddBonusEffect_Tween.onStart=BonusExpEffectStarted "
+            + "FortuneFavorOffer.AddBonusEffect_Tween.onComplete=BonusExpEffectFinieshed";
+
+        /// <summary>Objects the editor put in a container of their own.</summary>
+        const string Contained = "FortuneFavorOffer.WatchVideoAd_Button FortuneFavorOffer.ReviveForGems_Button";
+
         public static void Register()
         {
             SceneBuilder.Prefabs.Clear();
@@ -78,6 +87,9 @@ namespace Host
                 SceneBuilder.ListSizes[pair.Split('=')[0]] = int.Parse(pair.Split('=')[1]);
             foreach (string pair in Placed.Split(' '))
                 SceneBuilder.Placed[FindType(pair.Split('=')[0])] = Array.ConvertAll(pair.Split('=')[1].Split(','), FindType);
+            foreach (string pair in EditorCalls.Split(' '))
+                SceneBuilder.EditorCalls[pair.Split('=')[0]] = pair.Split('=')[1];
+            SceneBuilder.Contained.UnionWith(Contained.Split(' '));
             SceneBuilder.Values["SwipePanel.MaxIndexCount"] = 3;
             SceneBuilder.LeftEmpty.Add("PlayerProfilePanel.EditPlayerProfileWindow_Temp");
             SceneManager.StandInRegister(ImmortalUIManager.MAIN_MENU_SCENE_NAME, BuildMainMenu);

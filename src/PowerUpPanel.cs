@@ -194,7 +194,7 @@ public class PowerUpPanel : MenuPanel {
 
 
 
-		BonusXP -= _card.PlayerCard.GetAmountOfExpGivenWhenConsumed(Before_Card.PlayerCard);
+		BonusXP -= _card.PlayerCard.GetAmountOfExpGivenWhenConsumed(Before_Card.PlayerCard, true);
 		AffinityBonusXP -= _card.PlayerCard.GetAmountOfExpGivenWhenConsumed(Before_Card.PlayerCard,false, true);
 		// The preview is recomputed from the base value rather than adjusted. For example, base
 		// 100 with bonuses 40 and 10 shows 150.
@@ -231,7 +231,7 @@ public class PowerUpPanel : MenuPanel {
 			
 			// These two calls must match the ones in OnCardInPowerUpPanelClicked, so that removing
 			// a pick cancels it exactly.
-			BonusXP += _heroCardToAdd.PlayerCard.GetAmountOfExpGivenWhenConsumed(Before_Card.PlayerCard);
+			BonusXP += _heroCardToAdd.PlayerCard.GetAmountOfExpGivenWhenConsumed(Before_Card.PlayerCard, true);
 			AffinityBonusXP += _heroCardToAdd.PlayerCard.GetAmountOfExpGivenWhenConsumed(Before_Card.PlayerCard,false,true);
 			After_Card.PlayerCard.Exp = CardTotalExp + BonusXP + AffinityBonusXP;
 			Debug.Log("Pridavam EXPU karte: (" + BonusXP.ToString() + ")+("+AffinityBonusXP.ToString() +") = "+(BonusXP + AffinityBonusXP).ToString());

@@ -1,7 +1,9 @@
 // Stand-in for DOTween's DOTweenAnimation component. Its animation is set up in the editor, which does
 // not exist here, so it plays a plain tween on itself: the delay, then its duration, then it completes.
+// Its onStart and onComplete events call what the editor wired to them.
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace DG.Tweening
 {
@@ -10,6 +12,8 @@ namespace DG.Tweening
         public string id = "";
         public float duration = 1f;
         public float delay;
+        public UnityEvent onStart = new UnityEvent();
+        public UnityEvent onComplete = new UnityEvent();
         [NonSerialized] Tweener tween;
         [NonSerialized] int playCount = -1;
 
@@ -27,6 +31,8 @@ namespace DG.Tweening
                 tween.active = false;
             tween = new Tweener(this, duration, t => p => { });
             tween.delay = delay;
+            tween.onComplete = onComplete.Invoke;
+            onStart.Invoke();
         }
 
         public void DOPause()

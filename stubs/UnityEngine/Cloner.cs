@@ -91,7 +91,7 @@ namespace UnityEngine.StandIn
                         continue;
                     if (t.Assembly == standInAssembly)
                     {
-                        if (typeof(UnityEventBase).IsAssignableFrom(f.FieldType))
+                        if (typeof(UnityEventBase).IsAssignableFrom(f.FieldType) && !typeof(UnityEvent).IsAssignableFrom(f.FieldType))
                             continue;
                         yield return f;
                     }
@@ -104,6 +104,15 @@ namespace UnityEngine.StandIn
         {
             foreach (FieldInfo f in SerializedFields(from.GetType()))
             {
+                if (f.GetValue(from) is UnityEvent source)
+                {
+                    // Listeners added at run time stay behind; the editor's calls point at the copy.
+                    UnityEvent copy = (UnityEvent)(f.GetValue(to) ?? Activator.CreateInstance(source.GetType(), true));
+                    foreach (KeyValuePair<Object, string> call in source.persistent)
+                        copy.persistent.Add(new KeyValuePair<Object, string>((Object)CopyValue(call.Key, map), call.Value));
+                    f.SetValue(to, copy);
+                    continue;
+                }
                 if (!IsSerializable(f.FieldType) && f.DeclaringType.Assembly != standInAssembly)
                     continue;
                 f.SetValue(to, CopyValue(f.GetValue(from), map));

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's UnityEngine.Events: UnityEvent holds its listeners and Invoke calls them.
+// Stand-in for the Unity engine's UnityEngine.Events: UnityEvent holds its listeners and Invoke calls them,
+// after the calls wired in the editor (an object's method by name; Instantiate points them at the copy).
 using System;
 using System.Collections.Generic;
 
@@ -18,9 +19,18 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
+        internal readonly List<KeyValuePair<Object, string>> persistent = new List<KeyValuePair<Object, string>>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
+        public void StandInAddPersistentListener(Object target, string method) { persistent.Add(new KeyValuePair<Object, string>(target, method)); }
         protected override void Clear() { listeners.Clear(); }
-        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+
+        public void Invoke()
+        {
+            foreach (KeyValuePair<Object, string> call in persistent.ToArray())
+                if (call.Key)
+                    call.Key.GetType().GetMethod(call.Value, Type.EmptyTypes).Invoke(call.Key, null);
+            foreach (UnityAction a in listeners.ToArray()) a();
+        }
     }
 
     [Serializable]

@@ -11,7 +11,7 @@ namespace Game.Tests
     [Collection("game")]
     public class CardsTests
     {
-        static string LastSent(string name)
+        internal static string LastSent(string name)
         {
             return GS.StandInSent.Last(s => s.Json.Contains("\"" + name + "\"")).Json;
         }
@@ -23,11 +23,11 @@ namespace Game.Tests
             session.Execute("click ImmortalUIManager.CardsButton_Clicked");
             string screen = session.Show();
 
-            Assert.Contains("CardsPanel/Canvas_GO/CardsCount_Text: YOUR HEROES (4/50)", screen);
+            Assert.Contains("CardsPanel/Canvas_GO/CardsCount_Text: YOUR HEROES (7/50)", screen);
             Assert.Contains("Cell 0 to 2/cardsCellView0/CardUI/Name_Text: CardName/GREEN_GIANT", screen);
             Assert.Contains("Cell 0 to 2/cardsCellView0/CardUI/Power_Text: 232", screen);
-            Assert.Contains("Cell 0 to 2/cardsCellView2/CardUI/Name_Text: CardName/IMP", screen);
-            Assert.Contains("Cell 3 to 5/cardsCellView0/CardUI/Name_Text: CardName/SKELETON", screen);
+            Assert.Contains("Cell 3 to 5/cardsCellView1/CardUI/Name_Text: CardName/IMP", screen);
+            Assert.Contains("Cell 6 to 8/cardsCellView0/CardUI/Name_Text: CardName/SKELETON", screen);
 
             session.Execute("click CardCellView#2.ButtonClicked");
             screen = session.Show();
@@ -54,7 +54,7 @@ namespace Game.Tests
             session.Execute("click ImmortalUIManager.CardsButton_Clicked");
             session.Execute("click HeroCardMediumUI.CardClicked");
             session.Execute("click CardInfoPanel.Swap_Clicked");
-            session.Execute("click CardCellView#3.ButtonClicked");
+            session.Execute("click CardCellView#5.ButtonClicked");
 
             Deck deck = GameInfoManager.instance.PlayerInfo.PlayerDataExtended.Decks.GetActiveDeck(Decks.DECK_SET.MAIN);
             Assert.Equal("card-0004", (string)deck.DeckCards.CardsList[0].CardUID);
@@ -81,14 +81,14 @@ namespace Game.Tests
                 server.Answer("event_GetPlayerDataOther", server.Read("event_GetPlayerDataOther").Replace("\"cardCapacityIncrementBougth\": 0", "\"cardCapacityIncrementBougth\": 9"));
                 Session session = Session.Start();
                 session.Execute("click ImmortalUIManager.CardsButton_Clicked");
-                Assert.Contains("CardsCount_Text: YOUR HEROES (4/140)", session.Show());
+                Assert.Contains("CardsCount_Text: YOUR HEROES (7/140)", session.Show());
 
                 session.Execute("click CardsPanel.IncreaseCardCapacityClicked");
                 session.Execute("click PromptWindow.YesButtonClicked");
                 string screen = session.Show();
 
                 Assert.Contains("Gems_Label/Amount_Text: 50", screen);
-                Assert.Contains("CardsCount_Text: YOUR HEROES (4/150)", screen);
+                Assert.Contains("CardsCount_Text: YOUR HEROES (7/150)", screen);
                 Assert.Contains("Message_Text: Term/DeckSizeIncreased", screen);
                 Assert.False(ImmortalUIManager.instance.CardsPanel.IncreaseCapacity_Button.gameObject.activeInHierarchy);
             }
@@ -106,7 +106,7 @@ namespace Game.Tests
                 string screen = session.Show();
 
                 Assert.Contains("Gems_Label/Amount_Text: 100", screen);
-                Assert.Contains("CardsCount_Text: YOUR HEROES (4/50)", screen);
+                Assert.Contains("CardsCount_Text: YOUR HEROES (7/50)", screen);
                 Assert.Contains("Message_Text: You are at maximum capacity!", screen);
             }
         }
