@@ -46,7 +46,7 @@ namespace Host
             + "OfferEntry_Prefab=GuildMarketOfferEntryUI OfferedItemPrefab=GenericRewardUI "
             + "PackItemEntry_Prefab=RewardPackButtonUI PackOpeningEffect_Prefab=PackOpeningEffect "
             + "PassiveAbilityPrefab=PassiveSkillEntryUI PassiveSkillEntryPrefab=PassiveSkillEntryUI "
-            + "PlayerHeroUI_Prefab=PlayerBattleCardUI PlayerPortraitEntryUI_Prefab=PortraitEntryUI "
+            + "PlayerHeroUI_Prefab=PlayerBattleCardUI PlayerMessageEntryPrefab=PlayerChatMessageUI PlayerPortraitEntryUI_Prefab=PortraitEntryUI "
             + "PortraitChooserWindowPrefab=PortraitChooser PowerUpEffectUIPrefab=CardPowerUpEffectUI "
             + "Prefab_DeckPanelPrefab=DeckPanel Prefab_EmptyCardInDeckPrefab=HeroCardMediumUI "
             + "Prefab_GuidedParticle=GuidedParticle Prefab_HeroCardMediumUI=HeroCardMediumUI "
@@ -54,9 +54,9 @@ namespace Host
             + "Prefab_Particle_Attack_Prefab=ParticleSystem PromoDealPrefab=PromoDeal PromotionTitle_Prefab=PromotionTitle "
             + "PromptWindowAdvancedPrefab=PromptWindowAdvanced PromptWindowInputFieldPrefab=PromptWindowInputField "
             + "PromptWindowPrefab=PromptWindow RailElement_Prefab=RailElement RankGainedUIPrefab=RankGainedEffectUI "
-            + "RateMeStarsChooserPrefab=RateMeStarsChooser RateMeWindowPrefab=RateMeWindow "
+            + "RateMeStarsChooserPrefab=RateMeStarsChooser RateMeWindowPrefab=RateMeWindow RefreshGuild_Button_Prefab=UI.Button "
             + "RequestedItemPrefab=GenericRewardUI RewardPackButtonPrefab=RewardPackButtonUI RewardPrefab=GenericRewardUI "
-            + "Reward_Prefab=GenericRewardUI StoreItemEntry_Prefab=StoreItemEntryUI "
+            + "Reward_Prefab=GenericRewardUI StoreItemEntry_Prefab=StoreItemEntryUI SystemMessageEntryPrefab=SystemChatMessageUI "
             + "TooManyHeroesWindowPrefab=TooManyHereoesWindow TreasureRewardsUIPrefab=TreasureRewardsUI "
             + "VCLabelPrefab=VC_Label VictoryConditionPrefab=EncounterVictoryCondition WorldSlayerBonusEntryPrefab=WorldBossSlayerBonusEntryUI ";
 
@@ -92,6 +92,7 @@ namespace Host
             SceneBuilder.Contained.UnionWith(Contained.Split(' '));
             SceneBuilder.Values["SwipePanel.MaxIndexCount"] = 3;
             SceneBuilder.LeftEmpty.Add("PlayerProfilePanel.EditPlayerProfileWindow_Temp");
+            SceneBuilder.Values["GuildChatEntryUI.textBuffer"] = new RectOffset();
             SceneManager.StandInRegister(ImmortalUIManager.MAIN_MENU_SCENE_NAME, BuildMainMenu);
             SceneManager.StandInRegister(ImmortalUIManager.BATTLE_SCENE_NAME, BuildBattle);
         }

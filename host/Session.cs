@@ -121,7 +121,7 @@ namespace Host
             input.StandInSubmit();
         }
 
-        /// <summary>Every active Text (but empty ones) and InputField: its object's path and its text, in scene order.</summary>
+        /// <summary>Every active Text (TextMeshPro's too; but empty ones) and InputField: its object's path and its text, in scene order.</summary>
         public string Show()
         {
             StringBuilder sb = new StringBuilder();
@@ -138,6 +138,8 @@ namespace Host
             {
                 if (c is Text text && text.enabled && !string.IsNullOrEmpty(text.text))
                     sb.Append(path).Append(": ").AppendLine(text.text);
+                else if (c is TMPro.TextMeshProUGUI tmp && tmp.enabled && tmp.text.Length > 0)
+                    sb.Append(path).Append(": ").AppendLine(tmp.text);
                 else if (c is InputField input)
                     sb.Append(path).Append(" [input]: ").AppendLine(input.text);
             }

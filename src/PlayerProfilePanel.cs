@@ -61,9 +61,9 @@ public class PlayerProfilePanel : MenuPanel {
     /// Initialize
     /// </summary>
     public void Start() {
-        // This is the highest enum value if the values run 0..n-1 without gaps. For example, 4
-        // names give 3. Demotion is allowed only below this value.
-        PromotionEnumSize = (Enum.GetNames(typeof(LegendaryGlobals.GUILD_PROMOTION)).Length - 1);
+        // The lowest promotion a member holds, SLAVE (NONE and MEMBER are no member's promotion).
+        // Demotion is allowed only below this value.
+        PromotionEnumSize = (int)LegendaryGlobals.GUILD_PROMOTION.SLAVE;
     }
 
     public override void HidePanel() {

@@ -5,18 +5,21 @@ using GameSparks.Core;
 namespace Game.Tests
 {
     /// <summary>
-    /// A copy of the stand-in server's default folder in which a test replaces answers.
+    /// A copy of the stand-in server's default folder in which a test replaces answers; with a player's folder
+    /// beside it (server-guild), that folder's answers over the default ones.
     /// </summary>
     public sealed class TestServer : IDisposable
     {
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "gs-test-" + Guid.NewGuid().ToString("N"));
 
-        public TestServer()
+        public TestServer(string player = null)
         {
             GS.StandInFolder = null;
             Directory.CreateDirectory(Folder);
-            foreach (string file in Directory.GetFiles(GS.StandInFolder))
-                File.Copy(file, Path.Combine(Folder, Path.GetFileName(file)));
+            string server = GS.StandInFolder;
+            foreach (string from in player == null ? new[] { server } : new[] { server, Path.Combine(Path.GetDirectoryName(server), player) })
+                foreach (string file in Directory.GetFiles(from))
+                    File.Copy(file, Path.Combine(Folder, Path.GetFileName(file)), true);
             GS.StandInFolder = Folder;
         }
 
