@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
-using Object = UnityEngine.Object;
 
 namespace Host
 {
@@ -64,7 +63,7 @@ namespace Host
         const string Lists = "DecksListUI.DeckPlaces=3 PackOpeningEffect.CardPlaces=5 DeckPanel.CardPlaces_GO=5 StarsPanel.Stars_GO=7 StarsPanel.StarsON_GO=7 StarsPanel.StarsOFF_GO=7 TrippleCardCellView.cardsCellView=3";
 
         /// <summary>Objects the editor placed under a panel (or object) that no field references.</summary>
-        const string Placed = "ShopPanel=ShopItemUI,ShopItemUI,InappDealWindow InappDealWindow=Purchasing.IAPButton StorePanel=PromoDealsTab";
+        const string Placed = "ShopPanel=ShopItemUI,ShopItemUI,InappDealWindow InappDealWindow=Purchasing.IAPButton StorePanel=PromoDealsTab,ChooseClassTeaserWindow";
 
         /// <summary>The store's products behind the shop rows' and the in-app deal's buttons, in that order.</summary>
         const string Products = "gems_500 gems_1200 gems_10000_deal";
@@ -117,8 +116,6 @@ namespace Host
             }
             scene.Root("MainMenu", typeof(MainMenuManager), typeof(QuestsMenuManager));
             scene.Activate();
-            // Nothing in the game spawns the class teaser: it stands on the home panel and sets itself up when home first shows.
-            Object.Instantiate(SceneBuilder.Prefab("ChooseClassTeaserWindow", typeof(ChooseClassTeaserWindow)), MainMenuManager.instance.StoreWindow.Canvas_GO.transform);
             // The editor placed the quest lists inside the quests panel.
             QuestsMenuManager quests = QuestsMenuManager.instance;
             foreach (GameObject list in new[] { quests.DungeonsList_GO, quests.GoodieTimersList_GO })

@@ -2,8 +2,8 @@
 // request type (event_GetGameDefinitions.json, DeviceAuthenticationRequest.json) from the server folder,
 // or from the default folder where another folder has no such file (so a player's folder holds only what
 // differs); a file also named after one of the request's values answers that request only
-// (event_GetPlayerDataOther.p2.json for the player p2); a request with no file gets an error. Replies
-// arrive on the next frame, in request order.
+// (event_GetPlayerDataOther.player-0002.json for that player); a request with no file gets an error.
+// Replies arrive on the next frame, in request order.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,15 +40,20 @@ namespace GameSparks.Core
         internal static GSData Answer(string name, GSData request)
         {
             Sent.Add((name, request.JSON));
-            string file = Path.Combine(Folder, name + ".json");
-            if (!File.Exists(file))
-                file = Path.Combine(FindDefault(), name + ".json");
+            string file = Find(name + ".json");
             foreach (object value in request.BaseData.Values)
-                if (value is string s && File.Exists(Path.Combine(Folder, name + "." + s + ".json")))
-                    file = Path.Combine(Folder, name + "." + s + ".json");
+                if (value is string s && File.Exists(Find(name + "." + s + ".json")))
+                    file = Find(name + "." + s + ".json");
             string json = File.Exists(file) ? File.ReadAllText(file)
                 : "{\"error\": {\"standIn\": \"no answer file " + name + ".json\"}}";
             return new GSRequestData(json);
+        }
+
+        /// <summary>The folder's file, else the default folder's.</summary>
+        static string Find(string fileName)
+        {
+            string file = Path.Combine(Folder, fileName);
+            return File.Exists(file) ? file : Path.Combine(FindDefault(), fileName);
         }
 
         /// <summary>Runs an action next frame; an exception is logged, as the Unity player would.</summary>

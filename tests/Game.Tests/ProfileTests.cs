@@ -115,7 +115,7 @@ namespace Game.Tests
                 session.Execute("click EditPlayerProfileWindow.SaveChangesClicked");
                 string screen = session.Show();
 
-                Assert.Contains("ChooseClassTeaserWindow(Clone)/Description_Text: Choose Class!", teaser);
+                Assert.Contains("ChooseClassTeaserWindow/Description_Text: Choose Class!", teaser);
                 Assert.True(classOffered);
                 Assert.Contains("\"heroClass\":\"MAGE\"", Sent("event_SavePlayerProfile"));
                 Assert.Contains("PlayerProfilePanel/Canvas_GO/HeroClass_Text: HeroClass/MAGE", screen);
@@ -133,7 +133,7 @@ namespace Game.Tests
                 session.Execute("click ChooseClassTeaserWindow.ContinueClicked");
                 string screen = session.Show();
 
-                Assert.Contains("ChooseClassTeaserWindow(Clone)/Description_Text: Term/ClassTeaserDesc", teaser);
+                Assert.Contains("ChooseClassTeaserWindow/Description_Text: Term/ClassTeaserDesc", teaser);
                 Assert.DoesNotContain("ChooseClassTeaserWindow", screen);
                 Assert.DoesNotContain("HeroClassChooserWindow", screen);
                 Assert.DoesNotContain("PlayerProfilePanel", screen);
@@ -143,28 +143,22 @@ namespace Game.Tests
         [Fact]
         public void GuildMembersRowShowsThatPlayersProfile()
         {
-            const string member = "\"scriptData\": {\"LastLoginDate\": 1717243200000, \"PlayerPortraitId\": \"PORTRAIT_COMMON_1\", \"HeroClass\": \"NONE\"}";
-            using (TestServer server = new TestServer())
+            using (new TestServer("server-returning"))
             {
-                server.Answer("AccountDetailsRequest", server.Read("AccountDetailsRequest").Replace("\"Guild\": \"\"", "\"Guild\": \"Dragons\""))
-                    .Answer("GetTeamRequest", "{\"teams\": [{\"teamId\": \"Dragons\", \"owner\": {\"id\": \"p2\", \"displayName\": \"Bo\", \"online\": true, " + member + "}, "
-                        + "\"members\": [{\"id\": \"player-0001\", \"displayName\": \"Guest\", \"online\": true, " + member + "}]}], "
-                        + "\"scriptData\": {\"results_Data\": {\"recruitmentType\": \"OPEN\", \"description\": \"\", \"nationality\": \"CZ\", "
-                        + "\"promotions\": [{\"id\": \"p2\", \"promotion\": \"GUILDMASTER\"}, {\"id\": \"player-0001\", \"promotion\": \"SOLDIER\"}]}}}")
-                    .Answer("ListTeamChatRequest", "{\"messages\": []}");
                 Session session = Session.Start();
                 session.Execute("click ImmortalUIManager.GuildButton_Clicked");
                 session.Execute("click GuildChatPanel.GuildInfoButtonClicked");
                 session.Execute("click GuildmemberEntryUI.Button_Clicked");
                 string screen = session.Show();
 
-                Assert.Contains("\"playerID\":\"p2\"", Sent("event_GetPlayerDataOther"));
+                Assert.Contains("\"playerID\":\"player-0002\"", Sent("event_GetPlayerDataOther"));
                 Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayeName_Text: Bo", screen);
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayerBio_Text: Night owl.", screen);
                 Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayerRank_Text: RANK 10", screen);
                 Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayerCountry_Text: United Kingdom", screen);
                 Assert.Contains("PlayerProfilePanel/Canvas_GO/HeroClass_Text: HeroClass/WARRIOR", screen);
-                Assert.Contains("PlayerProfilePanel/Canvas_GO/GuildName_Text: Dragons", screen);
-                Assert.Contains("PlayerProfilePanel/Canvas_GO/GuildPromotion_Text: GuildPromotion/GUILDMASTER", screen);
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/GuildName_Text: G1", screen);
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/GuildPromotion_Text: GuildPromotion/SOLDIER", screen);
                 Assert.Equal("PORTRAIT_COMMON_2", ImmortalUIManager.instance.PlayerProfilePanel.PlayerPortrait_Image.sprite.name);
             }
         }
