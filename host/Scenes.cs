@@ -2,8 +2,10 @@
 // which of the game's components, and the few things the editor set by hand. The rest of each scene is blank
 // placeholders (see SceneBuilder).
 using System;
+using DuloGames.UI;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 
@@ -60,10 +62,10 @@ namespace Host
             + "VCLabelPrefab=VC_Label VictoryConditionPrefab=EncounterVictoryCondition WorldSlayerBonusEntryPrefab=WorldBossSlayerBonusEntryUI ";
 
         /// <summary>List fields the editor filled with so many objects.</summary>
-        const string Lists = "DecksListUI.DeckPlaces=3 PackOpeningEffect.CardPlaces=5 DeckPanel.CardPlaces_GO=5 StarsPanel.Stars_GO=7 StarsPanel.StarsON_GO=7 StarsPanel.StarsOFF_GO=7 TrippleCardCellView.cardsCellView=3";
+        const string Lists = "RateMeStarsChooser.StarsListGO=5 DecksListUI.DeckPlaces=3 PackOpeningEffect.CardPlaces=5 DeckPanel.CardPlaces_GO=5 StarsPanel.Stars_GO=7 StarsPanel.StarsON_GO=7 StarsPanel.StarsOFF_GO=7 TrippleCardCellView.cardsCellView=3";
 
         /// <summary>Objects the editor placed under a panel (or object) that no field references.</summary>
-        const string Placed = "ShopPanel=ShopItemUI,ShopItemUI,InappDealWindow InappDealWindow=Purchasing.IAPButton StorePanel=PromoDealsTab,ChooseClassTeaserWindow";
+        const string Placed = "ShopPanel=ShopItemUI,ShopItemUI,InappDealWindow InappDealWindow=Purchasing.IAPButton StorePanel=PromoDealsTab,ChooseClassTeaserWindow,ShareButton";
 
         /// <summary>The store's products behind the shop rows' and the in-app deal's buttons, in that order.</summary>
         const string Products = "gems_500 gems_1200 gems_10000_deal";
@@ -115,6 +117,15 @@ namespace Host
                 scene.Root("ImmortalUI", typeof(ImmortalUIManager), typeof(TutorialManager), typeof(AssetManager), typeof(CardManager), typeof(AudioManager), typeof(ImageManager));
             }
             scene.Root("MainMenu", typeof(MainMenuManager), typeof(QuestsMenuManager));
+            scene.Root("EventSystem", typeof(EventSystem));
+            // The UI kit's character select: one character with its info, one without.
+            GameObject characters = scene.Root("CharacterSelect", typeof(Demo_CharacterSelectMgr));
+            foreach (string name in new[] { "Character", "CharacterWithoutInfo" })
+            {
+                GameObject character = new GameObject(name);
+                character.transform.SetParent(characters.transform, false);
+                character.AddComponent<Demo_CharacterSelectChar>().info = name == "Character" ? new Demo_CharacterInfo() : null;
+            }
             scene.Activate();
             // The editor placed the quest lists inside the quests panel.
             QuestsMenuManager quests = QuestsMenuManager.instance;

@@ -78,7 +78,9 @@ namespace Host
             Component component = Find(target.Substring(0, dot));
             string methodName = target.Substring(dot + 1);
             string[] words = args.Length == 0 ? new string[0] : args.Split(' ');
-            MethodInfo method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+            // Unity delivers its mouse messages (OnMouseDown...) to private methods too.
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | (methodName.StartsWith("OnMouse") ? BindingFlags.NonPublic : 0);
+            MethodInfo method = component.GetType().GetMethods(flags)
                 .Where(m => m.Name == methodName)
                 .OrderBy(m => Math.Abs(m.GetParameters().Length - words.Length)).FirstOrDefault();
             if (method == null)

@@ -1,6 +1,6 @@
-// Stand-in for the NativeShare plugin: no share sheet here; Share() logs what would be shared and keeps
+// Stand-in for the NativeShare plugin: no share sheet here; Share() prints what would be shared and keeps
 // it in LastShared so a test can see it.
-using UnityEngine;
+using System;
 
 public class NativeShare
 {
@@ -17,6 +17,6 @@ public class NativeShare
     public void Share()
     {
         LastShared = this;
-        Debug.Log("NativeShare: title=\"" + Title + "\" subject=\"" + Subject + "\" text=\"" + Text + "\"");
+        Console.WriteLine("NativeShare: title=\"" + Title + "\" subject=\"" + Subject + "\" text=\"" + Text + "\"");
     }
 }

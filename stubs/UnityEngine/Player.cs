@@ -116,6 +116,7 @@ namespace UnityEngine.StandIn
             OnUpdate = null;
             Time.Reset();
             PlayerPrefs.DeleteAll();
+            Application.StandInOpenedUrl = null;
         }
 
         // ------------------------------------------------------------------ lifecycle

@@ -100,9 +100,14 @@ namespace UnityEngine
             Debug.Log("Application.Quit called");
         }
 
+        /// <summary>The last page the game opened; Player.Reset clears it.</summary>
+        public static string StandInOpenedUrl { get; internal set; }
+
+        /// <summary>No browser here: prints the page and keeps it.</summary>
         public static void OpenURL(string url)
         {
-            Debug.Log("Application.OpenURL: " + url);
+            StandInOpenedUrl = url;
+            Console.Out.WriteLine("Application.OpenURL: " + url);
         }
     }
 }
