@@ -131,6 +131,11 @@ namespace Host
             QuestsMenuManager quests = QuestsMenuManager.instance;
             foreach (GameObject list in new[] { quests.DungeonsList_GO, quests.GoodieTimersList_GO })
                 list.transform.SetParent(quests.QuestsPanel.Canvas_GO.transform, false);
+            // And the guild market's offer form inside its own window.
+            GuildMarketPanel market = MainMenuManager.instance.GuildMarketPanel;
+            foreach (Component part in new Component[] { market.OfferableItems_GO.transform, market.RequestableItems_GO.transform, market.OfferedItem_Text,
+                market.RequestedItem_Text, market.OfferedCount_Input, market.RequestedCount_Input })
+                part.transform.SetParent(market.CreateOffer_GO.transform, false);
             if (first)
                 WireShop(ImmortalUIManager.instance.ShopPanel);
         }

@@ -40,6 +40,26 @@ public class GuildMarketPanel : MenuPanel
         RefreshCreateButton();
     }
 
+    void OnEnable()
+    {
+        GameSparksManager.instance.OnGuildMarketItemCanceledMessageArrived += OnOfferCanceledByServer;
+    }
+
+    public override void OnDisable()
+    {
+        GameSparksManager.instance.OnGuildMarketItemCanceledMessageArrived -= OnOfferCanceledByServer;
+    }
+
+    /// <summary>
+    /// The server's notice of a canceled offer (its items are back in the inventory): the open market
+    /// is loaded again.
+    /// </summary>
+    void OnOfferCanceledByServer()
+    {
+        if (ImmortalUIManager.instance.ActivePanel == this)
+            GameSparksManager.instance.GetGuildMarket(Setup);
+    }
+
     void OnOfferRemoved(GuildMarketOfferEntryUI entry)
     {
         Market.RemoveItem(entry.Item.ItemUID);

@@ -104,6 +104,8 @@ public class SendItemsPanel : MenuPanel
 		SendType = _sendType;
 		// Send stays disabled until the first unit is queued.
 		Send_Button.interactable = false;
+		// The item shown by an earlier send goes first.
+		Utils.DestroyAllChildren(ItemToSendPlace_GO.transform);
 		ItemUI = Utils.CreateGameObject<GenericRewardUI>(ItemToSendPrefab, ItemToSendPlace_GO.transform);
 		ItemUI.Item = _itemToSend;
 	}

@@ -19,7 +19,7 @@ namespace Game.Tests
             return session;
         }
 
-        static int Owned(ITEM_ID item)
+        internal static int Owned(ITEM_ID item)
         {
             return GameInfoManager.instance.PlayerItems.GetItem(item).Count;
         }
