@@ -29,6 +29,9 @@ namespace Host
         /// <summary>Fields ("Type.Field") whose object the editor put in a container object of its own (which the code shows and hides).</summary>
         public static readonly HashSet<string> Contained = new HashSet<string>();
 
+        /// <summary>Fields ("Type.Field") whose object the editor put under the object of another field (by name) of the same owner.</summary>
+        public static readonly Dictionary<string, string> Parents = new Dictionary<string, string>();
+
         /// <summary>Events ("Type.Field.event", the event of the object in that field) wired in the editor to a method of the owner.</summary>
         public static readonly Dictionary<string, string> EditorCalls = new Dictionary<string, string>();
 
@@ -143,6 +146,14 @@ namespace Host
                 object holder = owner.GetType().GetField(path[1]).GetValue(owner);
                 ((UnityEngine.Events.UnityEvent)holder.GetType().GetField(path[2]).GetValue(holder)).StandInAddPersistentListener(owner, call.Value);
             }
+            foreach (FieldInfo f in SerializedFields(owner.GetType()))
+                if (Parents.TryGetValue(f.DeclaringType.Name + "." + f.Name, out string under))
+                    TransformOf(f.GetValue(owner)).SetParent(TransformOf(f.DeclaringType.GetField(under).GetValue(owner)), false);
+        }
+
+        static Transform TransformOf(object o)
+        {
+            return o is GameObject go ? go.transform : ((Component)o).transform;
         }
 
         /// <summary>A ScriptableObject asset with the given field values; its other references are placeholders.</summary>

@@ -62,10 +62,12 @@ namespace Host
             + "VCLabelPrefab=VC_Label VictoryConditionPrefab=EncounterVictoryCondition WorldSlayerBonusEntryPrefab=WorldBossSlayerBonusEntryUI ";
 
         /// <summary>List fields the editor filled with so many objects.</summary>
-        const string Lists = "RateMeStarsChooser.StarsListGO=5 DecksListUI.DeckPlaces=3 PackOpeningEffect.CardPlaces=5 DeckPanel.CardPlaces_GO=5 StarsPanel.Stars_GO=7 StarsPanel.StarsON_GO=7 StarsPanel.StarsOFF_GO=7 TrippleCardCellView.cardsCellView=3";
+        const string Lists = "RateMeStarsChooser.StarsListGO=5 DecksListUI.DeckPlaces=3 PackOpeningEffect.CardPlaces=5 DeckPanel.CardPlaces_GO=5 StarsPanel.Stars_GO=7 StarsPanel.StarsON_GO=7 StarsPanel.StarsOFF_GO=7 TrippleCardCellView.cardsCellView=3 "
+            + "EnemiesUISection.EnemyPlaces=5 BattleSummaryPanel.BigStars_GO=3";
 
         /// <summary>Objects the editor placed under a panel (or object) that no field references.</summary>
-        const string Placed = "ShopPanel=ShopItemUI,ShopItemUI,InappDealWindow InappDealWindow=Purchasing.IAPButton StorePanel=PromoDealsTab,ChooseClassTeaserWindow,ShareButton";
+        const string Placed = "ShopPanel=ShopItemUI,ShopItemUI,InappDealWindow InappDealWindow=Purchasing.IAPButton StorePanel=PromoDealsTab,ChooseClassTeaserWindow,ShareButton "
+            + "BattlePanel=BattleStatsUISection";
 
         /// <summary>The store's products behind the shop rows' and the in-app deal's buttons, in that order.</summary>
         const string Products = "gems_500 gems_1200 gems_10000_deal";
@@ -74,10 +76,21 @@ namespace Host
         const string EditorCalls =
             "CardPowerUpEffectUI.ShowCardAnim.onComplete=ShowRarityUpEffect CardEvolveEffectUI.ShowCardAnim.onComplete=ShowRarityUpEffect "
             + "AwakenEffectUI.ShowCardAnim.onComplete=ShowAwakenUpEffect FortuneFavorOffer.AddBonusEffect_Tween.onStart=BonusExpEffectStarted "
-            + "FortuneFavorOffer.AddBonusEffect_Tween.onComplete=BonusExpEffectFinieshed";
+            + "FortuneFavorOffer.AddBonusEffect_Tween.onComplete=BonusExpEffectFinieshed BattleSummaryPanel.TitleAnim.onComplete=PlayStarsAnim";
 
         /// <summary>Objects the editor put in a container of their own.</summary>
-        const string Contained = "FortuneFavorOffer.WatchVideoAd_Button FortuneFavorOffer.ReviveForGems_Button";
+        const string Contained = "FortuneFavorOffer.WatchVideoAd_Button FortuneFavorOffer.ReviveForGems_Button DeathReviveOffer.WatchVideoAd_Button";
+
+        /// <summary>Objects the editor put under another object of the same owner: "Type.Field=ParentField".</summary>
+        const string Parents = "CampaignMissionEntryUI.Price_Text=PricePanel DamageLabel.Vulnerable_Damage_Text=Vulnerable_GO "
+            + "DamageLabel.Normal_Damage_Text=Normal_GO DamageLabel.Resistant_Damage_Text=Resistant_GO DamageLabel.ClassBonusHint_Text=ClassBonusHint_GO "
+            + "ComboBar.ComboName_Text=ComboUI_GO ComboBar.ComboBonus_Text=ComboUI_GO DeathReviveOffer.ReviveForAdPrice_Text=ReviveForGems_Button";
+
+        /// <summary>Fields the game sets at run time, left empty in the prefabs.</summary>
+        const string LeftEmpty = "RailElement.Ability RailElement.CreatorOwner";
+
+        /// <summary>The combat rail's length in its own units (a token runs to x -952) and its scale in the world, where the needle moves.</summary>
+        const float RailLength = 952f, RailScale = 0.0021f;
 
         public static void Register()
         {
@@ -91,6 +104,9 @@ namespace Host
             foreach (string pair in EditorCalls.Split(' '))
                 SceneBuilder.EditorCalls[pair.Split('=')[0]] = pair.Split('=')[1];
             SceneBuilder.Contained.UnionWith(Contained.Split(' '));
+            foreach (string pair in Parents.Split(' '))
+                SceneBuilder.Parents[pair.Split('=')[0]] = pair.Split('=')[1];
+            SceneBuilder.LeftEmpty.UnionWith(LeftEmpty.Split(' '));
             SceneBuilder.Values["SwipePanel.MaxIndexCount"] = 3;
             SceneBuilder.LeftEmpty.Add("PlayerProfilePanel.EditPlayerProfileWindow_Temp");
             SceneBuilder.Values["GuildChatEntryUI.textBuffer"] = new RectOffset();
@@ -158,11 +174,37 @@ namespace Host
             button.onPurchaseFailed.AddListener(failed);
         }
 
+        /// <summary>
+        /// The battle of any origin (SceneTransportData holds it), then what the editor laid out by hand before the
+        /// first frame: the rail with the needle sweeping between its two ends, the 2D trigger boxes of the needle
+        /// and the tokens, the enemy slots' show animation, hits per mana gain, the spell behaviour on the hero
+        /// card, and the revive offer and the summary's big stars hidden.
+        /// </summary>
         static void BuildBattle()
         {
             SceneBuilder scene = new SceneBuilder();
-            scene.Root("Battle", typeof(BattleManager));
+            BattleManager battle = scene.Root("Battle", typeof(BattleManager)).GetComponent<BattleManager>();
             scene.Activate();
+
+            CombatRail rail = battle.CombatRail;
+            rail.transform.localScale = Vector3.one * RailScale;
+            rail.Needle.EndMarker_GO.transform.SetParent(rail.transform, false);
+            rail.Needle.StartMarker_GO.transform.SetParent(rail.transform, false);
+            rail.Needle.EndMarker_GO.transform.localPosition = new Vector3(-RailLength, 0f, 0f);
+            rail.Needle.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(10f, 200f);
+            GameObject token = SceneBuilder.Prefab("RailElement_Prefab");
+            if (token.GetComponent<BoxCollider2D>() == null)
+                token.AddComponent<BoxCollider2D>().size = new Vector2(80f, 80f);
+
+            foreach (GameObject place in battle.EnemyUISection.EnemyPlaces)
+                place.AddComponent<DG.Tweening.DOTweenAnimation>().id = "show";
+            battle.ManaCounter.CounterBar.valueMax = 5;
+            PlayerCardSpellBattleUI spell = SceneBuilder.Prefab("PlayerHeroUI_Prefab").GetComponent<PlayerBattleCardUI>().SpellButton;
+            if (spell.GetComponent<PlayerCardSpellBattleBehavior>() == null)
+                spell.gameObject.AddComponent<PlayerCardSpellBattleBehavior>().OwnerSpellUI = spell;
+            battle.DeathReviveOffer.gameObject.SetActive(false);
+            foreach (GameObject star in battle.BattleSummaryPanel.BigStars_GO)
+                star.SetActive(false);
         }
     }
 }

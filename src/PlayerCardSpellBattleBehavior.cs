@@ -57,7 +57,14 @@ public class PlayerCardSpellBattleBehavior : MonoBehaviour {
     }
 
 
+    /// <summary>
+    /// Casts the hero's active skill once the mana charges pay for it.
+    /// </summary>
     public void CastSpell() {
+        if (Charges >= OwnerSpellUI.Owner.PlayerCard.TotalSpellManaCost) {
+            CastSpellCommonTasks();
+            OwnerSpellUI.Owner.PlayerCard.SpellBehavior().ApplyEffect();
+        }
     }
 
 }
