@@ -2,6 +2,7 @@
 // which of the game's components, and the few things the editor set by hand. The rest of each scene is blank
 // placeholders (see SceneBuilder).
 using System;
+using System.Collections.Generic;
 using DuloGames.UI;
 using UnityEngine;
 using UnityEngine.Events;
@@ -84,7 +85,9 @@ namespace Host
         /// <summary>Objects the editor put under another object of the same owner: "Type.Field=ParentField".</summary>
         const string Parents = "CampaignMissionEntryUI.Price_Text=PricePanel DamageLabel.Vulnerable_Damage_Text=Vulnerable_GO "
             + "DamageLabel.Normal_Damage_Text=Normal_GO DamageLabel.Resistant_Damage_Text=Resistant_GO DamageLabel.ClassBonusHint_Text=ClassBonusHint_GO "
-            + "ComboBar.ComboName_Text=ComboUI_GO ComboBar.ComboBonus_Text=ComboUI_GO DeathReviveOffer.ReviveForAdPrice_Text=ReviveForGems_Button";
+            + "ComboBar.ComboName_Text=ComboUI_GO ComboBar.ComboBonus_Text=ComboUI_GO DeathReviveOffer.ReviveForAdPrice_Text=ReviveForGems_Button "
+            + "GoodieTimerEntryUI.GoodieTimerName_Locked_Text=Locked_GO GoodieTimerEntryUI.GoodieTimerIcon_Locked_Image=Locked_GO "
+            + "GoodieTimerEntryUI.Class_GO_Locked=Locked_GO GoodieTimerEntryUI.RankNeeded_Text=Locked_GO";
 
         /// <summary>Fields the game sets at run time, left empty in the prefabs.</summary>
         const string LeftEmpty = "RailElement.Ability RailElement.CreatorOwner";
@@ -108,6 +111,7 @@ namespace Host
                 SceneBuilder.Parents[pair.Split('=')[0]] = pair.Split('=')[1];
             SceneBuilder.LeftEmpty.UnionWith(LeftEmpty.Split(' '));
             SceneBuilder.Values["SwipePanel.MaxIndexCount"] = 3;
+            SceneBuilder.Values["TutorialWellDoneLabel.WellDoneLabels"] = new List<string> { "WellDone", "Great", "Awesome" };
             SceneBuilder.LeftEmpty.Add("PlayerProfilePanel.EditPlayerProfileWindow_Temp");
             SceneBuilder.Values["GuildChatEntryUI.textBuffer"] = new RectOffset();
             SceneManager.StandInRegister(ImmortalUIManager.MAIN_MENU_SCENE_NAME, BuildMainMenu);
@@ -178,7 +182,8 @@ namespace Host
         /// The battle of any origin (SceneTransportData holds it), then what the editor laid out by hand before the
         /// first frame: the rail with the needle sweeping between its two ends, the 2D trigger boxes of the needle
         /// and the tokens, the enemy slots' show animation, hits per mana gain, the spell behaviour on the hero
-        /// card, and the revive offer and the summary's big stars hidden.
+        /// card, the revive offer and the summary's big stars hidden, and the tutorial's "well done" label hidden among the
+        /// tutorial labels.
         /// </summary>
         static void BuildBattle()
         {
@@ -203,6 +208,8 @@ namespace Host
             if (spell.GetComponent<PlayerCardSpellBattleBehavior>() == null)
                 spell.gameObject.AddComponent<PlayerCardSpellBattleBehavior>().OwnerSpellUI = spell;
             battle.DeathReviveOffer.gameObject.SetActive(false);
+            battle.TutorialLabels_GO.SetActive(false);
+            UnityEngine.Object.Instantiate(SceneBuilder.Prefab("TutorialWellDoneLabel", typeof(TutorialWellDoneLabel)), battle.TutorialLabels_GO.transform);
             foreach (GameObject star in battle.BattleSummaryPanel.BigStars_GO)
                 star.SetActive(false);
         }
