@@ -24,7 +24,7 @@ namespace Game.Tests
         }
 
         /// <summary>A player's tap: waits until a token of one of the heroes' colours is well under the needle, then taps.</summary>
-        static void TapHeroToken(Session session)
+        internal static void TapHeroToken(Session session)
         {
             CombatRail rail = BattleManager.instance.CombatRail;
             for (int i = 0; i < 200 && !rail.RailElementsAttackTokensOnly.Any(e => IsHeroColour(e) && e.GetComponent<Collider2D>().bounds.Contains(rail.Needle.transform.position)); i++)
