@@ -200,7 +200,8 @@ namespace Host
         {
             if (Contained.Contains(f.DeclaringType.Name + "." + f.Name))
                 parent = Child(f.Name + "_Holder", parent).transform;
-            if (f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+            if ((f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || PrefabComponents.ContainsKey(f.Name))
+                && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
             {
                 GameObject prefab = Prefab(f.Name, f.FieldType == typeof(GameObject) ? null : f.FieldType);
                 return f.FieldType == typeof(GameObject) ? (Object)prefab : prefab.GetComponent(f.FieldType);

@@ -58,7 +58,8 @@ namespace Host
             + "PromptWindowPrefab=PromptWindow RailElement_Prefab=RailElement RankGainedUIPrefab=RankGainedEffectUI "
             + "RateMeStarsChooserPrefab=RateMeStarsChooser RateMeWindowPrefab=RateMeWindow RefreshGuild_Button_Prefab=UI.Button "
             + "RequestedItemPrefab=GenericRewardUI RewardPackButtonPrefab=RewardPackButtonUI RewardPrefab=GenericRewardUI "
-            + "Reward_Prefab=GenericRewardUI StoreItemEntry_Prefab=StoreItemEntryUI SystemMessageEntryPrefab=SystemChatMessageUI "
+            + "Reward_Prefab=GenericRewardUI SpellEffect_Impact_Particle=ParticleSystem SpellEffect_Init_Particle=ParticleSystem "
+            + "SpellEffect_Projectile_Particle=ParticleSystem StoreItemEntry_Prefab=StoreItemEntryUI SystemMessageEntryPrefab=SystemChatMessageUI "
             + "TooManyHeroesWindowPrefab=TooManyHereoesWindow TreasureRewardsUIPrefab=TreasureRewardsUI "
             + "VCLabelPrefab=VC_Label VictoryConditionPrefab=EncounterVictoryCondition WorldSlayerBonusEntryPrefab=WorldBossSlayerBonusEntryUI ";
 

@@ -237,6 +237,20 @@ namespace UnityEngine.StandIn
             }
             else
                 obj.destroyed = true;
+            EndTouchesOfDestroyed();
+        }
+
+        /// <summary>A destroyed collider's touches end at once: the one it touched gets OnTriggerExit2D, as in Unity's 2D physics.</summary>
+        static void EndTouchesOfDestroyed()
+        {
+            foreach (var pair in touching.Where(p => p.Item1.destroyed || p.Item2.destroyed).ToList())
+            {
+                touching.Remove(pair);
+                if (!pair.Item1.destroyed)
+                    SendMessage(pair.Item1.gameObject, "OnTriggerExit2D", pair.Item2);
+                if (!pair.Item2.destroyed)
+                    SendMessage(pair.Item2.gameObject, "OnTriggerExit2D", pair.Item1);
+            }
         }
 
         static void DestroyComponent(Component c)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using GameSparks.Core;
@@ -104,6 +105,59 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EnemiesTooStrongKillThePlayerWhoRevivesByAdThenForGemsThenLoses()
+        {
+            using (TestServer server = new TestServer())
+            {
+                server.Answer("event_GetGameDefinitions", Definitions(server, d =>
+                {
+                    foreach (JsonNode ability in d["enemyAbilities_data"].AsArray())
+                    {
+                        ability["frequencyMin"] = 1;
+                        ability["frequencyMax"] = 2;
+                        ability["speedMin"] = 1;
+                        ability["speedMax"] = 2;
+                        ability["damageMin"] = 1000000;
+                        ability["damageMax"] = 1000001;
+                    }
+                }));
+                Session session = ToBattle();
+                DeathReviveOffer offer = BattleManager.instance.DeathReviveOffer;
+                int max = BattleManager.instance.PlayerMaxHealth;
+                List<int> health = new List<int>();
+                BattleManager.instance.OnPlayerCurrentHealthChanged += h => health.Add(h);
+                for (int i = 0; i < 10 && !offer.gameObject.activeInHierarchy; i++)
+                    session.Execute("wait 1");
+                Assert.Equal(0, (int)BattleManager.instance.PlayerCurrentHealth);
+                Assert.Contains("DeathReviveOffer/ReviveForGems_Button/ReviveForAdPrice_Text: 20", session.Show());
+
+                session.Execute("click DeathReviveOffer.WatchAdClicked");
+                Assert.True(BattleManager.instance.AlreadyRevivedForWatchAd);
+                for (int i = 0; i < 10 && !offer.gameObject.activeInHierarchy; i++)
+                    session.Execute("wait 1");
+                Assert.False(offer.WatchVideoAd_Button.transform.parent.gameObject.activeInHierarchy);
+                session.Execute("click DeathReviveOffer.PlayGemsClicked");
+                Assert.Equal(1, Sent("event_PayForCampaignDeathRevive"));
+                Assert.True(BattleManager.instance.AlreadyRevivedForGems);
+                Assert.Contains("ImmortalUI/Gems_Label/Amount_Text: 80", session.Show());
+
+                for (int i = 0; i < 10 && BattleManager.instance.CombatRail != null; i++)
+                    session.Execute("wait 1");
+                session.Execute("wait 2");
+                string screen = session.Show();
+                Assert.False(offer.gameObject.activeInHierarchy);
+                Assert.Contains("Canvas_GO/Title_Text: TERM/DEFEAT", screen);
+                Assert.DoesNotContain("TreasureRewardsUIPrefab", screen);
+                Assert.Equal(0, Sent("event_MissionFinished"));
+                Assert.Equal(new[] { 0, max, 0, max, 0 }, health);
+
+                session.Execute("click BattleSummaryPanel.Close");
+                Assert.Equal(LegendaryGlobals.SCENE_IDENTIFIER.MAIN_MENU_SCENE, ImmortalUIManager.instance.ActiveScene);
+                Assert.True(GameInfoManager.instance.PlayerInfo.PlayerDataExtended.CampaignMissions.GetMissionById(1, 0).NeverPlayedThisMission);
+            }
+        }
+
+        [Fact]
         public void DamageToAnEnemyFollowsTalentAffinityAndComboAndStopsAtItsHealth()
         {
             using (TestServer server = new TestServer())
@@ -178,6 +232,27 @@ namespace Game.Tests
             int recovery = GameInfoManager.instance.SceneTransportData.ChoosenDeck.DeckCards.GetTotalRecoveryAfterBonuses(LegendaryGlobals.EVENT_GROUP_TYPE.NONE);
             Assert.Equal(recovery, (int)BattleManager.instance.ManaCounter.ManaPoints);
             Assert.Contains("Battle/ManaCounter/ManaPoints_Text: " + Utils.FormatToKilos(recovery), session.Show());
+        }
+
+        [Fact]
+        public void ChargedSpellsHitAnEnemyAndSpendTheirManaAndTheEnemyStillAttacks()
+        {
+            Session session = ToBattle();
+            for (int i = 0; i < 5; i++)
+                BattleManager.instance.PlayerHit(BattleManager.instance.CombatRail.RailElementsAttackTokensOnly[0]);
+            PlayerBattleCardUI dragon = Hero("RED_DRAGON");
+            EnemyCardBattleBehavior skeleton = Enemy("SKELETON").BattleBehaviour;
+            int mana = BattleManager.instance.ManaCounter.ManaPoints, health = skeleton.CurrentHealth;
+
+            session.Execute("click PlayerCardSpellBattleUI.ButtonClicked");
+            Assert.Equal(health - dragon.PlayerCard.TotalSpellEffectAmount, (int)skeleton.CurrentHealth);
+            Assert.Equal(mana - dragon.PlayerCard.TotalSpellManaCost, (int)BattleManager.instance.ManaCounter.ManaPoints);
+            dragon.SpellButton.GetComponent<PlayerCardSpellBattleBehavior>().CastSpell();
+            Assert.Equal(health - 2 * dragon.PlayerCard.TotalSpellEffectAmount, (int)skeleton.CurrentHealth);
+            Assert.Equal(mana - 2 * dragon.PlayerCard.TotalSpellManaCost, (int)BattleManager.instance.ManaCounter.ManaPoints);
+
+            session.Execute("wait 12");
+            Assert.True(BattleManager.instance.PlayerCurrentHealth < BattleManager.instance.PlayerMaxHealth);
         }
 
         [Fact]
