@@ -132,9 +132,9 @@ using DG.Tweening;
         {
             if (BattleManager.instance.EventType == LegendaryGlobals.EVENT_GROUP_TYPE.GUILD)
             {
-                Vulnerable_Damage_Text.text += "(x" + GameInfoManager.instance.ServerDefinitions.WorldBossSlayerBonus.ToString() + ")";
-                Normal_Damage_Text.text += "(x" + GameInfoManager.instance.ServerDefinitions.WorldBossSlayerBonus.ToString() + ")";
-                Resistant_Damage_Text.text += "(x" + GameInfoManager.instance.ServerDefinitions.WorldBossSlayerBonus.ToString() + ")";
+                Vulnerable_Damage_Text.text += "(x" + GameInfoManager.instance.ServerDefinitions.GuildBossSlayerBonus.ToString() + ")";
+                Normal_Damage_Text.text += "(x" + GameInfoManager.instance.ServerDefinitions.GuildBossSlayerBonus.ToString() + ")";
+                Resistant_Damage_Text.text += "(x" + GameInfoManager.instance.ServerDefinitions.GuildBossSlayerBonus.ToString() + ")";
             }
         }
 

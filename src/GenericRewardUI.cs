@@ -108,9 +108,9 @@ public class GenericRewardUI : MonoBehaviour
 				);
 
 			}
-			// NONE, ITEM, POINTS and DUMMY share the plain reward layout and differ only in
+			// VC, ITEM, POINTS and DUMMY share the plain reward layout and differ only in
 			// background sprite.
-			if (Item.ItemDefinition.ItemType == LegendaryGlobals.ITEM_TYPE.NONE ||
+			if (Item.ItemDefinition.ItemType == LegendaryGlobals.ITEM_TYPE.VC ||
                 Item.ItemDefinition.ItemType == LegendaryGlobals.ITEM_TYPE.ITEM ||
                 Item.ItemDefinition.ItemType == LegendaryGlobals.ITEM_TYPE.POINTS ||
 			                Item.ItemDefinition.ItemType == LegendaryGlobals.ITEM_TYPE.DUMMY)
@@ -122,7 +122,7 @@ public class GenericRewardUI : MonoBehaviour
                 {
                     Background_Image.sprite = ITEM_Background_Sprite;
                 }
-                else if (Item.ItemDefinition.ItemType == LegendaryGlobals.ITEM_TYPE.NONE)
+                else if (Item.ItemDefinition.ItemType == LegendaryGlobals.ITEM_TYPE.VC)
                 {
                     Background_Image.sprite = VC_Background_Sprite;
                 }

@@ -92,6 +92,7 @@ namespace Game.Tests
             Assert.Contains(GS.StandInSent, s => s.Name == "event_MissionFinished" && s.Json.Contains("\"time\":" + mission.Time));
             Assert.Equal((int)mission.Stars, BattleManager.instance.BattleSummaryPanel.BigStars_GO.Count(star => star.activeInHierarchy));
             Assert.Contains("TreasureRewardsUIPrefab(Clone)/RewardsList_GO/RewardPrefab(Clone)/Name_Text: Items/GOLD", screen);
+            Assert.Contains("RewardPrefab(Clone)/Reward_Amount_Text: 100", screen);
             Assert.Contains("ImmortalUI/Gold_Label/Amount_Text: 2,600", screen);
             Assert.Contains("ImmortalUI/Gems_Label/Amount_Text: 110", screen);
 
