@@ -176,7 +176,7 @@ namespace Host
             if (type == typeof(string))
                 return "";
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-                return Activator.CreateInstance(type);
+                return Serialized(type.GetGenericArguments()[0]) ? Activator.CreateInstance(type) : null;
             if (type.IsArray)
                 return Array.CreateInstance(type.GetElementType(), 0);
             if (depth > 7 || !type.IsClass || !type.IsDefined(typeof(SerializableAttribute), false) || type.GetConstructor(Type.EmptyTypes) == null
@@ -187,6 +187,13 @@ namespace Host
                 if (f.GetValue(made) == null && !typeof(Object).IsAssignableFrom(f.FieldType))
                     f.SetValue(made, Loaded(f.FieldType, depth + 1));
             return made;
+        }
+
+        /// <summary>Whether Unity serializes values of this type (a list of any other type stays null).</summary>
+        static bool Serialized(Type type)
+        {
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
+                || type.IsDefined(typeof(SerializableAttribute), false) || type.Assembly == standIns;
         }
 
         static GameObject Child(string name, Transform parent)

@@ -43,12 +43,15 @@ namespace Host
             + "LeaderboardsPlayerRewardEntry_Prefab=LeaderboardPlayerRewardEntryUI "
             + "LeaderboardsPlayersEntry_Prefab=LeaderboardsPlayersEntryUI "
             + "LeaderboardsPlayersSoloEntry_Prefab=LeaderboardsPlayersEntryUI "
-            + "LeaderboardsRewardTitleEntry_Prefab=LeaderboardPlayerRewardEntryUI LoginDeniedMessagePrefab=LoginDeniedMessage "
+            + "LeaderboardsRewardTitleEntry_Prefab=LeaderboardPlayerRewardEntryUI LeaderboardsRewardsRankTitlePrefab=LeaderboardRewardsRankTitleCellView "
+            + "LeaderboardRewardsPlayerRewards=LeaderboardsRewardsPlayerCellView LeaderboardRewardsGuildTreasuryRewards=LeaderboardsRewardsPlayerGuildCellView "
+            + "LoginDeniedMessagePrefab=LoginDeniedMessage "
             + "MissionReward_Prefab=GenericRewardUI NoGuildFound_Prefab=JoinGuildEntryUI "
             + "OfferEntry_Prefab=GuildMarketOfferEntryUI OfferedItemPrefab=GenericRewardUI "
             + "PackItemEntry_Prefab=RewardPackButtonUI PackOpeningEffect_Prefab=PackOpeningEffect "
             + "PassiveAbilityPrefab=PassiveSkillEntryUI PassiveSkillEntryPrefab=PassiveSkillEntryUI "
-            + "PlayerHeroUI_Prefab=PlayerBattleCardUI PlayerMessageEntryPrefab=PlayerChatMessageUI PlayerPortraitEntryUI_Prefab=PortraitEntryUI "
+            + "PlayerHeroUI_Prefab=PlayerBattleCardUI PlayerNameCellPrefab=LeaderboardsPlayersPlayerNameCellView RankRewardCellPrefab=LeaderboardPlayers_RankReward_CellView "
+            + "PlayerMessageEntryPrefab=PlayerChatMessageUI PlayerPortraitEntryUI_Prefab=PortraitEntryUI "
             + "PortraitChooserWindowPrefab=PortraitChooser PowerUpEffectUIPrefab=CardPowerUpEffectUI "
             + "Prefab_DeckPanelPrefab=DeckPanel Prefab_EmptyCardInDeckPrefab=HeroCardMediumUI "
             + "Prefab_GuidedParticle=GuidedParticle Prefab_HeroCardMediumUI=HeroCardMediumUI "
@@ -69,7 +72,7 @@ namespace Host
 
         /// <summary>Objects the editor placed under a panel (or object) that no field references.</summary>
         const string Placed = "ShopPanel=ShopItemUI,ShopItemUI,InappDealWindow InappDealWindow=Purchasing.IAPButton StorePanel=PromoDealsTab,ChooseClassTeaserWindow,ShareButton "
-            + "BattlePanel=BattleStatsUISection";
+            + "BattlePanel=BattleStatsUISection EncountersPanel=TopEntriesLastEventHighlightUI";
 
         /// <summary>The store's products behind the shop rows' and the in-app deal's buttons, in that order.</summary>
         const string Products = "gems_500 gems_1200 gems_10000_deal";
@@ -91,7 +94,7 @@ namespace Host
             + "GoodieTimerEntryUI.Class_GO_Locked=Locked_GO GoodieTimerEntryUI.RankNeeded_Text=Locked_GO";
 
         /// <summary>Fields the game sets at run time, left empty in the prefabs.</summary>
-        const string LeftEmpty = "RailElement.Ability RailElement.CreatorOwner";
+        const string LeftEmpty = "RailElement.Ability RailElement.CreatorOwner EncounterFightPanel.BossInfoUI EncountersPanel.Search_GO";
 
         /// <summary>The combat rail's length in its own units (a token runs to x -952) and its scale in the world, where the needle moves.</summary>
         const float RailLength = 952f, RailScale = 0.0021f;

@@ -28,7 +28,7 @@ public class TopEntriesLastEventHighlightUI : MonoBehaviour {
         }
     }
 
-    private void OnGetLastTopLeaderboardEntriesLastEvent(List<string> topGuilds, List<string> topPlayers)
+    private void OnGetLastTopLeaderboardEntriesLastEvent(List<string> topPlayers, List<string> topGuilds)
     {
         // Storing the lists lets later instances skip the server call.
         GameInfoManager.instance.TopGuildsLastEventHighlight = topGuilds;

@@ -1,0 +1,203 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using GameSparks.Core;
+using Host;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Jobs "encounters" and "leaderboards", from the quests panel's encounters: a new player finds, fights and
+    /// claims a world boss; the guildmaster of Ravens (server-guild) rallies the guild to a boss and drops a failed
+    /// one; both players see the event's leaderboards and their rewards.
+    /// </summary>
+    [Collection("game")]
+    public class EncountersTests
+    {
+        static Session ToEncounters()
+        {
+            Session session = Session.Start();
+            session.Execute("click QuestsMenuManager.QuestsButton_Clicked");
+            session.Execute("click QuestsMenuManager.EncountersButton_Clicked");
+            return session;
+        }
+
+        static int Sent(string name) { return GS.StandInSent.Count(s => s.Name == name); }
+
+        static long Owned(LegendaryGlobals.VC_TYPE currency) { return (long)GameInfoManager.instance.PlayerCurrecy.GetVCBalance(currency); }
+
+        [Fact]
+        public void AFoundBossIsFoughtAndItsKillRewardsTheConditionsThePlayerMet()
+        {
+            string killed = Path.Combine(Path.GetDirectoryName(GS.StandInFolder), "messages", "EncounterDamageInflictedMessage.json");
+            Session session = ToEncounters();
+            Assert.Equal(1, Sent("event_GetMyEncounters"));
+            Assert.Equal(1, Sent("event_CreateEncounter"));
+            Assert.Contains("EncountersList_GO/EncounterEntry_Prefab(Clone)/EnemyHealth_Text: 400", session.Show());
+            Assert.True(QuestsMenuManager.instance.EncountersPanel.Search_GO != null);
+
+            session.Execute("click EncounterBaseInfoUI.ButtonClicked");
+            session.Execute("click EncounterFightPanel.AttackButtonClicked");
+            Assert.Contains(GS.StandInSent, s => s.Name == "event_JoinEncounter" && s.Json.Contains("\"encounterId\":\"enc-0001\",\"battleType\":\"NORMAL\""));
+            Assert.Equal(2, Owned(LegendaryGlobals.VC_TYPE.EVENT_WORLD_KEYS));
+            Assert.Equal(SceneTransportData.BATTLE_ORIGIN.BOSS, BattleManager.instance.BattleOrigin);
+            for (int taps = 0; taps < 10 && GameInfoManager.instance.SceneTransportData.DamageDoneToEnemyByPlayer == 0; taps++)
+                BattleTests.TapHeroToken(session);
+            int damage = GameInfoManager.instance.SceneTransportData.DamageDoneToEnemyByPlayer;
+            Assert.True(damage > 0);
+            Assert.Equal(0, Sent("event_EncounterSubmitDamage"));
+
+            // The boss's clock runs out.
+            session.Execute("wait 60");
+            Assert.Contains(GS.StandInSent, s => s.Name == "event_EncounterSubmitDamage" && s.Json.Contains("\"damage\":" + damage + ",\"encounterId\":\"enc-0001\""));
+            session.Execute("click BattleSummaryPanel.Close");
+            session.Execute("click QuestsMenuManager.QuestsButton_Clicked");
+            session.Execute("click QuestsMenuManager.EncountersButton_Clicked");
+            session.Execute("click EncounterBaseInfoUI.ButtonClicked");
+            Assert.Contains("EncounterInfoPrefab(Clone)/Members_Text: 1/10", session.Show());
+
+            // The server tells every member of the hits on the boss: Bo's finished it.
+            session.Execute("message " + killed);
+            string rewards = session.Show();
+            Assert.Same(QuestsMenuManager.instance.EncounterRewardsPanel, ImmortalUIManager.instance.ActivePanel);
+            Assert.Contains("DamageDoneInfo_Prefab(Clone)/PlayerName_Text: Guest\n"
+                + "MainMenu/EncounterRewardsPanel/Canvas_GO/DamageDoneInfoList_GO/DamageDoneInfo_Prefab(Clone)/DamageDone_Text: 250 (62%)", rewards.Replace("\r", ""));
+            Assert.Contains("DamageDoneInfo_Prefab(Clone)/PlayerRank_Text: #2\n"
+                + "MainMenu/EncounterRewardsPanel/Canvas_GO/DamageDoneInfoList_GO/DamageDoneInfo_Prefab(Clone)/PlayerName_Text: Bo", rewards.Replace("\r", ""));
+
+            // Founder, participant and MVP, not the finisher: gold scaled by the boss's level, keys as they are.
+            session.Execute("click EncounterRewardsPanel.ClaimButton_Clicked");
+            Assert.Contains(GS.StandInSent, s => s.Name == "event_ClaimEncounterReward" && s.Json.Contains("\"enc-0001\""));
+            Assert.Equal(2700, Owned(LegendaryGlobals.VC_TYPE.GOLD));
+            Assert.Equal(120, Owned(LegendaryGlobals.VC_TYPE.GEMS));
+            Assert.Equal(3, Owned(LegendaryGlobals.VC_TYPE.EVENT_WORLD_KEYS));
+            Assert.Equal(0, Owned(LegendaryGlobals.VC_TYPE.EVENT_COINS));
+            Assert.Empty(GameInfoManager.instance.EncountersInfo);
+        }
+
+        [Fact]
+        public void AFullListOfEncountersLooksForNoMoreBosses()
+        {
+            using (TestServer server = new TestServer())
+            {
+                JsonNode found = JsonNode.Parse(server.Read("event_CreateEncounter"))["scriptData"]["resultsData"][0];
+                JsonArray mine = new JsonArray();
+                for (int i = 0; i < 5; i++)
+                {
+                    JsonNode encounter = found.DeepClone();
+                    encounter["_id"]["$oid"] = "enc-" + i;
+                    mine.Add(encounter);
+                }
+                server.Answer("event_GetMyEncounters", new JsonObject { ["scriptData"] = new JsonObject { ["results_Data"] = mine } }.ToJsonString());
+                Session session = ToEncounters();
+                session.Execute("wait 20");
+
+                Assert.True(GameInfoManager.instance.IsEncountersFull());
+                Assert.Equal(0, Sent("event_CreateEncounter"));
+                Assert.Equal(5, session.Show().Split('\n').Count(l => l.Contains("EncounterEntry_Prefab(Clone)/EnemyName_Text")));
+                Assert.True(QuestsMenuManager.instance.EncountersPanel.Search_GO == null);
+            }
+        }
+
+        [Fact]
+        public void RallyingCallsTheGuildmatesToABossForACharge()
+        {
+            using (new TestServer("server-guild"))
+            {
+                Session session = ToEncounters();
+                session.Execute("click EncounterBaseInfoUI.ButtonClicked");
+                Assert.Contains("EncounterFightPanel/Canvas_GO/RallyHint_Text: RallyAlliesHint", session.Show());
+
+                session.Execute("click EncounterFightPanel.RallyButtonClicked");
+                string screen = session.Show();
+                Assert.Contains(GS.StandInSent, s => s.Name == "event_RallyAllies" && s.Json.Contains("\"isGuildRally\":\"True\",\"encounterId\":\"enc-0002\""));
+                Assert.Contains("allies has been rallied : <color=\"green\">Bo, Cid, </color>", screen);
+                Assert.Contains("EncounterFightPanel/Canvas_GO/RallyHint_Text: RallyAllAlliesRalliedAlready", screen);
+                Assert.Contains("EncounterFightPanel/Canvas_GO/RallyButton_Text: 1", screen);
+                Assert.Equal(new[] { "player-0002", "player-0003", "player-0001" }, QuestsMenuManager.instance.EncounterFightPanel.Encounter.Rallies);
+
+                session.Execute("click EncounterFightPanel.CurseButtonClicked");
+                Assert.Contains(GS.StandInSent, s => s.Name == "event_EncounterCastCurse" && s.Json.Contains("\"enc-0002\""));
+            }
+        }
+
+        [Fact]
+        public void AnExpiredBossThePlayerNeverJoinedIsRemoved()
+        {
+            using (new TestServer("server-guild"))
+            {
+                Session session = ToEncounters();
+                EncounterBaseInfoUI failed = QuestsMenuManager.instance.EncountersPanel.EncounterUIList[1];
+                Assert.True(failed.EnemyFailed_GO.activeInHierarchy);
+                Assert.False(failed.ClaimReward_GO.activeInHierarchy);
+
+                session.Execute("click EncounterBaseInfoUI#2.RemoveFailedEncounterClicked");
+                Assert.Contains(GS.StandInSent, s => s.Name == "event_RemoveFailedEncounter" && s.Json.Contains("\"enc-0003\""));
+                Assert.Equal("enc-0002", (string)GameInfoManager.instance.EncountersInfo.Single().Id);
+                Assert.DoesNotContain("CardName/SKELETON", session.Show());
+            }
+        }
+
+        [Fact]
+        public void PlayerLeaderboardsShowTheRanksWithTheirRewardsAndOpenAPlayersProfile()
+        {
+            // In the returning player's world, where Bo's guild is known.
+            using (new TestServer("server-returning"))
+            {
+                Session session = ToEncounters();
+                string encounters = session.Show();
+                Assert.Contains("EncountersPanel/Canvas_GO/LeaderboardSoloPosition_Text: 3/100", encounters);
+                Assert.Contains("TopEntriesLastEventHighlightUI/TopPlayer_1: Dax", encounters);
+                Assert.Contains("TopEntriesLastEventHighlightUI/TopGuild_1: Ravens", encounters);
+                Assert.Contains("TopEntriesLastEventHighlightUI/Title_text: PromoName/19 Term/Results", encounters);
+
+                session.Execute("click EncountersPanel.PlayerLeaderboards_Clicked");
+                string division = session.Show().Replace("\r", "");
+                Assert.Contains(GS.StandInSent, s => s.Name == "LeaderboardDataRequest" && s.Json.Contains("WOODEN_LEAGUE_LEADERBOARDS.DIVISION.1.EVENT_NUMBER.20"));
+                Assert.Contains("Container/RankRewardCellPrefab(Clone)/Rank_Text: #2-#10\n"
+                    + "MainMenu/LeaderboardsPlayerPanel/Canvas_GO/Scroller/myScroller/Container/PlayerNameCellPrefab(Clone)/PlayerName_Text: Ayla", division);
+                Assert.Contains("Container/PlayerNameCellPrefab(Clone)/PlayerName_Text: Guest", division);
+
+                session.Execute("click LeaderboardsPlayersPanel.ShowAllPlayersClicked");
+                Assert.Contains("Container/RankRewardCellPrefab(Clone)/Rank_Text: #11+\n"
+                    + "MainMenu/LeaderboardsPlayerPanel/Canvas_GO/Scroller/myScroller/Container/PlayerNameCellPrefab(Clone)/PlayerName_Text: Bo", session.Show().Replace("\r", ""));
+
+                session.Execute("click LeaderboardPlayers_RankReward_CellView.ButtonClicked");
+                string rewards = session.Show().Replace("\r", "");
+                Assert.Contains("LeaderboardsRewardPanel/Canvas_GO/Title_Text: Term/Global Term/Rewards", rewards);
+                Assert.Contains("RankTitle/Rank_Text: #11+\n"
+                    + "MainMenu/LeaderboardsRewardPanel/Canvas_GO/Scroller/myScroller/Container/LeaderboardRewardsPlayerRewards(Clone)/RewardsList/RewardsList_GO/RewardPrefab(Clone)/Owned_Amount_Text: 0\n"
+                    + "MainMenu/LeaderboardsRewardPanel/Canvas_GO/Scroller/myScroller/Container/LeaderboardRewardsPlayerRewards(Clone)/RewardsList/RewardsList_GO/RewardPrefab(Clone)/Name_Text: Items/EVENT_COINS", rewards);
+
+                session.Execute("click LeaderboardsRewardPanel.BackButton_Clicked");
+                session.Execute("click LeaderboardsPlayersPlayerNameCellView.ButtonClicked");
+                Assert.Contains("\"userId\":\"player-0002\"", GS.StandInSent.Last(s => s.Name == "event_GetPlayerInfo").Json);
+                Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayeName_Text: Bo", session.Show());
+            }
+        }
+
+        [Fact]
+        public void GuildLeaderboardsShowTheGuildsTheirBandsRewardsAndTheGuildsOwnPlayers()
+        {
+            using (new TestServer("server-guild"))
+            {
+                Session session = ToEncounters();
+                Assert.Contains("EncountersPanel/Canvas_GO/LeaderboardGuildPosition_Text: 1/3", session.Show());
+                Assert.Contains("\"guildId\":\"Ravens\"", GS.StandInSent.Single(s => s.Name == "event_GetGuildPositionInLeaderboards").Json);
+
+                session.Execute("click EncountersPanel.GuildLeaderboards_Clicked");
+                Assert.Contains("LeaderboardsRewardTitleEntry_Prefab(Clone)/Rank_Text: #2+\n"
+                    + "MainMenu/LeaderboardsGuildsPanel/Canvas_GO/LeaderboardsList_GO/LeaderboardsGuildsEntry_Prefab(Clone)/GuildName_Text: Ravens", session.Show().Replace("\r", ""));
+
+                session.Execute("click LeaderboardPlayerRewardEntryUI.ButtonClicked");
+                Assert.Contains("LeaderboardRewardsGuildTreasuryRewards(Clone)/RewardsList/RewardsList_GO/RewardPrefab(Clone)/Reward_Amount_Text: 5", session.Show());
+
+                session.Execute("click LeaderboardsRewardPanel.BackButton_Clicked");
+                session.Execute("click LeaderboardsGuildsPanel.GuildSoloLeaderboards_Clicked true");
+                Assert.Contains("LeaderboardsPlayersSoloEntry_Prefab(Clone)/PlayerName_Text: Bo\n"
+                    + "MainMenu/LeaderboardsGuildsPanel/Canvas_GO/LeaderboardsList_GO/LeaderboardsPlayersSoloEntry_Prefab(Clone)/Value_Text: 900", session.Show().Replace("\r", ""));
+            }
+        }
+    }
+}
