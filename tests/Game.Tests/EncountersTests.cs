@@ -77,6 +77,51 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStrongAttackHitsTheBossFivefoldAndTheEventsSlayersTwiceMore()
+        {
+            using (TestServer server = new TestServer())
+            {
+                // The red dragon is a slayer of this event's (20) world bosses.
+                JsonNode definitions = JsonNode.Parse(server.Read("event_GetGameDefinitions"));
+                definitions["scriptData"]["cards_data"][0]["event"] = 20;
+                server.Answer("event_GetGameDefinitions", definitions.ToJsonString());
+                Session session = ToEncounters();
+                session.Execute("click EncounterBaseInfoUI.ButtonClicked");
+                session.Execute("click EncounterFightPanel.AttackStrongerButtonClicked");
+                Assert.Contains(GS.StandInSent, s => s.Name == "event_JoinEncounter" && s.Json.Contains("\"battleType\":\"STRONG\""));
+                Assert.Equal(0, Owned(LegendaryGlobals.VC_TYPE.EVENT_WORLD_KEYS));
+
+                EnemiesUISection enemies = BattleManager.instance.EnemyUISection;
+                EnemyBattleCardUI boss = enemies.GetEnemyUI(enemies.Enemies.CardsList.Single());
+                foreach (LegendaryGlobals.CARD_ID hero in new[] { LegendaryGlobals.CARD_ID.GREEN_GIANT, LegendaryGlobals.CARD_ID.RED_DRAGON })
+                    BattleManager.instance.DealDamageToEnemy(4, BattleManager.instance.GetPlayerHeroUI(
+                        GameInfoManager.instance.SceneTransportData.ChoosenDeck.DeckCards.CardsList.First(c => c.CardId == hero)), boss);
+
+                // 4 x 5 from the giant; 4 x 5 x 2 (slayer) x 2 (red beats the green goblin) from the dragon.
+                Assert.Equal(300, (int)boss.BattleBehaviour.CurrentHealth);
+                Assert.Equal(100, (int)GameInfoManager.instance.SceneTransportData.DamageDoneToEnemyByPlayer);
+                Assert.Contains("Vulnerable_GO/Vulnerable_Damage_Text: 80(x2)", session.Show());
+            }
+        }
+
+        [Fact]
+        public void BetweenEventsThePanelWaitsForTheNextOneAndLooksForNoBoss()
+        {
+            using (TestServer server = new TestServer())
+            {
+                // A day after the event's end.
+                server.Answer("event_GetServerTime", "{\"scriptData\": {\"results_Data\": 1717632000000}}");
+                ToEncounters();
+
+                EncountersPanel panel = QuestsMenuManager.instance.EncountersPanel;
+                Assert.Equal(EventInfo.EVENT_STATE.EVENT_IS_OVER, GameInfoManager.instance.EventInfo.EventState);
+                Assert.True(panel.WaitForNextEvent_GO.activeInHierarchy);
+                Assert.False(panel.PromoBanner_GO.activeInHierarchy);
+                Assert.Equal(0, Sent("event_GetMyEncounters") + Sent("event_CreateEncounter"));
+            }
+        }
+
+        [Fact]
         public void AFullListOfEncountersLooksForNoMoreBosses()
         {
             using (TestServer server = new TestServer())
