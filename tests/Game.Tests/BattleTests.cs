@@ -7,6 +7,8 @@ using Host;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.TestServer;
+
 namespace Game.Tests
 {
     /// <summary>Job "a campaign mission": from the map to the battle, its two ends, and the rules the battle rests on.</summary>
@@ -71,7 +73,6 @@ namespace Game.Tests
                 BattleManager.instance.OnRailElementCollected(BattleManager.instance.GetRailElementDataByType(token));
         }
 
-        static int Sent(string name) { return GS.StandInSent.Count(s => s.Name == name); }
 
         [Fact]
         public void TappingTheHeroesTokensWinsTheFirstMissionWithStarsAndRewards()

@@ -3,6 +3,8 @@ using Host;
 using Xunit;
 using VC = LegendaryGlobals.VC_TYPE;
 
+using static Game.Tests.TestServer;
+
 namespace Game.Tests
 {
     /// <summary>Jobs "power up", "evolve" and "awaken" a card, from the card list through the card info panel.</summary>
@@ -34,8 +36,8 @@ namespace Game.Tests
             Assert.Contains("AfterCardPlace_GO/Prefab_HeroCardMediumUI(Clone)/Level: 7", screen);
 
             session.Execute("click PowerUpPanel.PowerUpButton_Clicked");
-            Assert.Contains("\"cardToPowerUpUID\":\"card-0001\"", CardsTests.LastSent("event_PowerUpCard"));
-            Assert.Contains("\"cardUID_1\":\"card-0005\"", CardsTests.LastSent("event_PowerUpCard"));
+            Assert.Contains("\"cardToPowerUpUID\":\"card-0001\"", LastSent("event_PowerUpCard"));
+            Assert.Contains("\"cardUID_1\":\"card-0005\"", LastSent("event_PowerUpCard"));
             Assert.Null(Card("card-0005"));
 
             session.Execute("click FortuneFavorOffer.DrawFortuneForGemsClicked");
@@ -43,7 +45,7 @@ namespace Game.Tests
             screen = session.Show();
             Assert.Contains("Gems_Label/Amount_Text: 90", screen);
             Assert.Contains("FortuneFavorOffer/TotalBonusXP_Text: 20% XP BONUS", screen);
-            Assert.Contains("\"drawForGems\":0", CardsTests.LastSent("event_DrawFortuneFavorBonus"));
+            Assert.Contains("\"drawForGems\":0", LastSent("event_DrawFortuneFavorBonus"));
             Assert.False(MainMenuManager.instance.PowerUpWindow.FortuneFavorOffer.WatchVideoAd_Button.transform.parent.gameObject.activeInHierarchy);
 
             session.Execute("click FortuneFavorOffer.BackClicked");
@@ -76,7 +78,7 @@ namespace Game.Tests
 
             session.Execute("click EvolvePanel.EvolveButtonClicked");
             string screen = session.Show();
-            Assert.Contains("\"cardUID\":\"card-0004\"", CardsTests.LastSent("event_EvolveCard"));
+            Assert.Contains("\"cardUID\":\"card-0004\"", LastSent("event_EvolveCard"));
             Assert.Equal(2, (int)Card("card-0004").Rarity);
             Assert.Equal(0, (int)GameInfoManager.instance.PlayerItems.GetItem("MATERIAL_ORC_BONE").Count);
             Assert.Contains("Gold_Label/Amount_Text: 2,000", screen);
@@ -109,7 +111,7 @@ namespace Game.Tests
 
             session.Execute("click AwakenPanel.AwakeButtonClicked");
             string screen = session.Show();
-            Assert.Contains("\"cardToConsumeUid\":\"" + consumed.CardUID + "\"", CardsTests.LastSent("event_AwakenCard"));
+            Assert.Contains("\"cardToConsumeUid\":\"" + consumed.CardUID + "\"", LastSent("event_AwakenCard"));
             Assert.Equal(1, (int)card.AwakenRank);
             Assert.Null(Card(consumed.CardUID));
             Assert.Equal(300, (long)GameInfoManager.instance.PlayerCurrecy.GetVCBalance(VC.MANA));

@@ -1,9 +1,10 @@
 using System.Linq;
-using GameSparks.Core;
 using Host;
 using UnityEngine;
 using Xunit;
 using STAT = LegendaryGlobals.HERO_CARD_STAT;
+
+using static Game.Tests.TestServer;
 
 namespace Game.Tests
 {
@@ -11,11 +12,6 @@ namespace Game.Tests
     [Collection("game")]
     public class CardsTests
     {
-        internal static string LastSent(string name)
-        {
-            return GS.StandInSent.Last(s => s.Json.Contains("\"" + name + "\"")).Json;
-        }
-
         [Fact]
         public void CardsPanelListsTheCardsByPowerAndOpensACardsInfoAndTheDeckIntel()
         {

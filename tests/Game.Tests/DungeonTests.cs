@@ -29,11 +29,6 @@ namespace Game.Tests
             return QuestsMenuManager.instance.DungeonsList_GO.GetComponentsInChildren<DungeonEntryUI>().Select(d => d.Dungeon.DungeonId.ToString()).ToArray();
         }
 
-        static long Balance(VC_TYPE currency)
-        {
-            return (long)GameInfoManager.instance.PlayerCurrecy.GetVCBalance(currency);
-        }
-
         [Fact]
         public void TappingWinsTheFirstFloorWhichGivesItsRewardsAndOpensTheNext()
         {
@@ -43,7 +38,7 @@ namespace Game.Tests
             session.Execute("click DungeonMissionEntryUI.ButtonClicked");
             session.Execute("click TeamChooserPanel.BattleButtonClicked");
             Assert.Contains(GS.StandInSent, s => s.Name == "event_StartDungeon" && s.Json.Contains("\"dungeonId\":\"FIRE_DUNGEON\"") && s.Json.Contains("\"missionId\":0"));
-            Assert.Equal(1, Balance(VC_TYPE.DUNGEON_KEYS));
+            Assert.Equal(1, StoreTests.Balance(VC_TYPE.DUNGEON_KEYS));
 
             for (int taps = 0; taps < 20 && !GS.StandInSent.Any(s => s.Name == "event_DungeonFinished"); taps++)
                 BattleTests.TapHeroToken(session);
@@ -54,7 +49,7 @@ namespace Game.Tests
             Assert.Contains("BattleSummaryPanel/Canvas_GO/Title_Text: TERM/VICTORY", screen);
             Assert.Contains("TreasureRewardsUIPrefab(Clone)/RewardsList_GO/RewardPrefab(Clone)/Name_Text: Items/DUNGEON_COINS", screen);
             Assert.Contains("ImmortalUI/Gems_Label/Amount_Text: 120", screen);
-            Assert.Equal(150, Balance(VC_TYPE.DUNGEON_COINS));
+            Assert.Equal(150, StoreTests.Balance(VC_TYPE.DUNGEON_COINS));
             Assert.True(GameInfoManager.instance.PlayerInfo.PlayerDataExtended.DungeonMissions.GetMissionById(DUNGEON_ID.FIRE_DUNGEON, 0).IsFinished);
 
             session.Execute("click BattleSummaryPanel.Close");

@@ -5,6 +5,8 @@ using GameSparks.Core;
 using Host;
 using Xunit;
 
+using static Game.Tests.TestServer;
+
 namespace Game.Tests
 {
     /// <summary>
@@ -23,9 +25,7 @@ namespace Game.Tests
             return session;
         }
 
-        static int Sent(string name) { return GS.StandInSent.Count(s => s.Name == name); }
 
-        static long Owned(LegendaryGlobals.VC_TYPE currency) { return (long)GameInfoManager.instance.PlayerCurrecy.GetVCBalance(currency); }
 
         [Fact]
         public void AFoundBossIsFoughtAndItsKillRewardsTheConditionsThePlayerMet()
@@ -40,7 +40,7 @@ namespace Game.Tests
             session.Execute("click EncounterBaseInfoUI.ButtonClicked");
             session.Execute("click EncounterFightPanel.AttackButtonClicked");
             Assert.Contains(GS.StandInSent, s => s.Name == "event_JoinEncounter" && s.Json.Contains("\"encounterId\":\"enc-0001\",\"battleType\":\"NORMAL\""));
-            Assert.Equal(2, Owned(LegendaryGlobals.VC_TYPE.EVENT_WORLD_KEYS));
+            Assert.Equal(2, StoreTests.Balance(LegendaryGlobals.VC_TYPE.EVENT_WORLD_KEYS));
             Assert.Equal(SceneTransportData.BATTLE_ORIGIN.BOSS, BattleManager.instance.BattleOrigin);
             for (int taps = 0; taps < 10 && GameInfoManager.instance.SceneTransportData.DamageDoneToEnemyByPlayer == 0; taps++)
                 BattleTests.TapHeroToken(session);
@@ -69,10 +69,10 @@ namespace Game.Tests
             // Founder, participant and MVP, not the finisher: gold scaled by the boss's level, keys as they are.
             session.Execute("click EncounterRewardsPanel.ClaimButton_Clicked");
             Assert.Contains(GS.StandInSent, s => s.Name == "event_ClaimEncounterReward" && s.Json.Contains("\"enc-0001\""));
-            Assert.Equal(2700, Owned(LegendaryGlobals.VC_TYPE.GOLD));
-            Assert.Equal(120, Owned(LegendaryGlobals.VC_TYPE.GEMS));
-            Assert.Equal(3, Owned(LegendaryGlobals.VC_TYPE.EVENT_WORLD_KEYS));
-            Assert.Equal(0, Owned(LegendaryGlobals.VC_TYPE.EVENT_COINS));
+            Assert.Equal(2700, StoreTests.Balance(LegendaryGlobals.VC_TYPE.GOLD));
+            Assert.Equal(120, StoreTests.Balance(LegendaryGlobals.VC_TYPE.GEMS));
+            Assert.Equal(3, StoreTests.Balance(LegendaryGlobals.VC_TYPE.EVENT_WORLD_KEYS));
+            Assert.Equal(0, StoreTests.Balance(LegendaryGlobals.VC_TYPE.EVENT_COINS));
             Assert.Empty(GameInfoManager.instance.EncountersInfo);
         }
 
@@ -89,7 +89,7 @@ namespace Game.Tests
                 session.Execute("click EncounterBaseInfoUI.ButtonClicked");
                 session.Execute("click EncounterFightPanel.AttackStrongerButtonClicked");
                 Assert.Contains(GS.StandInSent, s => s.Name == "event_JoinEncounter" && s.Json.Contains("\"battleType\":\"STRONG\""));
-                Assert.Equal(0, Owned(LegendaryGlobals.VC_TYPE.EVENT_WORLD_KEYS));
+                Assert.Equal(0, StoreTests.Balance(LegendaryGlobals.VC_TYPE.EVENT_WORLD_KEYS));
 
                 EnemiesUISection enemies = BattleManager.instance.EnemyUISection;
                 EnemyBattleCardUI boss = enemies.GetEnemyUI(enemies.Enemies.CardsList.Single());

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using GameSparks.Core;
 using Host;
@@ -14,12 +13,6 @@ namespace Game.Tests
     public class GuildTests
     {
         const string Chat = "{\"@class\": \".TeamChatMessage\", \"teamType\": \"GUILD\", \"message\": \"Boss at nine?\", \"who\": \"Bo\", \"fromId\": \"player-0002\"}";
-
-        static void Push(Session session, TestServer server, string json)
-        {
-            server.Answer("push", json);
-            session.Execute("message " + Path.Combine(server.Folder, "push.json"));
-        }
 
         /// <summary>The guildmaster's own guild profile, then the profile of its second member row (Bo, a baron).</summary>
         static Session OpenMember(string row = "GuildmemberEntryUI#2")
@@ -258,7 +251,7 @@ namespace Game.Tests
                 Assert.Same(MainMenuManager.instance.GuildWindow, ImmortalUIManager.instance.ActivePanel);
 
                 // The server tells every member, the guildmaster too.
-                Push(session, server, "{\"@class\": \".ScriptMessage\", \"extCode\": \"GuildKickedMessage\", \"data\": {\"playerId\": \"player-0002\", \"playerName\": \"Bo\"}}");
+                server.Push(session, "{\"@class\": \".ScriptMessage\", \"extCode\": \"GuildKickedMessage\", \"data\": {\"playerId\": \"player-0002\", \"playerName\": \"Bo\"}}");
                 Assert.Null(GameInfoManager.instance.PlayerInfo.GuildInfo.GetGuildMember("player-0002"));
                 Assert.Contains("Message_Text: Bo have been kicked out of the Guild!", session.Show());
             }
@@ -295,7 +288,7 @@ namespace Game.Tests
                 Assert.Contains(GS.StandInSent, s => s.Name == "SendTeamChatMessageRequest" && s.Json.Contains("\"Hello all\"") && s.Json.Contains("\"Ravens\""));
                 Assert.Equal("", MainMenuManager.instance.GuildWindow.ChatMessageInput.text);
 
-                Push(session, server, Chat);
+                server.Push(session, Chat);
                 Assert.Contains("myScroller/Container/PlayerMessageEntryPrefab(Clone)/Body_Text: Boss at nine?", session.Show());
                 Assert.Equal("Boss at nine?", GameInfoManager.instance.GuildChatMessages.Last().Body);
             }
@@ -307,8 +300,8 @@ namespace Game.Tests
             using (TestServer server = new TestServer("server-guild"))
             {
                 Session session = Session.Start();
-                Push(session, server, Chat);
-                Push(session, server, Chat);
+                server.Push(session, Chat);
+                server.Push(session, Chat);
                 Assert.Contains("ImmortalUI/GuildMessageCountLabel/Count_Text: 2", session.Show());
 
                 session.Execute("click ImmortalUIManager.GuildButton_Clicked");

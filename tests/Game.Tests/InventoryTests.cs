@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using GameSparks.Core;
 using Host;
@@ -22,13 +21,6 @@ namespace Game.Tests
         internal static int Owned(ITEM_ID item)
         {
             return GameInfoManager.instance.PlayerItems.GetItem(item).Count;
-        }
-
-        static void Push(Session session, TestServer server, string json)
-        {
-            string file = Path.Combine(server.Folder, "push.json");
-            File.WriteAllText(file, json);
-            session.Execute("message " + file);
         }
 
         [Fact]
@@ -140,8 +132,8 @@ namespace Game.Tests
             using (TestServer server = new TestServer())
             {
                 Session session = Session.Start();
-                Push(session, server, "{\"@class\": \".ScriptMessage\", \"extCode\": \"ItemSentMessage\", \"data\": {\"who\": \"Bo\"}}");
-                Push(session, server, "{\"@class\": \".ScriptMessage\", \"extCode\": \"InboxMessageSent\", \"data\": {\"who\": \"Bo\", \"messageType\": \"GUILD_INVITATION\"}}");
+                server.Push(session, "{\"@class\": \".ScriptMessage\", \"extCode\": \"ItemSentMessage\", \"data\": {\"who\": \"Bo\"}}");
+                server.Push(session, "{\"@class\": \".ScriptMessage\", \"extCode\": \"InboxMessageSent\", \"data\": {\"who\": \"Bo\", \"messageType\": \"GUILD_INVITATION\"}}");
                 Assert.Contains("ImmortalUI/InboxMessageCountLabel/Count_Text: 3", session.Show());
                 Assert.True(GameInfoManager.instance.PlayerInbox.IsInboxDirty);
 

@@ -4,6 +4,8 @@ using Host;
 using LegendaryGlobals;
 using Xunit;
 
+using static Game.Tests.TestServer;
+
 namespace Game.Tests
 {
     /// <summary>Jobs "choose a name", "edit the profile" and "view a player's profile", through the host's scenes and loop.</summary>
@@ -12,7 +14,6 @@ namespace Game.Tests
     {
         static PlayerDataExtended Me => GameInfoManager.instance.PlayerInfo.PlayerDataExtended;
 
-        static string Sent(string name) => GS.StandInSent.Last(s => s.Name == name).Json;
 
         [Fact]
         public void ChosenNameShowsOnTheTopBarAndTheProfile()
@@ -91,7 +92,7 @@ namespace Game.Tests
 
                 Assert.False(classOffered);
                 Assert.EndsWith("\"eventKey\":\"event_SavePlayerProfile\",\"playerPortrait\":\"PORTRAIT_COMMON_2\",\"playerBio\":\"Dragons beware.\","
-                    + "\"playerCountry\":\"CZ\",\"guildInviteType\":\"NO_GUILD_INVITES\",\"heroClass\":\"NONE\"}", Sent("event_SavePlayerProfile"));
+                    + "\"playerCountry\":\"CZ\",\"guildInviteType\":\"NO_GUILD_INVITES\",\"heroClass\":\"NONE\"}", LastSent("event_SavePlayerProfile"));
                 Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayerBio_Text: Dragons beware.", screen);
                 Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayerCountry_Text: Czech Republic", screen);
                 Assert.Contains("PlayerProfilePanel/Canvas_GO/GuildInvites_Text: NO_GUILD_INVITES", screen);
@@ -117,7 +118,7 @@ namespace Game.Tests
 
                 Assert.Contains("ChooseClassTeaserWindow/Description_Text: Choose Class!", teaser);
                 Assert.True(classOffered);
-                Assert.Contains("\"heroClass\":\"MAGE\"", Sent("event_SavePlayerProfile"));
+                Assert.Contains("\"heroClass\":\"MAGE\"", LastSent("event_SavePlayerProfile"));
                 Assert.Contains("PlayerProfilePanel/Canvas_GO/HeroClass_Text: HeroClass/MAGE", screen);
                 Assert.Equal(HERO_CLASS.MAGE, Me.HeroClass);
             }
@@ -151,7 +152,7 @@ namespace Game.Tests
                 session.Execute("click GuildmemberEntryUI.Button_Clicked");
                 string screen = session.Show();
 
-                Assert.Contains("\"playerID\":\"player-0002\"", Sent("event_GetPlayerDataOther"));
+                Assert.Contains("\"playerID\":\"player-0002\"", LastSent("event_GetPlayerDataOther"));
                 Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayeName_Text: Bo", screen);
                 Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayerBio_Text: Night owl.", screen);
                 Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayerRank_Text: RANK 10", screen);

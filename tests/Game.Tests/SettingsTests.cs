@@ -5,13 +5,14 @@ using Host;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.TestServer;
+
 namespace Game.Tests
 {
     /// <summary>Jobs "settings", "reload and link", "rate me", "share" and the UI kit's character select, through the host's scenes and loop.</summary>
     [Collection("game")]
     public class SettingsTests
     {
-        static string Sent(string name) => GS.StandInSent.Last(s => s.Name == name).Json;
 
         [Fact]
         public void SettingsChangeTheSoundTheLanguageAndTheCombatEffects()
@@ -51,9 +52,9 @@ namespace Game.Tests
                 session.Execute("click SettingsPanel.ClaimBetaInappPurchasesEditFinished beta-0001");
                 string claimed = session.Show();
 
-                Assert.Contains("\"codeId\":\"WELCOME\"", Sent("event_ClaimRedeemCode"));
+                Assert.Contains("\"codeId\":\"WELCOME\"", LastSent("event_ClaimRedeemCode"));
                 Assert.Contains("ImmortalUI/Gems_Label/Amount_Text: 150", redeemed);
-                Assert.Contains("\"betaPlayerUID\":\"beta-0001\"", Sent("event_ClaimBetaInappPurchases"));
+                Assert.Contains("\"betaPlayerUID\":\"beta-0001\"", LastSent("event_ClaimBetaInappPurchases"));
                 Assert.Contains("Message_Text: Beta purchases successfuly claimed!", claimed);
             }
         }
@@ -121,7 +122,7 @@ namespace Game.Tests
                 Assert.Contains("ImmortalUI/Gems_Label/Amount_Text: 188", claimed);
                 Assert.Contains("RateMeWindowPrefab(Clone)/ClaimButton_Text: RateMe/RewardClaimed", claimed);
                 Assert.Null(lowRating);
-                Assert.Contains("\"rateButtonClicked\":1", Sent("event_RateMeClicked"));
+                Assert.Contains("\"rateButtonClicked\":1", LastSent("event_RateMeClicked"));
                 Assert.Equal("https://play.google.com/store/apps/details?id=" + Application.identifier, Application.StandInOpenedUrl);
                 Assert.Equal(1, (int)GameInfoManager.instance.PlayerInfo.PlayerDataExtended.RateMeRateButtonClicked);
             }

@@ -20,12 +20,7 @@ namespace Game.Tests
             return session;
         }
 
-        static int Owned(ITEM_ID item)
-        {
-            return GameInfoManager.instance.PlayerItems.GetItem(item).Count;
-        }
-
-        static long Balance(VC_TYPE currency)
+        internal static long Balance(VC_TYPE currency)
         {
             return (long)GameInfoManager.instance.PlayerCurrecy.GetVCBalance(currency);
         }
@@ -49,7 +44,7 @@ namespace Game.Tests
                 session.Execute("click StoreItemEntryUI.PurchaseButton_Clicked");
 
                 Assert.Contains(GS.StandInSent, s => s.Name == "event_PurchaseStoreItem" && s.Json.Contains("\"store-0001\""));
-                Assert.Equal(3, Owned(ITEM_ID.MATERIAL_ORC_BONE_BAG));
+                Assert.Equal(3, InventoryTests.Owned(ITEM_ID.MATERIAL_ORC_BONE_BAG));
                 Assert.Equal(70, Balance(VC_TYPE.DUNGEON_COINS));
                 Assert.Contains("StoreItemEntry_Prefab(Clone)/StockSize_Text: 1 Term_Left", session.Show());
 
@@ -67,7 +62,7 @@ namespace Game.Tests
                 Session session = OpenDungeonStore();
                 session.Execute("click StoreItemEntryUI.PurchaseButton_Clicked");
 
-                Assert.Equal(2, Owned(ITEM_ID.MATERIAL_ORC_BONE_BAG));
+                Assert.Equal(2, InventoryTests.Owned(ITEM_ID.MATERIAL_ORC_BONE_BAG));
                 Assert.Equal(120, Balance(VC_TYPE.DUNGEON_COINS));
                 Assert.Empty(GameInfoManager.instance.PlayerStorePurchases.StorePurchasesList);
                 Assert.Contains("StoreItemEntry_Prefab(Clone)/StockSize_Text: 2 Term_Left", session.Show());

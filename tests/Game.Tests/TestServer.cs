@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using GameSparks.Core;
+using Host;
 
 namespace Game.Tests
 {
@@ -30,6 +32,20 @@ namespace Game.Tests
         }
 
         public string Read(string name) { return File.ReadAllText(Path.Combine(Folder, name + ".json")); }
+
+        /// <summary>Delivers a push message, as the host's message command does; the screen after it.</summary>
+        public string Push(Session session, string json)
+        {
+            Answer("push", json);
+            session.Execute("message " + Path.Combine(Folder, "push.json"));
+            return session.Show();
+        }
+
+        /// <summary>How many requests of that event key or request type the game sent.</summary>
+        public static int Sent(string name) { return GS.StandInSent.Count(s => s.Name == name); }
+
+        /// <summary>The JSON of the last request of that event key or request type.</summary>
+        public static string LastSent(string name) { return GS.StandInSent.Last(s => s.Name == name).Json; }
 
         public void Dispose()
         {

@@ -5,6 +5,8 @@ using Host;
 using LegendaryGlobals;
 using Xunit;
 
+using static Game.Tests.TestServer;
+
 namespace Game.Tests
 {
     /// <summary>
@@ -22,17 +24,6 @@ namespace Game.Tests
         static string PlayerData(TestServer server, string from, string to)
         {
             return server.Read("event_GetPlayerDataOther").Replace(from, to);
-        }
-
-        static string Deliver(TestServer server, Session session, string json)
-        {
-            server.Answer("push", json);
-            return session.Execute("message " + Path.Combine(server.Folder, "push.json")) + session.Show();
-        }
-
-        static int Sent(string name)
-        {
-            return GS.StandInSent.FindAll(s => s.Name == name).Count;
         }
 
         [Fact]
@@ -77,7 +68,7 @@ namespace Game.Tests
             using (TestServer server = new TestServer())
             {
                 Session session = Session.Start();
-                string screen = Deliver(server, session, "{\"@class\": \".ScriptMessage\", \"extCode\": \"DailyStagedRewardSend\", "
+                string screen = server.Push(session, "{\"@class\": \".ScriptMessage\", \"extCode\": \"DailyStagedRewardSend\", "
                     + "\"data\": {\"who\": \"Bo\", \"dailyStagedRewardId\": \"SPRING_REWARDS\", \"endDate\": 1717675200000}}");
 
                 Assert.Contains("Message_Text: Bo sent you a reward!", screen);
@@ -196,10 +187,9 @@ namespace Game.Tests
             {
                 Session session = Session.Start();
 
-                Assert.Contains("Message_Text: ADMIN: hi", Deliver(server, session, "{\"@class\": \".ScriptMessage\", \"extCode\": \"AdminMessage\", \"data\": {\"message\": \"hi\"}}"));
-                Assert.Contains("Message_Text: You have been promoted!", Deliver(server, session,
-                    "{\"@class\": \".ScriptMessage\", \"extCode\": \"InboxMessageSent\", \"data\": {\"messageType\": \"GUILD_PROMOTION\", \"who\": \"Bo\"}}"));
-                string screen = Deliver(server, session, "{\"@class\": \".AchievementEarnedMessage\", \"title\": \"Achievement/FIRST_VICTORY\", \"currency6Earned\": \"25\"}");
+                Assert.Contains("Message_Text: ADMIN: hi", server.Push(session, "{\"@class\": \".ScriptMessage\", \"extCode\": \"AdminMessage\", \"data\": {\"message\": \"hi\"}}"));
+                Assert.Contains("Message_Text: You have been promoted!", server.Push(session, "{\"@class\": \".ScriptMessage\", \"extCode\": \"InboxMessageSent\", \"data\": {\"messageType\": \"GUILD_PROMOTION\", \"who\": \"Bo\"}}"));
+                string screen = server.Push(session, "{\"@class\": \".AchievementEarnedMessage\", \"title\": \"Achievement/FIRST_VICTORY\", \"currency6Earned\": \"25\"}");
 
                 Assert.Contains("AchievementMessage_Prefab(Clone)/Title_Loc: Achievement/FIRST_VICTORY", screen);
                 Assert.Contains("AchievementMessage_Prefab(Clone)/RewardsList_GO/GenericReward_Prefab(Clone)/Name_Text: Items/GEMS", screen);
@@ -214,10 +204,10 @@ namespace Game.Tests
                 Session session = Session.Start();
                 server.Answer("AccountDetailsRequest", server.Read("AccountDetailsRequest").Replace("\"GEMS\": 100", "\"GEMS\": 500"));
 
-                Deliver(server, session, "{\"@class\": \".ScriptMessage\", \"extCode\": \"ForceRestartClient\", \"data\": {\"databaseVersion\": 1}}");
+                server.Push(session, "{\"@class\": \".ScriptMessage\", \"extCode\": \"ForceRestartClient\", \"data\": {\"databaseVersion\": 1}}");
                 Assert.Equal(1, Sent("AccountDetailsRequest"));
 
-                string screen = Deliver(server, session, "{\"@class\": \".ScriptMessage\", \"extCode\": \"ForceRestartClient\", \"data\": {\"databaseVersion\": 2}}");
+                string screen = server.Push(session, "{\"@class\": \".ScriptMessage\", \"extCode\": \"ForceRestartClient\", \"data\": {\"databaseVersion\": 2}}");
                 Assert.Equal(2, Sent("AccountDetailsRequest"));
                 Assert.Contains("Gems_Label/Amount_Text: 500", screen);
             }
