@@ -38,12 +38,7 @@ public class CardsScrollController : MonoBehaviour, IEnhancedScrollerDelegate
     public void AddCardToScroller(PlayerCards.PlayerCard _card, bool _indicateIfCardIsInDeck = false, bool _indicateIfCardIsInAnyDeck = false, bool _indicateCardHighlight = false)
     {
         if (_data == null)
-        {
             _data = new SmallList<CardCell_Data>();
-            // A panel may fill its list before this object was first active (Start): the scroller
-            // needs its delegate for the reload that follows.
-            scroller.Delegate = this;
-        }
 
             _data.Add(new CardCell_Data
             {

@@ -22,7 +22,7 @@ public class GameInfoManager : MonoBehaviour
     public int MaxEncounters = 5;
 
     //Player
-    private PlayerInfo playerInfo = new PlayerInfo();
+    public PlayerInfo PlayerInfo = new PlayerInfo();
     public PlayerCurrecy PlayerCurrecy = new PlayerCurrecy();
     public GameItems PlayerItems = new GameItems();
     public PlayerInbox PlayerInbox = new PlayerInbox();
@@ -62,30 +62,6 @@ public class GameInfoManager : MonoBehaviour
     /// Set once the first full load is done; GameSparksManager reloads after that.
     /// </summary>
     public bool AllDataLoaded { get; private set; }
-
-    /// <summary>
-    /// The account-details load replaces the player after authentication set IsNewPlayer on the old
-    /// one, and maybe after the extended data arrived there: for the same player both are kept.
-    /// </summary>
-    public PlayerInfo PlayerInfo
-    {
-        get
-        {
-            return playerInfo;
-        }
-        set
-        {
-            if (playerInfo != null && value != null && value != playerInfo && playerInfo.PlayerID == value.PlayerID)
-            {
-                value.IsNewPlayer = playerInfo.IsNewPlayer;
-                if (value.PlayerDataExtended == null)
-                {
-                    value.PlayerDataExtended = playerInfo.PlayerDataExtended;
-                }
-            }
-            playerInfo = value;
-        }
-    }
 
     void Awake()
     {

@@ -51,9 +51,6 @@ public class LeaderboardsPlayersScrollerController : MonoBehaviour, IEnhancedScr
             _data.Add(new LeaderboardsPlayersData_PlayerName { PlayerInfo = player, cellSize = PlayerNameCellSize });
         }
 
-        // The panel may fill the list before this object was first active (Start): the reload needs
-        // the delegate.
-        myScroller.Delegate = this;
         myScroller.ScrollPosition = 0;
         myScroller.ReloadData();
     }

@@ -54,16 +54,13 @@ public class LeaderboardsRewardsScrollerController : MonoBehaviour, IEnhancedScr
     public void Reset()
     {
         _data = new SmallList<LeaderboardsRewardsDataBase>();
-        // The panel fills the list as it shows, before this object's first Start: the reload needs
-        // the delegate.
-        myScroller.Delegate = this;
     }
 
     public void RefreshRewardsInScroller(List<LeaderboardEventRewardsDefinitions.EventRewardDefiniton> rewards)
     {
         Debug.Log("CHCi PO TOBE ZOBRAZIT");
         // Rebuilds from scratch, so rows added earlier through AddRewardToScroller are dropped.
-        Reset();
+        _data = new SmallList<LeaderboardsRewardsDataBase>();
         foreach (var item in rewards)
         {
             _data.Add(new LeaderboardsRewardsData_RankTitle(){RewardInfo = item });

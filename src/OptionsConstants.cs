@@ -5,7 +5,6 @@ public static class OptionsConstants
 {
     public static class YesNo
     {
-        public const int NO = 0;
         public const int YES = 1;
     }
 }

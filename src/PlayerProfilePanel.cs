@@ -134,14 +134,18 @@ public class PlayerProfilePanel : MenuPanel {
         ImmortalUIManager.instance.PlayerProfilePanel.SetAndShowPanel(PlayerToDisplayInfo,this);
     }
 
+    string newNameTmp;
     public void ChangeName(string _name) {
+        newNameTmp = _name;
+        GameSparksManager.instance.ChangeName(_name, OnNameChanged);
+    }
+
+    void OnNameChanged(bool result) {
         // Once the server took the name, it shows here and on the top bar.
-        GameSparksManager.instance.ChangeName(_name, result => {
-            if(result) {
-                GameInfoManager.instance.PlayerInfo.PlayerName = _name;
-                PlayeName_Text.text = _name;
-            }
-        });
+        if(result) {
+            GameInfoManager.instance.PlayerInfo.PlayerName = newNameTmp;
+            PlayeName_Text.text = newNameTmp;
+        }
     }
 
     public override void ShowPanel(MenuPanel lastPanel) {

@@ -1,6 +1,7 @@
 // Stand-in for EnhancedScroller's EnhancedUI.EnhancedScroller: ReloadData asks the delegate for the cell
 // count and sizes and makes one cell view per cell under the scroller's container (no culling); cell
-// views are recycled by prefab. The scroll position is kept in the same units as the cell sizes.
+// views are recycled by prefab. Setting the delegate reloads the data at the scroller's next Update.
+// The scroll position is kept in the same units as the cell sizes.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,11 +26,21 @@ namespace EnhancedUI.EnhancedScroller
     {
         [NonSerialized] Transform container;
         [NonSerialized] float scrollPosition;
+        [NonSerialized] bool reloadData;
+        IEnhancedScrollerDelegate scrollerDelegate;
         readonly List<EnhancedScrollerCellView> active = new List<EnhancedScrollerCellView>();
         readonly List<EnhancedScrollerCellView> recycled = new List<EnhancedScrollerCellView>();
         readonly List<float> sizes = new List<float>();
 
-        public IEnhancedScrollerDelegate Delegate { get; set; }
+        public IEnhancedScrollerDelegate Delegate
+        {
+            get { return scrollerDelegate; }
+            set
+            {
+                scrollerDelegate = value;
+                reloadData = true;
+            }
+        }
 
         internal Transform Container
         {
@@ -61,8 +72,15 @@ namespace EnhancedUI.EnhancedScroller
             set { scrollPosition = Mathf.Clamp(value, 0f, ScrollSize); }
         }
 
+        void Update()
+        {
+            if (reloadData)
+                ReloadData();
+        }
+
         public void ReloadData(float scrollPositionFactor = 0f)
         {
+            reloadData = false;
             foreach (EnhancedScrollerCellView cell in active)
                 if (cell != null)
                 {

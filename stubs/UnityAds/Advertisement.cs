@@ -1,6 +1,6 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements): a plain stand-in. An ad is always ready, and Show
 // "plays" it at once: the result callback gets ShowResult.Finished (the viewer watched it to the end) at the
-// start of the next frame, as the real ad's callback arrives later. A test may pick another result.
+// start of the next frame, as the real ad's callback arrives later.
 using System;
 using UnityEngine.StandIn;
 
@@ -15,15 +15,11 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        /// <summary>The result every shown ad reports; tests may set it.</summary>
-        public static ShowResult StandInResult = ShowResult.Finished;
-
         public static bool IsReady() { return true; }
 
         public static void Show(ShowOptions options)
         {
-            ShowResult result = StandInResult;
-            Player.Post(() => options?.resultCallback?.Invoke(result));
+            Player.Post(() => options?.resultCallback?.Invoke(ShowResult.Finished));
         }
     }
 }

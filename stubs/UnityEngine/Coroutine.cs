@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's coroutines and yield instructions (null, WaitForSeconds,
-// WaitForSecondsRealtime, WaitUntil, WaitForEndOfFrame, nested IEnumerator and Coroutine).
+// WaitForSecondsRealtime, WaitForEndOfFrame, nested IEnumerator and Coroutine).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,13 +30,6 @@ namespace UnityEngine
         readonly float until;
         public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
         public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
     }
 
     public sealed class Coroutine : YieldInstruction

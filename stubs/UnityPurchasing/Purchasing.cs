@@ -38,7 +38,6 @@ namespace UnityEngine.Purchasing
         public ProductMetadata metadata { get; internal set; }
         public string receipt { get; internal set; }
         public string transactionID { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
 
     public class CodelessIAPStoreListener

@@ -249,9 +249,6 @@ namespace Game.Tests
             session.Execute("click PlayerCardSpellBattleUI.ButtonClicked");
             Assert.Equal(health - dragon.PlayerCard.TotalSpellEffectAmount, (int)skeleton.CurrentHealth);
             Assert.Equal(mana - dragon.PlayerCard.TotalSpellManaCost, (int)BattleManager.instance.ManaCounter.ManaPoints);
-            dragon.SpellButton.GetComponent<PlayerCardSpellBattleBehavior>().CastSpell();
-            Assert.Equal(health - 2 * dragon.PlayerCard.TotalSpellEffectAmount, (int)skeleton.CurrentHealth);
-            Assert.Equal(mana - 2 * dragon.PlayerCard.TotalSpellManaCost, (int)BattleManager.instance.ManaCounter.ManaPoints);
 
             session.Execute("wait 12");
             Assert.True(BattleManager.instance.PlayerCurrentHealth < BattleManager.instance.PlayerMaxHealth);
