@@ -38,8 +38,8 @@ namespace Host
         /// <summary>Other values ("Type.Field") set in the editor.</summary>
         public static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 
-        /// <summary>Objects the editor placed under a component's object (a panel's canvas) that no field references.</summary>
-        public static readonly Dictionary<Type, Type[]> Placed = new Dictionary<Type, Type[]>();
+        /// <summary>Objects (by name and component) the editor placed under a component's object (a panel's canvas) that no field references.</summary>
+        public static readonly Dictionary<Type, KeyValuePair<string, Type>[]> Placed = new Dictionary<Type, KeyValuePair<string, Type>[]>();
 
         /// <summary>ScriptableObject assets by list field ("Type.Field"): each one's field values, from the shipped data file.</summary>
         public static readonly Dictionary<string, List<Dictionary<string, JsonElement>>> Assets =
@@ -78,6 +78,8 @@ namespace Host
         {
             for (int i = 0; i < scope.Count; i++)
                 Fill(scope[i], scope);
+            foreach (Component owner in scope)
+                Wire(owner);
             foreach (MenuPanel panel in scope.OfType<MenuPanel>())
                 panel.Canvas_GO.SetActive(false);
         }
@@ -137,18 +139,43 @@ namespace Host
                 else if (value == null)
                     f.SetValue(owner, Loaded(f.FieldType, 0));
             }
-            if (Placed.TryGetValue(owner.GetType(), out Type[] placed))
-                foreach (Type t in placed)
-                    scope.Add(Child(t.Name, parent).AddComponent(t));
-            foreach (KeyValuePair<string, string> call in EditorCalls.Where(c => c.Key.StartsWith(owner.GetType().Name + ".")))
-            {
-                string[] path = call.Key.Split('.');
-                object holder = owner.GetType().GetField(path[1]).GetValue(owner);
-                ((UnityEngine.Events.UnityEvent)holder.GetType().GetField(path[2]).GetValue(holder)).StandInAddPersistentListener(owner, call.Value);
-            }
+            if (Placed.TryGetValue(owner.GetType(), out KeyValuePair<string, Type>[] placed))
+                foreach (KeyValuePair<string, Type> t in placed)
+                    scope.Add(Child(t.Key, parent).AddComponent(t.Value));
             foreach (FieldInfo f in SerializedFields(owner.GetType()))
                 if (Parents.TryGetValue(f.DeclaringType.Name + "." + f.Name, out string under))
                     TransformOf(f.GetValue(owner)).SetParent(TransformOf(f.DeclaringType.GetField(under).GetValue(owner)), false);
+        }
+
+        /// <summary>
+        /// The owner's editor calls, once its objects are all in place. An event that an outer object already wired
+        /// (a prefab's button that the prefab holding it points elsewhere) keeps that call.
+        /// </summary>
+        static void Wire(Component owner)
+        {
+            foreach (KeyValuePair<string, string> call in EditorCalls.Where(c => c.Key.StartsWith(owner.GetType().Name + ".")))
+            {
+                string[] path = call.Key.Split('.');
+                object holder = owner;
+                for (int i = 1; i < path.Length - 1; i++)
+                    holder = Member(holder, path[i]);
+                if (holder is GameObject go)
+                    holder = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetField(path[path.Length - 1]) != null)
+                        ?? go.AddComponent<UnityEngine.UI.Button>();
+                UnityEngine.Events.UnityEventBase e = (UnityEngine.Events.UnityEventBase)holder.GetType().GetField(path[path.Length - 1]).GetValue(holder);
+                if (!e.StandInWired)
+                    e.StandInAddPersistentListener(owner, call.Value);
+            }
+        }
+
+        /// <summary>A member of a component by name: its field's value, else the object of that name the editor placed under it.</summary>
+        public static object Member(object holder, string name)
+        {
+            FieldInfo f = holder.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null)
+                return f.GetValue(holder);
+            Transform placed = ((Component)holder).GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name);
+            return placed != null ? placed.gameObject : null;
         }
 
         static Transform TransformOf(object o)

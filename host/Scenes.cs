@@ -70,18 +70,57 @@ namespace Host
         const string Lists = "RateMeStarsChooser.StarsListGO=5 DecksListUI.DeckPlaces=3 PackOpeningEffect.CardPlaces=5 DeckPanel.CardPlaces_GO=5 StarsPanel.Stars_GO=7 StarsPanel.StarsON_GO=7 StarsPanel.StarsOFF_GO=7 TrippleCardCellView.cardsCellView=3 "
             + "EnemiesUISection.EnemyPlaces=5 BattleSummaryPanel.BigStars_GO=3";
 
-        /// <summary>Objects the editor placed under a panel (or object) that no field references.</summary>
+        /// <summary>Objects the editor placed under a panel (or object) that no field references ("Name:Type" names one).</summary>
         const string Placed = "ShopPanel=ShopItemUI,ShopItemUI,InappDealWindow InappDealWindow=Purchasing.IAPButton StorePanel=PromoDealsTab,ChooseClassTeaserWindow,ShareButton "
-            + "BattlePanel=BattleStatsUISection EncountersPanel=TopEntriesLastEventHighlightUI";
+            + "BattlePanel=BattleStatsUISection EncountersPanel=TopEntriesLastEventHighlightUI SettingsPanel=ClaimBetaInappPurchases_Input:UI.InputField";
 
         /// <summary>The store's products behind the shop rows' and the in-app deal's buttons, in that order.</summary>
         const string Products = "gems_500 gems_1200 gems_10000_deal";
 
-        /// <summary>Animation events wired in the editor to a method of the animation's owner.</summary>
+        /// <summary>
+        /// Events wired in the editor to a method of the event's owner ("Type.Field.event", through a field's field or a
+        /// button object): the buttons that the game switches off or hides, the InputFields that end an edit, animation events.
+        /// </summary>
         const string EditorCalls =
             "CardPowerUpEffectUI.ShowCardAnim.onComplete=ShowRarityUpEffect CardEvolveEffectUI.ShowCardAnim.onComplete=ShowRarityUpEffect "
             + "AwakenEffectUI.ShowCardAnim.onComplete=ShowAwakenUpEffect FortuneFavorOffer.AddBonusEffect_Tween.onStart=BonusExpEffectStarted "
-            + "FortuneFavorOffer.AddBonusEffect_Tween.onComplete=BonusExpEffectFinieshed BattleSummaryPanel.TitleAnim.onComplete=PlayStarsAnim";
+            + "FortuneFavorOffer.AddBonusEffect_Tween.onComplete=BonusExpEffectFinieshed BattleSummaryPanel.TitleAnim.onComplete=PlayStarsAnim "
+            + "EvolvePanel.EvolveButton.onClick=EvolveButtonClicked AwakenPanel.AwakenButton.onClick=AwakeButtonClicked "
+            + "AwakenPanel.ChooseCardButton.onClick=ChooseButtonClicked CraftPanel.CraftButton.onClick=CraftButtonClicked "
+            + "StoreItemEntryUI.Purchase_Button.onClick=PurchaseButton_Clicked DailyStagedRewardEntryUI.Claim_Button.onClick=ClaimButtonClicked "
+            + "CardCellView.CardUI.CardButton.onClick=ButtonClicked HeroCardMediumUI.CardButton.onClick=CardClicked "
+            + "PlayerProfilePanel.Promotion_Button.onClick=PromoteButton_Clicked PlayerProfilePanel.Demotion_Button.onClick=DemoteButton_Clicked "
+            + "PlayerProfilePanel.EditProfileButton_GO.onClick=EditPlayerProfileClicked GuildMarketPanel.CreateOffer_Button.onClick=CreateOfferButton_Clicked "
+            + "ItemDescriptionUI.ClaimButton_GO.onClick=ClaimButton_Clicked ItemDescriptionUI.SendButton_GO.onClick=SendButon_Clicked "
+            + "CardsPanel.IncreaseCapacity_Button.onClick=IncreaseCardCapacityClicked PackInfoPanel.Open_Button.onClick=OpenButton_Clicked "
+            + "BattleSummaryPanel.CloseButton.onClick=Close TreasureRewardsUI.BackShadow_Button.onClick=CloseButton_Clicked "
+            + "PowerUpPanel.PowerUpButton.onClick=PowerUpButton_Clicked LeaderboardPlayers_RankReward_CellView.Reward_Button.onClick=ButtonClicked "
+            + "LeaderboardPlayerRewardEntryUI.Reward_Button.onClick=ButtonClicked TeamChooserPanel.Battle_Button.onClick=BattleButtonClicked "
+            + "DeathReviveOffer.WatchVideoAd_Button.onClick=WatchAdClicked DeathReviveOffer.ReviveForGems_Button.onClick=PlayGemsClicked "
+            + "GoodieTimerEntryUI.Button.onClick=ButtonClicked SendItemsPanel.Send_Button.onClick=SendButton_Clicked "
+            + "DungeonMissionEntryUI.MissionButton.onClick=ButtonClicked CampaignMissionEntryUI.MissionButton.onClick=ButtonClicked "
+            + "CardPowerUpEffectUI.Close_Button.onClick=CloseButton_Clicked CardEvolveEffectUI.Close_Button.onClick=CloseButton_Clicked "
+            + "AwakenEffectUI.Close_Button.onClick=CloseButton_Clicked FortuneFavorOffer.WatchVideoAd_Button.onClick=WatchAdClicked "
+            + "FortuneFavorOffer.ReviveForGems_Button.onClick=DrawFortuneForGemsClicked FortuneFavorOffer.AcceptFate_Button.onClick=BackClicked "
+            + "CardInfoPanel.AwakenButton.onClick=Awaken_Clicked CardInfoPanel.EvolveButton.onClick=Evolve_Clicked "
+            + "CardInfoPanel.PowerUpButton.onClick=PowerUp_Clicked CardInfoPanel.SwapButton.onClick=Swap_Clicked "
+            + "CardInfoPanel.UnequipButton.onClick=Unequip_Clicked RateMeWindow.ClaimRewardButton.onClick=ClaimRewardClicked "
+            + "BattlePanel.Back_Button.onClick=BackButton_Clicked ChooseNameWindow.Ok_Button.onClick=OkButtonClicked "
+            + "GenericRewardUI.ClickButton.onClick=Clicked GuildMarketOfferEntryUI.Exchange_Button.onClick=ExchangeClicked "
+            + "PortraitEntryUI.TheButton.onClick=ButtonClicked EncounterFightPanel.BattleFight_Button.onClick=AttackButtonClicked "
+            + "EncounterFightPanel.BattleFightStrong_Button.onClick=AttackStrongerButtonClicked EncounterFightPanel.Rally_Button.onClick=RallyButtonClicked "
+            + "LeaderboardsGuildsPanel.MyGuild_Toggle.onValueChanged=GuildSoloLeaderboards_Clicked "
+            + "GuildProfilePanel.Join_Button.onClick=JoinGuildButton_Clicked GuildProfilePanel.ApplyToJoin_Button.onClick=ApplyToJoinButton_Clicked "
+            + "GuildProfilePanel.Share_Button.onClick=ShareButton_Clicked GuildProfilePanel.Leave_Button.onClick=LeaveGuildButton_Clicked "
+            + "GuildProfilePanel.DropGuild_Button.onClick=DropGuildButton_Clicked GuildProfilePanel.EditGuildButton_GO.onClick=EditGuildButton_Clicked "
+            + "SettingsPanel.LinkButton.onClick=LinkGooglePlayClicked NotificationPanel.Action_Button.onClick=ActionButton_Clicked "
+            + "PromptWindow.NOButton_GO.onClick=NoButtonClicked PromptWindowAdvanced.Button_1_GO.onClick=FirstButtonClicked "
+            + "PromptWindowAdvanced.Button_2_GO.onClick=SencondButtonClicked PromptWindowAdvanced.Button_3_GO.onClick=ThirdButtonClicked "
+            + "CampaignPanel.NextChapter_Button.onClick=NextCampaign CampaignPanel.PreviousChapter_Button.onClick=PreviousCampaign "
+            + "EncounterRewardsPanel.ClaimButton_GO.onClick=ClaimButton_Clicked "
+            + "GuildChatPanel.ChatMessageInput.onEndEdit=OnMessageSubmited EditGuildProfileWindow.Description_Input.onEndEdit=OnBioEdited "
+            + "EditPlayerProfileWindow.Bio_Input.onEndEdit=OnBioEdited SettingsPanel.RedeemInput.onEndEdit=RedeemCodeInputEditFinished "
+            + "SettingsPanel.ClaimBetaInappPurchases_Input.onEndEdit=ClaimBetaInappPurchasesEditFinished";
 
         /// <summary>Objects the editor put in a container of their own.</summary>
         const string Contained = "FortuneFavorOffer.WatchVideoAd_Button FortuneFavorOffer.ReviveForGems_Button DeathReviveOffer.WatchVideoAd_Button";
@@ -91,7 +130,8 @@ namespace Host
             + "DamageLabel.Normal_Damage_Text=Normal_GO DamageLabel.Resistant_Damage_Text=Resistant_GO DamageLabel.ClassBonusHint_Text=ClassBonusHint_GO "
             + "ComboBar.ComboName_Text=ComboUI_GO ComboBar.ComboBonus_Text=ComboUI_GO DeathReviveOffer.ReviveForAdPrice_Text=ReviveForGems_Button "
             + "GoodieTimerEntryUI.GoodieTimerName_Locked_Text=Locked_GO GoodieTimerEntryUI.GoodieTimerIcon_Locked_Image=Locked_GO "
-            + "GoodieTimerEntryUI.Class_GO_Locked=Locked_GO GoodieTimerEntryUI.RankNeeded_Text=Locked_GO";
+            + "GoodieTimerEntryUI.Class_GO_Locked=Locked_GO GoodieTimerEntryUI.RankNeeded_Text=Locked_GO CardCellView.CardUI=container "
+            + "JoinGuildPanel.Search_Input=JoinGuildWindow JoinGuildPanel.GuildName_Input=CreateGuildWindow JoinGuildPanel.GuildDescription_Input=CreateGuildWindow";
 
         /// <summary>Fields the game sets at run time, left empty in the prefabs.</summary>
         const string LeftEmpty = "RailElement.Ability RailElement.CreatorOwner EncounterFightPanel.BossInfoUI EncountersPanel.Search_GO";
@@ -107,7 +147,8 @@ namespace Host
             foreach (string pair in Lists.Split(' '))
                 SceneBuilder.ListSizes[pair.Split('=')[0]] = int.Parse(pair.Split('=')[1]);
             foreach (string pair in Placed.Split(' '))
-                SceneBuilder.Placed[FindType(pair.Split('=')[0])] = Array.ConvertAll(pair.Split('=')[1].Split(','), FindType);
+                SceneBuilder.Placed[FindType(pair.Split('=')[0])] = Array.ConvertAll(pair.Split('=')[1].Split(','),
+                    p => new KeyValuePair<string, Type>(p.Split(':')[0].Split('.')[^1], FindType(p.Split(':')[^1])));
             foreach (string pair in EditorCalls.Split(' '))
                 SceneBuilder.EditorCalls[pair.Split('=')[0]] = pair.Split('=')[1];
             SceneBuilder.Contained.UnionWith(Contained.Split(' '));

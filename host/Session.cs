@@ -38,13 +38,14 @@ namespace Host
         {
             string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
             string rest = line.Trim().Length > words[0].Length ? line.Trim().Substring(words[0].Length).Trim() : "";
+            string output = "";
             switch (words[0])
             {
                 case "click":
-                    Click(words[1], words.Length > 2 ? words[2] : "");
+                    output = Click(words[1], words.Length > 2 ? words[2] : "");
                     break;
                 case "type":
-                    Type(words[1], words.Length > 2 ? words[2] : "");
+                    output = Type(words[1], words.Length > 2 ? words[2] : "");
                     break;
                 case "wait":
                     Player.Run(float.Parse(rest, CultureInfo.InvariantCulture));
@@ -58,7 +59,7 @@ namespace Host
                     throw new ArgumentException("unknown command '" + words[0] + "'");
             }
             Player.Run(SettleSeconds);
-            return "";
+            return output;
         }
 
         /// <summary>The scene's active component whose type is named so; "Type#2" is the second one.</summary>
@@ -72,12 +73,21 @@ namespace Host
             return found[index];
         }
 
-        public void Click(string target, string args)
+        /// <summary>
+        /// What a tap does: a handler that the editor wired to a Button (or Toggle) presses it, which a switched-off or
+        /// hidden one refuses (the refusal's line is returned); another handler is called with the given args.
+        /// </summary>
+        public string Click(string target, string args)
         {
             int dot = target.LastIndexOf('.');
             Component component = Find(target.Substring(0, dot));
             string methodName = target.Substring(dot + 1);
             string[] words = args.Length == 0 ? new string[0] : args.Split(' ');
+            Selectable[] wired = Player.RootObjects.SelectMany(r => r.GetComponentsInChildren<Selectable>(true))
+                .Where(s => (s is Button b && b.onClick.StandInCalls(component, methodName)) || (s is Toggle t && t.onValueChanged.StandInCalls(component, methodName)))
+                .OrderBy(s => Refusal(s) != null).ToArray();
+            if (wired.Length > 0 && Refusal(wired[0]) != null)
+                return Refusal(wired[0]);
             // Unity delivers its mouse messages (OnMouseDown...) to private methods too.
             BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | (methodName.StartsWith("OnMouse") ? BindingFlags.NonPublic : 0);
             MethodInfo method = component.GetType().GetMethods(flags)
@@ -94,12 +104,33 @@ namespace Host
             }
             try
             {
-                method.Invoke(component, values);
+                if (wired.Length == 0)
+                    method.Invoke(component, values);
+                else if (wired[0] is Toggle toggle)
+                    toggle.isOn = values.Length > 0 ? (bool)values[0] : !toggle.isOn;
+                else
+                    ((Button)wired[0]).onClick.Invoke();
             }
             catch (TargetInvocationException e)
             {
                 Debug.LogException(e.InnerException);
             }
+            return "";
+        }
+
+        /// <summary>Why a player can't use this control now (a line to print), or null.</summary>
+        static string Refusal(Selectable control)
+        {
+            if (!control.gameObject.activeInHierarchy)
+                return "host: " + PathOf(control.transform) + " is hidden\n";
+            if (!control.interactable || !control.enabled)
+                return "host: " + PathOf(control.transform) + " is switched off\n";
+            return null;
+        }
+
+        static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
         }
 
         static object Convert(string word, System.Type type)
@@ -111,16 +142,19 @@ namespace Host
             return System.Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Sets an InputField's text as a player types it, then ends the edit.</summary>
-        public void Type(string target, string text)
+        /// <summary>Sets an InputField's text as a player types it, then ends the edit; a switched-off or hidden one refuses.</summary>
+        public string Type(string target, string text)
         {
             int dot = target.LastIndexOf('.');
-            Component component = Find(target.Substring(0, dot));
-            FieldInfo field = component.GetType().GetField(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (field == null || !(field.GetValue(component) is InputField input))
+            object member = SceneBuilder.Member(Find(target.Substring(0, dot)), target.Substring(dot + 1));
+            InputField input = member as InputField ?? (member as GameObject)?.GetComponent<InputField>();
+            if (input == null)
                 throw new ArgumentException("no InputField " + target);
+            if (Refusal(input) != null)
+                return Refusal(input);
             input.text = text;
             input.StandInSubmit();
+            return "";
         }
 
         /// <summary>Every active Text (TextMeshPro's too; but empty ones) and InputField: its object's path and its text, in scene order.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for I2 Localization's I2.Loc: no translation tables exist here, so a term's text is the term.
-// Localize shows its term's text in the Text component of its object.
+// Localize shows its term's text in the Text component of its object. Setting the language prints it.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,7 +7,17 @@ namespace I2.Loc
 {
     public static class LocalizationManager
     {
-        public static string CurrentLanguage { get; set; } = "English";
+        static string language = "English";
+
+        public static string CurrentLanguage
+        {
+            get { return language; }
+            set
+            {
+                language = value;
+                System.Console.WriteLine("LocalizationManager: language = " + value);
+            }
+        }
 
         public static string GetTranslation(string term) { return term; }
     }

@@ -90,11 +90,7 @@ namespace UnityEngine.StandIn
                     if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType))
                         continue;
                     if (t.Assembly == standInAssembly)
-                    {
-                        if (typeof(UnityEventBase).IsAssignableFrom(f.FieldType) && !typeof(UnityEvent).IsAssignableFrom(f.FieldType))
-                            continue;
                         yield return f;
-                    }
                     else if (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
                         yield return f;
                 }
@@ -104,10 +100,10 @@ namespace UnityEngine.StandIn
         {
             foreach (FieldInfo f in SerializedFields(from.GetType()))
             {
-                if (f.GetValue(from) is UnityEvent source)
+                if (f.GetValue(from) is UnityEventBase source)
                 {
                     // Listeners added at run time stay behind; the editor's calls point at the copy.
-                    UnityEvent copy = (UnityEvent)(f.GetValue(to) ?? Activator.CreateInstance(source.GetType(), true));
+                    UnityEventBase copy = (UnityEventBase)(f.GetValue(to) ?? Activator.CreateInstance(source.GetType(), true));
                     foreach (KeyValuePair<Object, string> call in source.persistent)
                         copy.persistent.Add(new KeyValuePair<Object, string>((Object)CopyValue(call.Key, map), call.Value));
                     f.SetValue(to, copy);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's sound, particles and animation (AudioSource, AudioClip, AudioMixer,
-// ParticleSystem, Animation): they keep their settings and play nothing.
+// ParticleSystem, Animation): they keep their settings and play nothing; the mixer prints what it is set to.
 using System;
 using System.Collections.Generic;
 
@@ -48,7 +48,12 @@ namespace UnityEngine.Audio
     {
         [NonSerialized] readonly Dictionary<string, float> values = new Dictionary<string, float>();
 
-        public bool SetFloat(string name, float value) { values[name] = value; return true; }
+        public bool SetFloat(string name, float value)
+        {
+            values[name] = value;
+            Console.WriteLine("AudioMixer: " + name + " = " + value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            return true;
+        }
         public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
     }
 }

@@ -94,7 +94,10 @@ namespace Game.Tests
             session.Execute("click CardInfoPanel.Evolve_Clicked");
 
             Assert.Contains("EvolveWindow/Canvas_GO/EvolvePrice_Text: 200", session.Show());
-            Assert.False(MainMenuManager.instance.EvolveWindow.EvolveButton.interactable);
+            Assert.Equal("host: MainMenu/EvolveWindow/Canvas_GO/EvolveButton is switched off\n", session.Execute("click EvolvePanel.EvolveButtonClicked"));
+            Assert.Equal(0, Sent("event_EvolveCard"));
+            Assert.Equal(0, (int)Card("card-0003").Rarity);
+            Assert.Contains("Gold_Label/Amount_Text: 2,500", session.Show());
         }
 
         [Fact]

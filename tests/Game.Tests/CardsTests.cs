@@ -20,10 +20,10 @@ namespace Game.Tests
             string screen = session.Show();
 
             Assert.Contains("CardsPanel/Canvas_GO/CardsCount_Text: YOUR HEROES (7/50)", screen);
-            Assert.Contains("Cell 0 to 2/cardsCellView0/CardUI/Name_Text: CardName/GREEN_GIANT", screen);
-            Assert.Contains("Cell 0 to 2/cardsCellView0/CardUI/Power_Text: 232", screen);
-            Assert.Contains("Cell 3 to 5/cardsCellView1/CardUI/Name_Text: CardName/IMP", screen);
-            Assert.Contains("Cell 6 to 8/cardsCellView0/CardUI/Name_Text: CardName/SKELETON", screen);
+            Assert.Contains("Cell 0 to 2/cardsCellView0/container/CardUI/Name_Text: CardName/GREEN_GIANT", screen);
+            Assert.Contains("Cell 0 to 2/cardsCellView0/container/CardUI/Power_Text: 232", screen);
+            Assert.Contains("Cell 3 to 5/cardsCellView1/container/CardUI/Name_Text: CardName/IMP", screen);
+            Assert.Contains("Cell 6 to 8/cardsCellView0/container/CardUI/Name_Text: CardName/SKELETON", screen);
 
             session.Execute("click CardCellView#2.ButtonClicked");
             screen = session.Show();

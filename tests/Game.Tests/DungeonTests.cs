@@ -88,8 +88,7 @@ namespace Game.Tests
 
                 session.Execute("click DungeonMissionEntryUI.ButtonClicked");
                 Assert.False(QuestsMenuManager.instance.TeamChooserPanel.Battle_Button.interactable);
-                session.Execute("click TeamChooserPanel.BattleButtonClicked");
-                Assert.Contains("ImmortalUI/NotificationPanel/Message_Text: Term/NotEnough Items/DUNGEON_KEYS", session.Show());
+                Assert.Contains("Battle_Button is switched off", session.Execute("click TeamChooserPanel.BattleButtonClicked"));
                 Assert.DoesNotContain(GS.StandInSent, s => s.Name == "event_StartDungeon");
             }
         }

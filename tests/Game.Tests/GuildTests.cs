@@ -188,7 +188,6 @@ namespace Game.Tests
                 session.Execute("click GuildChatPanel.GuildInfoButtonClicked");
                 session.Execute("click GuildProfilePanel.EditGuildButton_Clicked");
                 session.Execute("type EditGuildProfileWindow.Description_Input Ravens fly at dawn.");
-                session.Execute("click EditGuildProfileWindow.OnBioEdited");
                 session.Execute("click EditGuildProfileWindow.NextGuildInviteType false");
                 session.Execute("click EditGuildProfileWindow.SaveChangesClicked");
 
@@ -284,9 +283,10 @@ namespace Game.Tests
                 Assert.Contains("myScroller/Container/PlayerMessageEntryPrefab(Clone)/Body_Text: Welcome, Cid!", screen);
 
                 session.Execute("type GuildChatPanel.ChatMessageInput Hello all");
-                session.Execute("click GuildChatPanel.OnMessageSubmited Hello all");
                 Assert.Contains(GS.StandInSent, s => s.Name == "SendTeamChatMessageRequest" && s.Json.Contains("\"Hello all\"") && s.Json.Contains("\"Ravens\""));
                 Assert.Equal("", MainMenuManager.instance.GuildWindow.ChatMessageInput.text);
+                session.Execute("type GuildChatPanel.ChatMessageInput");
+                Assert.Equal(1, TestServer.Sent("SendTeamChatMessageRequest"));
 
                 server.Push(session, Chat);
                 Assert.Contains("myScroller/Container/PlayerMessageEntryPrefab(Clone)/Body_Text: Boss at nine?", session.Show());

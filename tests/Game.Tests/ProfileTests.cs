@@ -39,16 +39,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RefusedNameShowsTheWindowsMessageAndSendsNothing()
+        public void RefusedNameSwitchesTheOkButtonOffAndSendsNothing()
         {
             using (new TestServer())
             {
                 Session session = Session.Start();
                 session.Execute("type ChooseNameWindow.PlayerName Admin");
-                session.Execute("click ChooseNameWindow.OkButtonClicked");
+                string refused = session.Execute("click ChooseNameWindow.OkButtonClicked");
                 string screen = session.Show();
 
-                Assert.Contains("Message_Text: Invalid player name! Choose different one, please", screen);
+                Assert.EndsWith("ChooseNameWindow_Prefab(Clone)/Ok_Button is switched off\n", refused);
                 Assert.Contains("ChooseNameWindow_Prefab(Clone)/PlayerName [input]: Admin", screen);
                 Assert.DoesNotContain(GS.StandInSent, s => s.Name == "ChangeUserDetailsRequest");
             }
@@ -85,7 +85,6 @@ namespace Game.Tests
                 session.Execute("click EditPlayerProfileWindow.ChangeCountryClicked");
                 session.Execute("click CountryEntryUI#2.ButtonClicked");
                 session.Execute("type EditPlayerProfileWindow.Bio_Input Dragons beware.");
-                session.Execute("click EditPlayerProfileWindow.OnBioEdited");
                 session.Execute("click EditPlayerProfileWindow.NextGuildInviteType true");
                 session.Execute("click EditPlayerProfileWindow.SaveChangesClicked");
                 string screen = session.Show();

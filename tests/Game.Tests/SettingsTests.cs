@@ -47,9 +47,9 @@ namespace Game.Tests
             {
                 Session session = Session.Start();
                 session.Execute("click SettingsPanel.ShowPanel");
-                session.Execute("click SettingsPanel.RedeemCodeInputEditFinished WELCOME");
+                session.Execute("type SettingsPanel.RedeemInput WELCOME");
                 string redeemed = session.Show();
-                session.Execute("click SettingsPanel.ClaimBetaInappPurchasesEditFinished beta-0001");
+                session.Execute("type SettingsPanel.ClaimBetaInappPurchases_Input beta-0001");
                 string claimed = session.Show();
 
                 Assert.Contains("\"codeId\":\"WELCOME\"", LastSent("event_ClaimRedeemCode"));
@@ -66,7 +66,7 @@ namespace Game.Tests
             {
                 Session session = Session.Start();
                 session.Execute("click SettingsPanel.ShowPanel");
-                session.Execute("click SettingsPanel.RedeemCodeInputEditFinished");
+                session.Execute("type SettingsPanel.RedeemInput");
                 string screen = session.Show();
 
                 Assert.Contains("Message_Text: SERVER ERROR: code : UNKNOWN", screen);
@@ -84,6 +84,7 @@ namespace Game.Tests
                 Session session = Session.Start();
                 string prompt = session.Show();
                 server.Answer("AccountDetailsRequest", server.Read("AccountDetailsRequest").Replace("Guest", "Ayla").Replace("\"GEMS\": 100", "\"GEMS\": 700"));
+                server.Answer("GooglePlayConnectRequest", server.Read("GooglePlayConnectRequest").Replace("player-0001", "player-0003"));
                 session.Execute("click NotificationPanel.ActionButton_Clicked");
                 string linked = session.Show();
                 string loggedWith = PlayerPrefs.GetString("LOGGED_WITH");
