@@ -1,8 +1,9 @@
 // The start: does the Unity player's part and no more. It registers the game's scenes, loads the first one,
 // brings the stand-in GameSparks online and runs the player loop in simulated time; then it reads typed
 // commands, one a line, from standard input or from the file given as argument:
-//   click Type.Method [args]   call that public handler on the scene's active Type (Type#2: the second one)
-//   type Type.Field text       set the text of that InputField, as a player typing
+//   click Type.Method [args]   a tap on the handler of the scene's active Type (Type#2: the second one): the Button
+//                              the editor wired to it, which refuses when switched off or hidden; else the call
+//   type Type.Field text       set the text of that InputField, as a player typing, and end the edit
 //   wait seconds               run the player loop for that much simulated time
 //   show                       print every active Text and InputField: its object's path and its text
 //   message file.json          deliver a GameSparks push message

@@ -56,6 +56,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ConsumedCardsLeaveTheCardList()
+        {
+            Session session = OpenCardInfo(2);
+            session.Execute("click CardInfoPanel.PowerUp_Clicked");
+            session.Execute("click CardCellView#3.ButtonClicked");
+            session.Execute("click CardCellView#5.ButtonClicked");
+            session.Execute("click PowerUpPanel.PowerUpButton_Clicked");
+            session.Execute("click FortuneFavorOffer.BackClicked");
+            session.Execute("click CardPowerUpEffectUI.CloseButton_Clicked");
+            session.Execute("click CardInfoPanel.BackButton_Clicked");
+            string screen = session.Show();
+
+            Assert.Contains("CardsCount_Text: YOUR HEROES (5/50)", screen);
+            Assert.Contains("Cell 3 to 5/cardsCellView1/container/CardUI/Name_Text: CardName/SKELETON", screen);
+            Assert.DoesNotContain("Cell 3 to 5/cardsCellView2", screen);
+        }
+
+        [Fact]
         public void PowerUpPreviewCountsTheAffinityBonusOnce()
         {
             Session session = OpenCardInfo(1);

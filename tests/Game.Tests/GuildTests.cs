@@ -25,6 +25,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BelowTheJoinRankTheGuildWindowIsLockedWithoutItsInputs()
+        {
+            Session session = Session.Start();
+            session.Execute("click ImmortalUIManager.GuildButton_Clicked");
+            string screen = session.Show();
+
+            Assert.Contains("JoinGuildWindow/Canvas_GO/RankNeeded_Text: RANK 3", screen);
+            Assert.DoesNotContain("_Input [input]", screen);
+        }
+
+        [Fact]
         public void AnOpenGuildFoundInTheListIsJoinedThenLeft()
         {
             using (TestServer server = new TestServer("server-veteran"))
