@@ -86,8 +86,9 @@ namespace Host
             Selectable[] wired = Player.RootObjects.SelectMany(r => r.GetComponentsInChildren<Selectable>(true))
                 .Where(s => (s is Button b && b.onClick.StandInCalls(component, methodName)) || (s is Toggle t && t.onValueChanged.StandInCalls(component, methodName)))
                 .OrderBy(s => Refusal(s) != null).ToArray();
-            if (wired.Length > 0 && Refusal(wired[0]) != null)
-                return Refusal(wired[0]);
+            string refusal = wired.Length > 0 ? Refusal(wired[0]) : null;
+            if (refusal != null)
+                return refusal;
             // Unity delivers its mouse messages (OnMouseDown...) to private methods too.
             BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | (methodName.StartsWith("OnMouse") ? BindingFlags.NonPublic : 0);
             MethodInfo method = component.GetType().GetMethods(flags)
@@ -150,8 +151,9 @@ namespace Host
             InputField input = member as InputField ?? (member as GameObject)?.GetComponent<InputField>();
             if (input == null)
                 throw new ArgumentException("no InputField " + target);
-            if (Refusal(input) != null)
-                return Refusal(input);
+            string refusal = Refusal(input);
+            if (refusal != null)
+                return refusal;
             input.text = text;
             input.StandInSubmit();
             return "";
