@@ -134,7 +134,8 @@ namespace Host
             + "JoinGuildPanel.Search_Input=JoinGuildWindow JoinGuildPanel.GuildName_Input=CreateGuildWindow JoinGuildPanel.GuildDescription_Input=CreateGuildWindow";
 
         /// <summary>Fields the game sets at run time, left empty in the prefabs.</summary>
-        const string LeftEmpty = "RailElement.Ability RailElement.CreatorOwner EncounterFightPanel.BossInfoUI EncountersPanel.Search_GO";
+        const string LeftEmpty = "RailElement.Ability RailElement.CreatorOwner EncounterFightPanel.BossInfoUI EncountersPanel.Search_GO "
+            + "PlayerProfilePanel.EditPlayerProfileWindow_Temp";
 
         /// <summary>The combat rail's length in its own units (a token runs to x -952) and its scale in the world, where the needle moves.</summary>
         const float RailLength = 952f, RailScale = 0.0021f;
@@ -157,7 +158,6 @@ namespace Host
             SceneBuilder.LeftEmpty.UnionWith(LeftEmpty.Split(' '));
             SceneBuilder.Values["SwipePanel.MaxIndexCount"] = 3;
             SceneBuilder.Values["TutorialWellDoneLabel.WellDoneLabels"] = new List<string> { "WellDone", "Great", "Awesome" };
-            SceneBuilder.LeftEmpty.Add("PlayerProfilePanel.EditPlayerProfileWindow_Temp");
             SceneBuilder.Values["GuildChatEntryUI.textBuffer"] = new RectOffset();
             SceneManager.StandInRegister(ImmortalUIManager.MAIN_MENU_SCENE_NAME, BuildMainMenu);
             SceneManager.StandInRegister(ImmortalUIManager.BATTLE_SCENE_NAME, BuildBattle);

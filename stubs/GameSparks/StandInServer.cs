@@ -42,8 +42,12 @@ namespace GameSparks.Core
             Sent.Add((name, request.JSON));
             string file = Find(name + ".json");
             foreach (object value in request.BaseData.Values)
-                if (value is string s && File.Exists(Find(name + "." + s + ".json")))
-                    file = Find(name + "." + s + ".json");
+                if (value is string s)
+                {
+                    string valueFile = Find(name + "." + s + ".json");
+                    if (File.Exists(valueFile))
+                        file = valueFile;
+                }
             string json = File.Exists(file) ? File.ReadAllText(file)
                 : "{\"error\": {\"standIn\": \"no answer file " + name + ".json\"}}";
             return new GSRequestData(json);

@@ -42,7 +42,7 @@ namespace Game.Tests
         }
 
         /// <summary>The default definitions with a change made to them.</summary>
-        static string Definitions(TestServer server, Action<JsonNode> change)
+        internal static string Definitions(TestServer server, Action<JsonNode> change)
         {
             JsonNode definitions = JsonNode.Parse(server.Read("event_GetGameDefinitions"));
             change(definitions["scriptData"]);

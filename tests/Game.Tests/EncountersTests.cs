@@ -82,9 +82,7 @@ namespace Game.Tests
             using (TestServer server = new TestServer())
             {
                 // The red dragon is a slayer of this event's (20) world bosses.
-                JsonNode definitions = JsonNode.Parse(server.Read("event_GetGameDefinitions"));
-                definitions["scriptData"]["cards_data"][0]["event"] = 20;
-                server.Answer("event_GetGameDefinitions", definitions.ToJsonString());
+                server.Answer("event_GetGameDefinitions", BattleTests.Definitions(server, d => d["cards_data"][0]["event"] = 20));
                 Session session = ToEncounters();
                 session.Execute("click EncounterBaseInfoUI.ButtonClicked");
                 session.Execute("click EncounterFightPanel.AttackStrongerButtonClicked");
