@@ -54,8 +54,9 @@ public partial class GameSparksManager : MonoBehaviour
 
             // The nullable values read with .Value throw if the key is missing from the script
             // data. LastLoginDate in particular must be present.
-            // IsNewPlayer comes only with the authentication: the new object keeps the old one's.
-            GameInfoManager.instance.PlayerInfo = new PlayerInfo(response.UserId, response.DisplayName, true, response.ScriptData.GetLong("LastLoginDate").Value, response.ScriptData.GetInt("XP"), response.ScriptData.GetString("League"), response.ScriptData.GetInt("Division"),response.ScriptData.GetInt("RecordBattleLog")) { IsNewPlayer = GameInfoManager.instance.PlayerInfo.IsNewPlayer };
+            // IsNewPlayer comes only with the authentication and the extended data with its own
+            // request: the new object keeps the old one's.
+            GameInfoManager.instance.PlayerInfo = new PlayerInfo(response.UserId, response.DisplayName, true, response.ScriptData.GetLong("LastLoginDate").Value, response.ScriptData.GetInt("XP"), response.ScriptData.GetString("League"), response.ScriptData.GetInt("Division"),response.ScriptData.GetInt("RecordBattleLog")) { IsNewPlayer = GameInfoManager.instance.PlayerInfo.IsNewPlayer, PlayerDataExtended = GameInfoManager.instance.PlayerInfo.PlayerDataExtended };
 
             string guildId = response.ScriptData.GetString("Guild");
             // Only an empty id counts as "no guild". Any other value starts a guild request, and

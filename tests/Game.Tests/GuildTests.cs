@@ -279,6 +279,12 @@ namespace Game.Tests
                 Assert.Contains(GS.StandInSent, s => s.Name == "event_GrantGuildLeadership" && s.Json.Contains("\"player-0002\"") && s.Json.Contains("\"Ravens\""));
                 Assert.Same(MainMenuManager.instance.StoreWindow, ImmortalUIManager.instance.ActivePanel);
                 Assert.Equal(2, GS.StandInSent.Count(s => s.Name == "AccountDetailsRequest"));
+
+                // The reloaded account keeps the decks: the store fills its packs again.
+                RewardPackButtonUI pack = MainMenuManager.instance.StoreWindow.GetComponentInChildren<RewardPackButtonUI>();
+                session.Execute("click ImmortalUIManager.StoreButton_Clicked");
+                Assert.True(pack == null);
+                Assert.NotNull(MainMenuManager.instance.StoreWindow.GetComponentInChildren<RewardPackButtonUI>());
             }
         }
 
