@@ -131,7 +131,9 @@ namespace Host
             + "ComboBar.ComboName_Text=ComboUI_GO ComboBar.ComboBonus_Text=ComboUI_GO DeathReviveOffer.ReviveForAdPrice_Text=ReviveForGems_Button "
             + "GoodieTimerEntryUI.GoodieTimerName_Locked_Text=Locked_GO GoodieTimerEntryUI.GoodieTimerIcon_Locked_Image=Locked_GO "
             + "GoodieTimerEntryUI.Class_GO_Locked=Locked_GO GoodieTimerEntryUI.RankNeeded_Text=Locked_GO CardCellView.CardUI=container "
-            + "JoinGuildPanel.Search_Input=JoinGuildWindow JoinGuildPanel.GuildName_Input=CreateGuildWindow JoinGuildPanel.GuildDescription_Input=CreateGuildWindow";
+            + "JoinGuildPanel.Search_Input=JoinGuildWindow JoinGuildPanel.GuildName_Input=CreateGuildWindow JoinGuildPanel.GuildDescription_Input=CreateGuildWindow "
+            + "GuildMarketPanel.OfferableItems_GO=CreateOffer_GO GuildMarketPanel.RequestableItems_GO=CreateOffer_GO GuildMarketPanel.OfferedItem_Text=CreateOffer_GO "
+            + "GuildMarketPanel.RequestedItem_Text=CreateOffer_GO GuildMarketPanel.OfferedCount_Input=CreateOffer_GO GuildMarketPanel.RequestedCount_Input=CreateOffer_GO";
 
         /// <summary>Fields the game sets at run time, left empty in the prefabs.</summary>
         const string LeftEmpty = "RailElement.Ability RailElement.CreatorOwner EncounterFightPanel.BossInfoUI EncountersPanel.Search_GO "
@@ -196,11 +198,6 @@ namespace Host
             QuestsMenuManager quests = QuestsMenuManager.instance;
             foreach (GameObject list in new[] { quests.DungeonsList_GO, quests.GoodieTimersList_GO })
                 list.transform.SetParent(quests.QuestsPanel.Canvas_GO.transform, false);
-            // And the guild market's offer form inside its own window.
-            GuildMarketPanel market = MainMenuManager.instance.GuildMarketPanel;
-            foreach (Component part in new Component[] { market.OfferableItems_GO.transform, market.RequestableItems_GO.transform, market.OfferedItem_Text,
-                market.RequestedItem_Text, market.OfferedCount_Input, market.RequestedCount_Input })
-                part.transform.SetParent(market.CreateOffer_GO.transform, false);
             if (first)
                 WireShop(ImmortalUIManager.instance.ShopPanel);
         }
