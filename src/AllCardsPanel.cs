@@ -53,6 +53,10 @@ public class AllCardsPanel : MenuPanel
             // other copies with the same CardId.
             if (card == _notShowThisCard)
                 spawnThisCard = false;
+            if (HideCardsInUse == true && card.IsCardUsedInActivePlayerDeck() == true)
+                spawnThisCard = false;
+            if (HideCardsInUseInAnyDeck == true && card.IsCardUsedInAnyPlayerDeck() == true)
+                spawnThisCard = false;
 
             if (spawnThisCard == true)
             {
@@ -170,7 +174,7 @@ public class AllCardsPanel : MenuPanel
 
                 //Tutoiral consume
                 if (TutorialManager.instance.GetTutorialPart(LegendaryGlobals.TUTORIAL_PART_ID.CLICK_ON_CARD_TO_CONSUME).IsAvailable == true && 
-                    card.IsCardUsedInAnyPlayerDeck() == false)
+                    tutorialHighlightSpawned == false && card.IsCardUsedInAnyPlayerDeck() == false)
                 {
                     tutorialHighlightSpawned = true;
                     highlightThisCard = true;

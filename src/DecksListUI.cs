@@ -86,10 +86,10 @@ public class DecksListUI : MonoBehaviour
             DeckSwipePanel.ActiveIndex = forceIndex;
         }        
 
-        DeckName_Text.text = PlayerExtendedInfo.Decks.GetActiveDeck(DeckSet).DeckName;
+        DeckName_Text.text = PlayerExtendedInfo.Decks.DecksList[DeckSwipePanel.ActiveIndex].DeckName;
 		if(DeckTotalPower_Text!=null)
 		{
-			DeckTotalPower_Text.text = Utils.GetLocalizedText("Term","Power") + " " + PlayerExtendedInfo.Decks.GetActiveDeck(DeckSet).DeckCards.GetTotalPowerAfterBonuses(Deck.GetEventTypeForDeck(DeckSet)).ToString(Utils.MyStringFormat);
+			DeckTotalPower_Text.text = Utils.GetLocalizedText("Term","Power") + " " + PlayerExtendedInfo.Decks.DecksList[DeckSwipePanel.ActiveIndex].DeckCards.GetTotalPowerAfterBonuses(Deck.GetEventTypeForDeck(DeckSet)).ToString(Utils.MyStringFormat);
 		}
 		RefreshPanel();
 	}
@@ -100,7 +100,7 @@ public class DecksListUI : MonoBehaviour
        {
             PlayerExtendedInfo.Decks.SetActiveDeckIndex(DeckSet, DeckSwipePanel.ActiveIndex);
         }
-		DeckName_Text.text = PlayerExtendedInfo.Decks.GetActiveDeck(DeckSet).DeckName;
+		DeckName_Text.text = PlayerExtendedInfo.Decks.DecksList[DeckSwipePanel.ActiveIndex].DeckName;
 		if(DeckTotalPower_Text!=null)
 		{
 			DeckTotalPower_Text.text = Utils.GetLocalizedText("Term","Power") + " " + PlayerExtendedInfo.Decks.DecksList[DeckSwipePanel.ActiveIndex].DeckCards.GetTotalPowerAfterBonuses(Deck.GetEventTypeForDeck(DeckSet)).ToString(Utils.MyStringFormat);

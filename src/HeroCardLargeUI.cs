@@ -48,8 +48,9 @@ public class HeroCardLargeUI : HeroCardUI
 		}
 
 		Name_Text.text = Utils.GetLocalizedText("CardsName", PlayerCard.CardDefinition.CardId.ToString(), null);
-		Power_Text.text = PlayerCard.CardDefinition.Attack.ToString();
+		Power_Text.text = PlayerCard.TotalPower.ToString();
 		Attack_Text.text = PlayerCard.CardDefinition.Attack.ToString();
+		Recovery_Text.text = PlayerCard.CardDefinition.Recovery.ToString();
 		Health_Text.text = PlayerCard.CardDefinition.Health.ToString();
 		Max_Level.text = PlayerCard.CardDefinition.RarityMax.ToString();
 		Level.text = PlayerCard.Exp.ToString();

@@ -117,6 +117,7 @@ public class HeroCardMediumUI : HeroCardUI
 			if (PlayerCard.CardId != LegendaryGlobals.CARD_ID.NONE)
 			{
 				Stats_GO.SetActive(true);
+				Starts_GO.SetActive(true);
 				NoneCard_GO.SetActive(false);
 				//Check if card is a potion
 				if (PlayerCard.CardDefinition.IsPotion)

@@ -162,5 +162,30 @@ namespace Game.Tests
                 Assert.Equal("PORTRAIT_COMMON_2", ImmortalUIManager.instance.PlayerProfilePanel.PlayerPortrait_Image.sprite.name);
             }
         }
+
+        [Fact]
+        public void AnotherPlayersSwipedDeckKeepsItsNameAndPowerWhenTheProfileShowsAgain()
+        {
+            using (TestServer server = new TestServer("server-returning"))
+            {
+                server.Answer("event_GetPlayerDataOther.player-0002", server.Read("event_GetPlayerDataOther.player-0002")
+                    .Replace("\"card5\": \"\"}]", "\"card5\": \"\"}, {\"id\": 1, \"deckName\": \"Bo's spare\", \"card1\": \"\", \"card2\": \"\", \"card3\": \"\", \"card4\": \"\", \"card5\": \"\"}]"));
+                Session session = Session.Start();
+                session.Execute("click ImmortalUIManager.GuildButton_Clicked");
+                session.Execute("click GuildChatPanel.GuildInfoButtonClicked");
+                session.Execute("click GuildmemberEntryUI.Button_Clicked");
+                session.Execute("click SwipePanel.Swipe LEFT");
+                string swiped = session.Show();
+                session.Execute("click PlayerProfilePanel.ViewGuildButton_Clicked");
+                session.Execute("click GuildProfilePanel.BackButton_Clicked");
+                string back = session.Show();
+
+                foreach (string screen in new[] { swiped, back })
+                {
+                    Assert.Contains("PlayerProfilePanel/Canvas_GO/DecksListUI/DeckName_Text: Bo's spare", screen);
+                    Assert.Contains("PlayerProfilePanel/Canvas_GO/DecksListUI/DeckTotalPower_Text: Term/Power 0", screen);
+                }
+            }
+        }
     }
 }
