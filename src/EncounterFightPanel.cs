@@ -380,8 +380,8 @@ public class EncounterFightPanel : MenuPanel
 
             GameInfoManager.instance.SceneTransportData.SetupBattle(Encounter, ChoosenBattleType);
             ImmortalUIManager.instance.StartBattle();
-            ImmortalUIManager.instance.LoadingScreen.Hide();
         }
+        ImmortalUIManager.instance.LoadingScreen.Hide();
     }
 
     /// <summary>

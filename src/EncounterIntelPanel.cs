@@ -57,7 +57,8 @@ public class EncounterIntelPanel : MenuPanel
         Reward_Text.text = Encounter.Reward.UIData.LocalizedName;
 
         // Every class whose talent affects this enemy type writes the label, so the last match in
-        // the list wins. With no match, the label keeps its previous text.
+        // the list wins. With no match, the label stays empty.
+        VulnerableToClass_Text.text = string.Empty;
         foreach (HeroClassesDefinitions.HeroClassDefinition heroClass in GameInfoManager.instance.HeroClassDefinitions.HeroClassesList)
         {
             if (heroClass.TalentEnemyTypeAffected == CardUI.PlayerCard.CardDefinition.Type)

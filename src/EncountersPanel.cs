@@ -38,14 +38,14 @@ public class EncountersPanel : MenuPanel
 
 
     /// <summary>
-    /// A y below -0.1 means the list was pulled past its bottom edge. This relies on
-    /// EncounterUIList holding one entry per item in EncountersInfo.
+    /// A y below -0.1 means the list was pulled past its bottom edge, and the last entry, if
+    /// any, plays its end-of-scroll animation.
     /// </summary>
     public void ScrollRectCallBack(Vector2 value)
     {
-        if (value.y < -0.1f)
+        if (value.y < -0.1f && EncounterUIList.Count > 0)
         {
-            EncounterUIList[GameInfoManager.instance.EncountersInfo.Count - 1].EndOfScrollAnim.DORestart();
+            EncounterUIList[EncounterUIList.Count - 1].EndOfScrollAnim.DORestart();
         }
     }
 

@@ -54,7 +54,8 @@ public class GuildProfilePanel : MenuPanel
     public void JoinGuildButton_Clicked()
     {
         ImmortalUIManager.instance.LoadingScreen.Show();
-        // The result arrives in OnJoinGuild, which only passes on a successful join.
+        // The result arrives in OnJoinGuild, which only passes on a successful join and hides the
+        // loading screen after a failed one.
         GameSparksManager.instance.JoinGuild(GuildID, OnJoinGuild);
     }
 
@@ -147,6 +148,10 @@ public class GuildProfilePanel : MenuPanel
         if (result)
         {
             GuildMembershipChanged(result);
+        }
+        else
+        {
+            ImmortalUIManager.instance.LoadingScreen.Hide();
         }
     }
 

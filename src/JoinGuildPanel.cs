@@ -95,9 +95,10 @@ public class JoinGuildPanel : MenuPanel
             DisabledWindow_GO.SetActive(false);
             JoinGuildWindow.SetActive(true);
             CreateGuildWindow.SetActive(false);
-            // Each time the panel is shown, the recruitment label resets to OPEN and the country
+            // Each time the panel is shown, the recruitment type resets to OPEN and the country
             // to the player's own.
             ChoosenRecruitmentType = LegendaryGlobals.RECRUITMENT_TYPE.OPEN;
+            ChoosenRecruitmentEnumIndex = (int)LegendaryGlobals.RECRUITMENT_TYPE.OPEN;
             CountryEntry.Country = AssetManager.instance.CountryManager.GetCountry(GameInfoManager.instance.PlayerInfo.PlayerDataExtended.CustomCountry);
             ShowGuilds();
         }

@@ -24,7 +24,7 @@ public class LeaderboardsPlayersPanel : MenuPanel
     public override void ShowPanel(MenuPanel lastPanel)
     {
         // The loading state is ended by LoadingDone in OnDivisionPlayersLeaderboard, which runs
-        // whether or not the request succeeds.
+        // whether or not the request succeeds. With no request the panel shows at once.
         ManualLoading = true;
 
         LeaderboardGlobalPlayers = null;
@@ -33,6 +33,10 @@ public class LeaderboardsPlayersPanel : MenuPanel
         if (GameInfoManager.instance.EventInfo.EventState == EventInfo.EVENT_STATE.EVENT_IN_PROGRESS || GameInfoManager.instance.EventInfo.EventState == EventInfo.EVENT_STATE.EVENT_IS_OVER)
         {
             ShowDivisionPlayersClicked();
+        }
+        else
+        {
+            ManualLoading = false;
         }
 
         base.ShowPanel(lastPanel);
@@ -84,6 +88,8 @@ public class LeaderboardsPlayersPanel : MenuPanel
             LeaderboardDivision = _playersLeaderboard;
 
             Scroller.RefreshEntriesInScroller(LeaderboardDivision, true);
+
+            GameInfoManager.instance.PlayerInfo.PlayerInfoLocal.PlayersMaxInLeaderboards = LeaderboardDivision.Count;
         }
         LoadingDone();
     }

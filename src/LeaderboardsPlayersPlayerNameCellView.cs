@@ -91,18 +91,18 @@ public class LeaderboardsPlayersPlayerNameCellView : LeaderboardsPlayersCellView
                 else if (Info.League == LegendaryGlobals.LEAGUE.BRONZE)
                 {
                     RankUp_GO.SetActive(Info.Rank <= (int)GameInfoManager.instance.ServerDefinitions.NumberOfTopPlayersPromotion_BRONZE);
-                    // Example: with a division size of 50 and a demotion count of 5, ranks 45–50
+                    // Example: with a division size of 50 and a demotion count of 5, ranks 46–50
                     // show the down arrow.
-                    RankDown_GO.SetActive(Info.Rank >= (int)GameInfoManager.instance.ServerDefinitions.DivisionSize_BRONZE - (int)GameInfoManager.instance.ServerDefinitions.NumberOfBottomPlayersDemotion_BRONZE);
+                    RankDown_GO.SetActive(Info.Rank > (int)GameInfoManager.instance.ServerDefinitions.DivisionSize_BRONZE - (int)GameInfoManager.instance.ServerDefinitions.NumberOfBottomPlayersDemotion_BRONZE);
                 }
                 else if (Info.League == LegendaryGlobals.LEAGUE.SILVER)
                 {
                     RankUp_GO.SetActive(Info.Rank <= (int)GameInfoManager.instance.ServerDefinitions.NumberOfTopPlayersPromotion_SILVER);
-                    RankDown_GO.SetActive(Info.Rank >= (int)GameInfoManager.instance.ServerDefinitions.DivisionSize_SILVER - (int)GameInfoManager.instance.ServerDefinitions.NumberOfBottomPlayersDemotion_SILVER);
+                    RankDown_GO.SetActive(Info.Rank > (int)GameInfoManager.instance.ServerDefinitions.DivisionSize_SILVER - (int)GameInfoManager.instance.ServerDefinitions.NumberOfBottomPlayersDemotion_SILVER);
                 }
                 else if (Info.League == LegendaryGlobals.LEAGUE.GOLD)
                 {
-                    RankDown_GO.SetActive(Info.Rank >= (int)GameInfoManager.instance.ServerDefinitions.DivisionSize_GOLD - (int)GameInfoManager.instance.ServerDefinitions.NumberOfBottomPlayersDemotion_GOLD);
+                    RankDown_GO.SetActive(Info.Rank > (int)GameInfoManager.instance.ServerDefinitions.DivisionSize_GOLD - (int)GameInfoManager.instance.ServerDefinitions.NumberOfBottomPlayersDemotion_GOLD);
                 }
             }
         }
@@ -126,7 +126,7 @@ public class LeaderboardsPlayersPlayerNameCellView : LeaderboardsPlayersCellView
 
     /// <summary>
     /// The loading screen stays up until OnGetPlayerInfo opens the profile, which returns to the UI
-    /// manager's LastPanel.
+    /// manager's LastPanel, or finds that the server returned no player.
     /// </summary>
     public void ButtonClicked()
     {
@@ -137,7 +137,10 @@ public class LeaderboardsPlayersPlayerNameCellView : LeaderboardsPlayersCellView
 
     void OnGetPlayerInfo(PlayerInfo _playerInfo)
     {
-        ImmortalUIManager.instance.PlayerProfilePanel.SetAndShowPanel(_playerInfo, ImmortalUIManager.instance.LastPanel);
+        if (_playerInfo != null)
+        {
+            ImmortalUIManager.instance.PlayerProfilePanel.SetAndShowPanel(_playerInfo, ImmortalUIManager.instance.LastPanel);
+        }
         ImmortalUIManager.instance.LoadingScreen.Hide();
     }
 }

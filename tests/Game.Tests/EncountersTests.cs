@@ -103,6 +103,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AJoinTheServerRefusesLeavesTheFightPanelUsableAndTheKeysKept()
+        {
+            using (new TestServer().Answer("event_JoinEncounter", "{\"error\": {\"encounterId\": \"FULL\"}}"))
+            {
+                Session session = ToEncounters();
+                session.Execute("click EncounterBaseInfoUI.ButtonClicked");
+                session.Execute("click EncounterFightPanel.AttackButtonClicked");
+
+                Assert.Equal(1, Sent("event_JoinEncounter"));
+                Assert.False(ImmortalUIManager.instance.LoadingScreen.Loading_GO.activeInHierarchy);
+                Assert.Same(QuestsMenuManager.instance.EncounterFightPanel, ImmortalUIManager.instance.ActivePanel);
+                Assert.Equal(3, StoreTests.Balance(LegendaryGlobals.VC_TYPE.EVENT_WORLD_KEYS));
+            }
+        }
+
+        [Fact]
         public void BetweenEventsThePanelWaitsForTheNextOneAndLooksForNoBoss()
         {
             using (TestServer server = new TestServer())
@@ -217,6 +233,50 @@ namespace Game.Tests
                 session.Execute("click LeaderboardsPlayersPlayerNameCellView.ButtonClicked");
                 Assert.Contains("\"userId\":\"player-0002\"", GS.StandInSent.Last(s => s.Name == "event_GetPlayerInfo").Json);
                 Assert.Contains("PlayerProfilePanel/Canvas_GO/PlayeName_Text: Bo", session.Show());
+            }
+        }
+
+        [Fact]
+        public void BeforeTheNextEventThePlayersLeaderboardOpensWithoutWaitingForARequest()
+        {
+            using (TestServer server = new TestServer())
+            {
+                // The next event has started, so the game waits for it.
+                server.Answer("event_GetServerTime", "{\"scriptData\": {\"results_Data\": 1718200000000}}");
+                Session session = ToEncounters();
+                session.Execute("click EncountersPanel.PlayerLeaderboards_Clicked");
+
+                Assert.Equal(EventInfo.EVENT_STATE.WAITING_FOR_EVENT_TO_START, GameInfoManager.instance.EventInfo.EventState);
+                Assert.Equal(0, Sent("LeaderboardDataRequest"));
+                Assert.Same(QuestsMenuManager.instance.LeaderboardsPlayerPanel, ImmortalUIManager.instance.ActivePanel);
+                Assert.False(ImmortalUIManager.instance.ScreenFader.FadeBlanket.enabled);
+            }
+        }
+
+        [Fact]
+        public void AFullDivisionMarksOnlyItsDemotedPlayersAndAProfileTheServerRefusesFreesTheScreen()
+        {
+            const string division = "LeaderboardDataRequest.WOODEN_LEAGUE_LEADERBOARDS.DIVISION.1.EVENT_NUMBER.20";
+            using (TestServer server = new TestServer())
+            {
+                // A bronze division of three, its last one demoted.
+                server.Answer(division, server.Read(division).Replace("\"WOODEN\"", "\"BRONZE\""))
+                    .Answer("event_GetGameDefinitions", BattleTests.Definitions(server, d =>
+                    {
+                        d["serverDefinitions_data"][0]["divisionSize_BRONZE"] = 3;
+                        d["serverDefinitions_data"][0]["numberOfBottomPlayersDemotion_BRONZE"] = 1;
+                    }));
+                Session session = ToEncounters();
+                session.Execute("click EncountersPanel.PlayerLeaderboards_Clicked");
+
+                LeaderboardsPlayersPlayerNameCellView[] rows = QuestsMenuManager.instance.LeaderboardsPlayerPanel.GetComponentsInChildren<LeaderboardsPlayersPlayerNameCellView>();
+                Assert.Equal(3, rows.Length);
+                Assert.Equal(new[] { "Guest" }, rows.Where(r => r.RankDown_GO.activeInHierarchy).Select(r => r.Info.Name));
+
+                server.Answer("event_GetPlayerInfo", "{\"error\": {\"userId\": \"UNKNOWN\"}}");
+                session.Execute("click LeaderboardsPlayersPlayerNameCellView.ButtonClicked");
+                Assert.False(ImmortalUIManager.instance.LoadingScreen.Loading_GO.activeInHierarchy);
+                Assert.Same(QuestsMenuManager.instance.LeaderboardsPlayerPanel, ImmortalUIManager.instance.ActivePanel);
             }
         }
 

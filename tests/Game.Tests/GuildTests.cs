@@ -71,6 +71,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AJoinTheServerRefusesLeavesTheProfileUsable()
+        {
+            using (new TestServer("server-veteran").Answer("JoinTeamRequest", "{\"error\": {\"teamId\": \"FULL\"}}"))
+            {
+                Session session = Session.Start();
+                session.Execute("click ImmortalUIManager.GuildButton_Clicked");
+                session.Execute("click JoinGuildEntryUI.Button_Clicked");
+                session.Execute("click GuildProfilePanel.JoinGuildButton_Clicked");
+
+                Assert.Equal(1, TestServer.Sent("JoinTeamRequest"));
+                Assert.False(ImmortalUIManager.instance.LoadingScreen.Loading_GO.activeInHierarchy);
+                Assert.Same(ImmortalUIManager.instance.GuildProfilePanel, ImmortalUIManager.instance.ActivePanel);
+                Assert.False(GameInfoManager.instance.PlayerInfo.IsInGuild);
+            }
+        }
+
+        [Fact]
         public void AGuildFoundByNameThatTakesApplicationsGetsOne()
         {
             using (new TestServer("server-veteran"))
@@ -112,6 +129,26 @@ namespace Game.Tests
                 Assert.Contains(GS.StandInSent, s => s.Name == "CreateTeamRequest" && s.Json.Contains("\"teamId\":\"Owls\"")
                     && s.Json.Contains("\"recruitmentType\":\"INVITE_ONLY\"") && s.Json.Contains("\"nationality\":\"GB\"") && s.Json.Contains("\"No guild description\""));
                 Assert.Same(MainMenuManager.instance.StoreWindow, ImmortalUIManager.instance.ActivePanel);
+            }
+        }
+
+        [Fact]
+        public void AReopenedCreateWindowSendsTheOpenRecruitmentItShows()
+        {
+            using (new TestServer("server-veteran"))
+            {
+                Session session = Session.Start();
+                session.Execute("click ImmortalUIManager.GuildButton_Clicked");
+                session.Execute("click JoinGuildPanel.ShowJoinGuildWindow false");
+                session.Execute("click JoinGuildPanel.NextRecruitmentType_Clicked true");
+                session.Execute("click ImmortalUIManager.StoreButton_Clicked");
+                session.Execute("click ImmortalUIManager.GuildButton_Clicked");
+                session.Execute("click JoinGuildPanel.ShowJoinGuildWindow false");
+                session.Execute("type JoinGuildPanel.GuildName_Input Owls");
+                Assert.Contains("JoinGuildWindow/Canvas_GO/RecruitmentType_Text: RecruitmentType/OPEN", session.Show());
+                session.Execute("click JoinGuildPanel.CreateButton_Clicked");
+
+                Assert.Contains("\"recruitmentType\":\"OPEN\"", TestServer.LastSent("CreateTeamRequest"));
             }
         }
 
