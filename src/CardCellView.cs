@@ -45,9 +45,11 @@ public class CardCellView : MonoBehaviour
 
         if(data != null)
         {
+            // Removing first keeps the data shown before from refreshing this cell, and a repeated
+            // SetData with the same data from subscribing twice.
+            if (CellData != null)
+                CellData.DataChanged -= OnCardDataChanged;
             CellData = data;
-            // Removing first keeps a repeated SetData with the same data from subscribing twice.
-            CellData.DataChanged -= OnCardDataChanged;
             CellData.DataChanged += OnCardDataChanged;
 
 

@@ -75,8 +75,9 @@ public class CountingText : Text
                 SoftAmount = HardAmount;
             }
 
-            // Every assignment adds a repeat. CancelInvoke in Tick stops all of them once the
+            // A new assignment replaces the running repeat. CancelInvoke in Tick stops it once the
             // target is reached.
+            CancelInvoke("Tick");
             InvokeRepeating("Tick", 0, 0.01f);
         }
     }

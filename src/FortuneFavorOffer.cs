@@ -152,7 +152,7 @@ public class FortuneFavorOffer : MonoBehaviour
     public void BonusExpEffectFinieshed()
     {
         WatchVideoAd_Button.interactable = UnityEngine.Advertisements.Advertisement.IsReady();
-        ReviveForGems_Button.interactable = true;
+        ReviveForGems_Button.interactable = GameInfoManager.instance.PlayerCurrecy.GetVCBalance(LegendaryGlobals.VC_TYPE.GEMS) >= GameInfoManager.instance.ServerDefinitions.FortuneFavorRedrawPrice;
         AcceptFate_Button.interactable = true;
 
         // Only a roll equal to or above the kept bonus plays the reward effect and updates the

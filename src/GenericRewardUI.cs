@@ -46,6 +46,11 @@ public class GenericRewardUI : MonoBehaviour
 
         set
         {
+            // The item shown before stops updating this slot.
+            if (item != null)
+            {
+                item.OnCountChanged -= OnCountChanged;
+            }
             item = value;
 
 
@@ -142,7 +147,10 @@ public class GenericRewardUI : MonoBehaviour
 					// A count of -1 hides both the amount and the sendable badge.
 					if( Item.Count == -1)
 					{
-						Sendable_GO.SetActive (false);
+						if (Sendable_GO != null)
+						{
+							Sendable_GO.SetActive (false);
+						}
 						ItemCount_GO.SetActive (false);	
 					}
 					else
@@ -154,8 +162,14 @@ public class GenericRewardUI : MonoBehaviour
 				// DUMMY rewards never show a count or sendable badge, whatever the count is.
 				if (Item.ItemDefinition.ItemType == LegendaryGlobals.ITEM_TYPE.DUMMY)
 				{
-					ItemCount_GO.SetActive(false);
-					Sendable_GO.SetActive (false);
+					if (ItemCount_GO != null)
+					{
+						ItemCount_GO.SetActive(false);
+					}
+					if (Sendable_GO != null)
+					{
+						Sendable_GO.SetActive (false);
+					}
 
 				}
 			}

@@ -49,6 +49,12 @@ public class GoodieTimerEntryUI : MonoBehaviour
 
         set
         {
+            // The timer shown before stops calling back into this row.
+            if (timer != null)
+            {
+                timer.OnTimerCollected -= OnTimerCollected;
+                timer.OnTimerStarted -= OnTimerStarted;
+            }
             timer = value;
 
             // The locked and unlocked views both show the name, icon and class, so either can be
@@ -69,7 +75,7 @@ public class GoodieTimerEntryUI : MonoBehaviour
             // accept clicks.
             Button.interactable = !(Timer.TimerState == GoodieTimers.GoodieTimer.TIMER_STATE.IN_PROGRESS);
 
-            // These handlers stay attached until OnDisable removes them.
+            // These handlers stay attached until OnDisable, or the next Timer, removes them.
             Timer.OnTimerCollected += OnTimerCollected;
             Timer.OnTimerStarted += OnTimerStarted;
 

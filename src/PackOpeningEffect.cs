@@ -87,8 +87,9 @@ public class PackOpeningEffect : MonoBehaviour {
 
             // All items are granted at once, independent of the player revealing the cards.
             itemsInfo.GiveContent(true, false, false, false);
-            // The counters reset for each pack. OnRewardOpened compares against this total.
-            RewardsTotal = itemsInfo.Items.Count;
+            // The counters reset for each pack. OnRewardOpened compares against this total, the
+            // number of cards spawned.
+            RewardsTotal = Mathf.Min(itemsInfo.Items.Count, CardPlaces.Count);
             RewardsOpened = 0;
         }
         else

@@ -33,11 +33,13 @@ public class PassiveSkillEntryUI : MonoBehaviour {
             Skill_Image.sprite = AssetManager.instance.ImageManager.GetStatImage(LegendaryGlobals.HERO_CARD_STAT.ATTACK);
         }
         if (_passiveSkill.IsClassSpecific) {
-            // The sub-image is only switched on here. When the skill is not class-specific, its
-            // active state is left unchanged.
+            // The sub-image shows the class only for a class-specific skill and is hidden otherwise.
             SubSkill_Image.gameObject.SetActive(true);
             SubSkill_Image.sprite = AssetManager.instance.ImageManager.GetHeroClassIcon(_card.CardDefinition.Class);
             Description_Text.text += "(" + Utils.GetLocalizedText("HeroClass", _card.CardDefinition.Class.ToString()) + "ONLY)";
+        }
+        else {
+            SubSkill_Image.gameObject.SetActive(false);
         }
 
         // This runs last so the portrait replaces whichever icon was chosen above.

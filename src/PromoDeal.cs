@@ -57,7 +57,7 @@ public class PromoDeal : MonoBehaviour {
                 ImmortalUIManager.instance.GuildButton_Clicked();
                 break;
             case LegendaryGlobals.PROMO_DEAL.PROMO_DEAL_EVENT_10:
-                ImmortalUIManager.instance.PackInfoPanel.Setup(LegendaryGlobals.REWARD_PACK_ID.EVENT_MAIN_PACK_16);
+                ImmortalUIManager.instance.PackInfoPanel.Setup(LegendaryGlobals.REWARD_PACK_ID.EVENT_MAIN_PACK);
                 ImmortalUIManager.instance.PackInfoPanel.ShowPanel(ImmortalUIManager.instance.LastPanel);
                 break;
             case LegendaryGlobals.PROMO_DEAL.PROMO_DEAL_EVENT_16:

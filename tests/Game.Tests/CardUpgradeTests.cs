@@ -56,6 +56,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGemRedrawThePlayerCanNoLongerPayIsSwitchedOff()
+        {
+            using (TestServer server = new TestServer())
+            {
+                server.Answer("AccountDetailsRequest", server.Read("AccountDetailsRequest").Replace("\"GEMS\": 100", "\"GEMS\": 15"));
+                Session session = OpenCardInfo(2);
+                session.Execute("click CardInfoPanel.PowerUp_Clicked");
+                session.Execute("click CardCellView#5.ButtonClicked");
+                session.Execute("click PowerUpPanel.PowerUpButton_Clicked");
+                session.Execute("click FortuneFavorOffer.DrawFortuneForGemsClicked");
+
+                Assert.Contains("ReviveForGems_Button is switched off", session.Execute("click FortuneFavorOffer.DrawFortuneForGemsClicked"));
+                Assert.Equal(1, Sent("event_DrawFortuneFavorBonus"));
+                Assert.Contains("Gems_Label/Amount_Text: 5", session.Show());
+            }
+        }
+
+        [Fact]
+        public void APowerUpListShownAgainLeavesItsOldCardsUnwatched()
+        {
+            Session session = OpenCardInfo(2);
+            session.Execute("click CardInfoPanel.PowerUp_Clicked");
+            CardCell_Data before = ((CardCellView)Session.Find("CardCellView")).CellData;
+            session.Execute("click PowerUpPanel.BackButton_Clicked");
+            session.Execute("click CardInfoPanel.PowerUp_Clicked");
+
+            Assert.NotSame(before, ((CardCellView)Session.Find("CardCellView")).CellData);
+            Assert.Null(before.DataChanged);
+        }
+
+        [Fact]
         public void ConsumedCardsLeaveTheCardList()
         {
             Session session = OpenCardInfo(2);

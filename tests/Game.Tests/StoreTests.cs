@@ -96,6 +96,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APackWithMoreRewardsThanCardPlacesEndsOnceItsCardsAreOpened()
+        {
+            using (new TestServer().Answer("event_OpenCardPack", "{\"scriptData\": {\"rewards_list\": [{\"itemId\": \"RED_DRAGON\", \"count\": 1, \"rarity\": 2}, "
+                + "{\"itemId\": \"IMP\", \"count\": 1, \"rarity\": 1}, {\"itemId\": \"GOBLIN\", \"count\": 1, \"rarity\": 1}, {\"itemId\": \"SKELETON\", \"count\": 1, \"rarity\": 0}, "
+                + "{\"itemId\": \"GREEN_GIANT\", \"count\": 1, \"rarity\": 2}, {\"itemId\": \"GOLD\", \"count\": 100}]}}"))
+            {
+                Session session = Session.Start();
+                session.Execute("click RewardPackButtonUI.ButtonClicked");
+                session.Execute("click PackInfoPanel.OpenButton_Clicked");
+                foreach (string card in new[] { "", "#2", "#3", "#4", "#5" })
+                    session.Execute("click CardReward" + card + ".Clicked");
+
+                Assert.True(ImmortalUIManager.instance.OpenPacksPanel.Continue_GO.activeInHierarchy);
+            }
+        }
+
+        [Fact]
         public void AMultiTierPackShowsItsShareOfRandomRewardsAndRefusesATierThePlayerCannotPay()
         {
             using (TestServer server = new TestServer())
@@ -179,6 +196,24 @@ namespace Game.Tests
 
                 Assert.Same(MainMenuManager.instance.NewsPanel, ImmortalUIManager.instance.ActivePanel);
                 Assert.StartsWith("<b>Dungeons</b>\n2024-06-01\nThe fire dungeon is open.\n\n<b>Welcome</b>", MainMenuManager.instance.NewsPanel.News_Text.text);
+            }
+        }
+
+        [Fact]
+        public void TheEvent10PromoPageShowsThatEventsPack()
+        {
+            using (TestServer server = new TestServer())
+            {
+                server.Answer("event_GetGameDefinitions", server.Read("event_GetGameDefinitions")
+                    .Replace("\"promoDeals\": [\"PROMO_DEAL_GEMS_90\", \"PROMO_DEAL_NEW_YEAR\"]", "\"promoDeals\": [\"PROMO_DEAL_EVENT_10\"]")
+                    .Replace("\"rewards_data\": [", "\"rewards_data\": [{\"rewardId\": \"EVENT_MAIN_PACK\", \"affinity\": \"NONE\", \"currencyType\": \"GEMS\", "
+                        + "\"teaserReward\": {\"itemId\": \"IMP\", \"count\": 1, \"rarity\": 1}, \"tiers\": [{\"tierNumber\": 0, \"price\": 50, \"radomRewardsToShow\": 0, "
+                        + "\"featureFirstGuaranteedReward\": false, \"rewardsGuaranteed\": [{\"itemId\": \"IMP\", \"count\": 1, \"rarity\": 1}], \"rewardsRandom\": []}]}, "));
+                Session session = Session.Start();
+                session.Execute("click PromoDeal#3.ButtonClicked");
+
+                Assert.Same(ImmortalUIManager.instance.PackInfoPanel, ImmortalUIManager.instance.ActivePanel);
+                Assert.Contains("PackInfoPanel/Canvas_GO/Title_Text: RewardPack/EVENT_MAIN_PACK\n", session.Show());
             }
         }
     }
