@@ -28,8 +28,8 @@ public class BattlePanel : MenuPanel
         BattleManager.instance.OnPlayerCurrentHealthChanged += RefreshHealthBars;
         BattleManager.instance.OnPlayerMaxHealthChanged += RefreshHealthBars;
 
-        BattleManager.instance.OnEnemyCurrentHealthChanged += RefreshHealthBars;
-        BattleManager.instance.OnEnemyMaxHealthChanged += RefreshHealthBars;
+        BattleManager.instance.OnEnemyCurrentHealthChanged += RefreshEnemyHealthCurrent;
+        BattleManager.instance.OnEnemyMaxHealthChanged += RefreshEnemyHealthMax;
     }
 
     public override void OnDisable()
@@ -47,14 +47,14 @@ public class BattlePanel : MenuPanel
             BattleManager.instance.OnPlayerCurrentHealthChanged -= RefreshHealthBars;
             BattleManager.instance.OnPlayerMaxHealthChanged -= RefreshHealthBars;
 
-            BattleManager.instance.OnEnemyCurrentHealthChanged -= RefreshHealthBars;
-            BattleManager.instance.OnEnemyMaxHealthChanged -= RefreshHealthBars;
+            BattleManager.instance.OnEnemyCurrentHealthChanged -= RefreshEnemyHealthCurrent;
+            BattleManager.instance.OnEnemyMaxHealthChanged -= RefreshEnemyHealthMax;
         }
        
     }
     /// <summary>
-    /// The amount passed in is ignored, and the bars are always read back from BattleManager. The
-    /// max is set before the current value.
+    /// The amount passed in is ignored, and the player's bars are always read back from
+    /// BattleManager. The max is set before the current value.
     /// </summary>
     private void RefreshHealthBars(ObscuredInt amount)
     {
@@ -62,6 +62,17 @@ public class BattlePanel : MenuPanel
         PlayerHealthbar.SetValueCurrent(BattleManager.instance.PlayerCurrentHealth);
 
         PlayerHealthAmount_Text.text = BattleManager.instance.PlayerCurrentHealth.ToString(Utils.MyStringFormat);
+    }
+
+    // The enemy bar shows the whole wave's health, as BattleManager passes it.
+    private void RefreshEnemyHealthMax(ObscuredInt amount)
+    {
+        EnemyHealthbar.SetValueMax(amount);
+    }
+
+    private void RefreshEnemyHealthCurrent(ObscuredInt amount)
+    {
+        EnemyHealthbar.SetValueCurrent(amount);
     }
 
     void TakeHealthToEnemy(ObscuredInt _amount, PlayerBattleCardUI _attacker, EnemyBattleCardUI _taget)

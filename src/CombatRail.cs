@@ -89,6 +89,16 @@ public class CombatRail : MonoBehaviour
         OnComboLevelChanged(BattleManager.instance.ComboBar.ComboLevelActive);
     }
 
+    public void OnDisable()
+    {
+        if (BattleManager.instance != null)
+        {
+            BattleManager.instance.OnBattleOver -= OnBattleOver;
+            BattleManager.instance.OnBattleStarted -= OnBattleStarted;
+            BattleManager.instance.ComboBar.OnComboLevelChanged -= OnComboLevelChanged;
+        }
+    }
+
     void OnComboLevelChanged(ObscuredInt comboLevel)
     {
         // Level 0 and any level outside 1 to 7 fall back to speed 1.

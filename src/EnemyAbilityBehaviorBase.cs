@@ -38,14 +38,15 @@ public class EnemyAbilityBehaviorBase : MonoBehaviour {
     }
 
     /// <summary>
-    /// Run and Stop only toggle IsActive here, so an override that skips the base call leaves
-    /// IsActive unchanged.
+    /// Run turns IsActive on; Stop turns it off and also ends the ability's loop. An override that
+    /// skips the base call leaves these undone.
     /// </summary>
     public virtual void Run() {
         IsActive = true;
     }
     public virtual void Stop() {
         IsActive = false;
+        StopAllCoroutines();
     }
 
     public virtual void RailElementHitPlayer(RailElement _railElement) {

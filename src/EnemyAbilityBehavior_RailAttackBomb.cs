@@ -9,7 +9,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 public class EnemyAbilityBehavior_RailAttackBomb : EnemyAbilityBehaviorBase
 {
     /// <summary>
-    /// Holds the most recent bomb until its flight particle lands.
+    /// Holds the most recent bomb while its flight particle is launched at it.
     /// </summary>
     private RailElement newElement;
 
@@ -60,7 +60,8 @@ public class EnemyAbilityBehavior_RailAttackBomb : EnemyAbilityBehaviorBase
 
     private void OnParticleLanded_Atack(GameObject OnParticleLanded)
     {
-        newElement.gameObject.SetActive(true);
+        // The bomb this particle flew to, which a later bomb's spawn may have replaced in newElement.
+        OnParticleLanded.SetActive(true);
     }
 
     /// <summary>

@@ -62,7 +62,9 @@ public class EnemyCardBattleBehavior : MonoBehaviour {
 
         foreach (var ability in AbilitiesIds)
         {
-            EnemyAbilityBehaviors.Add(GetAbilityBehavior(ability));
+            EnemyAbilityBehaviorBase behavior = GetAbilityBehavior(ability);
+            if (behavior != null)
+                EnemyAbilityBehaviors.Add(behavior);
         }
 
     }
@@ -144,7 +146,8 @@ public class EnemyCardBattleBehavior : MonoBehaviour {
     /// </summary>
     void OnDamageDoneToEnemy(ObscuredInt _amount, PlayerBattleCardUI _attacker, EnemyBattleCardUI _target) {
         LegendaryGlobals.AFFINITY _attackerAffinity = _attacker.PlayerCard.CardDefinition.Affinity;
-        if (_target.PlayerCard == OwnerHeroCard.PlayerCard) {
+        // A dead enemy stays until the end of the frame; a hit landing on it then does nothing.
+        if (_target.PlayerCard == OwnerHeroCard.PlayerCard && CurrentHealth > 0) {
 
 
             // TalentEffectAmount/100 is rounded to a whole number before 1 is added. So 150 gives
@@ -288,7 +291,7 @@ public class EnemyCardBattleBehavior : MonoBehaviour {
             default:
                 Debug.LogError("Please create behavior for " + ability.ToString());
                 
-                break;
+                return null;
         }
 
         newAbilityBehavior.Setup(this, ability);

@@ -182,8 +182,11 @@ public class GuidedParticle : MonoBehaviour
             }
         }
 
-        // Unparents the projectile and any impact particle so the Destroy below doesn't take them
-        // down with this object.
+        // The projectile goes with the impact unless the launch asked to keep it. Unparents the
+        // impact particle (and a kept projectile) so the Destroy below doesn't take them down with
+        // this object.
+        if (DestroyProjectileUponImpact)
+            Destroy(ProjectileParticle);
         transform.DetachChildren();
         Destroy(gameObject);
     }

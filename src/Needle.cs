@@ -124,10 +124,10 @@ public class Needle : MonoBehaviour {
     }
 
     void OnTriggerExit2D(Collider2D coll) {
-        Gems_GO.SetActive(false);
         if (Colliders.Contains(coll)) {
             Colliders.Remove(coll);
         }
+        Gems_GO.SetActive(Colliders.Count > 0);
     }
 
     public void SetColor(Color _color) {

@@ -9,6 +9,12 @@ public class PlayerCardBattleBehavior : MonoBehaviour {
 
     }
 
+    public void OnDisable() {
+        if (BattleManager.instance != null) {
+            BattleManager.instance.OnRailElementCollected -= OnRailElementCollected;
+        }
+    }
+
 
 
 
@@ -34,7 +40,8 @@ public class PlayerCardBattleBehavior : MonoBehaviour {
     void OnParticleLanded(GameObject _target)
     {
         // The attack stat after bonuses is read when the particle lands, not when it is launched.
-        BattleManager.instance.DealDamageToEnemy(BattleManager.instance.GetStatAfterBonuses(this, LegendaryGlobals.HERO_CARD_STAT.ATTACK), this.OwnerHeroCard, Target);
+        // The enemy hit is the one this particle flew to, even if a later attack chose another.
+        BattleManager.instance.DealDamageToEnemy(BattleManager.instance.GetStatAfterBonuses(this, LegendaryGlobals.HERO_CARD_STAT.ATTACK), this.OwnerHeroCard, _target != null ? _target.GetComponent<EnemyBattleCardUI>() : null);
     }
     
     void ChooseBestTarget()

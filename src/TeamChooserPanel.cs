@@ -153,6 +153,11 @@ public class TeamChooserPanel : MenuPanel
             GameInfoManager.instance.SceneTransportData.SetupBattle(Mission);
             ImmortalUIManager.instance.StartBattle();
         }
+        else
+        {
+            // A refused start lets the player try again.
+            Battle_Button.interactable = true;
+        }
 
 
     }
@@ -165,6 +170,10 @@ public class TeamChooserPanel : MenuPanel
             GameInfoManager.instance.PlayerCurrecy.SubVC(DungeonMission.Definition.Parent.PriceType, DungeonMission.Definition.Cost);
             GameInfoManager.instance.SceneTransportData.SetupBattle(DungeonMission);
             ImmortalUIManager.instance.StartBattle();
+        }
+        else
+        {
+            Battle_Button.interactable = true;
         }
     }
 

@@ -189,6 +189,72 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheEnemyBarFollowsTheWavesHealth()
+        {
+            ToBattle();
+            EnergyBar bar = BattleManager.instance.BattlePanel.EnemyHealthbar;
+            EnemyCardBattleBehavior skeleton = Enemy("SKELETON").BattleBehaviour;
+            Assert.Equal((int)skeleton.MaxHealth, bar.valueMax);
+
+            BattleManager.instance.DealDamageToEnemy(7, Hero("RED_DRAGON"), Enemy("SKELETON"));
+            Assert.True(skeleton.CurrentHealth < skeleton.MaxHealth);
+            Assert.Equal((int)skeleton.CurrentHealth, bar.valueCurrent);
+        }
+
+        [Fact]
+        public void EnemiesWithNoAbilityOrAnUnknownOneStillFight()
+        {
+            using (TestServer server = new TestServer())
+            {
+                server.Answer("event_GetGameDefinitions", Definitions(server, d => d["campaignMissions_data"][0]["enemyWaves"] = JsonNode.Parse(
+                    "[{\"id\": 1, \"enemies\": [{\"id\": \"GOBLIN\", \"health\": 100, \"abilities\": [\"NONE\"]}, {\"id\": \"SKELETON\", \"health\": 100, \"abilities\": [\"99\", \"ATTACK_RAIL_WEAK\"]}]}]")));
+                Session session = ToBattle();
+                Assert.Empty(Enemy("GOBLIN").BattleBehaviour.EnemyAbilityBehaviors);
+                Assert.IsType<EnemyAbilityBehavior_RailAttack>(Enemy("SKELETON").BattleBehaviour.EnemyAbilityBehaviors.Single());
+
+                BattleManager.instance.DealDamageToEnemy(100000, Hero("RED_DRAGON"), Enemy("GOBLIN"));
+                BattleManager.instance.DealDamageToEnemy(100000, Hero("RED_DRAGON"), Enemy("SKELETON"));
+                session.Execute("wait 1");
+                Assert.Equal(1, Sent("event_MissionFinished"));
+            }
+        }
+
+        [Fact]
+        public void TwoHitsLandingTogetherOnTheWavesLastEnemyEndOnlyThatWave()
+        {
+            using (TestServer server = new TestServer())
+            {
+                server.Answer("event_GetPlayerDataOther", Player(server, p => p["campaignMissions"] = JsonNode.Parse("[{\"campaignId\": 1, \"id\": 0, \"time\": 20}]")))
+                    .Answer("event_GetGameDefinitions", Definitions(server, d => d["campaignMissions_data"][1]["enemyWaves"][0]["enemies"][0]["health"] = 1));
+                Session session = ToBattle("CampaignMissionEntryUI#2");
+
+                // One tap on two red tokens under the needle: the dragon's two attacks land in one frame.
+                Collect(LegendaryGlobals.RAIL_ELEMENT_TYPE.TOKEN_RED, 2);
+                session.Execute("wait 2");
+                Assert.Equal(2, (int)BattleManager.instance.WaveNumber);
+                Assert.Contains("BattleStatsUISection/Wave_Text: 2/2", session.Show());
+                Assert.Equal(2, BattleManager.instance.EnemyUISection.Enemies.CardsList.Count);
+                Assert.Equal(0, Sent("event_MissionFinished"));
+            }
+        }
+
+        [Fact]
+        public void ARefusedStartLeavesTheBattleButtonOnForAnotherTry()
+        {
+            using (TestServer server = new TestServer().Answer("event_StartMission", "{\"error\": {\"missionId\": \"LOCKED\"}}"))
+            {
+                Session session = ToBattle();
+                Assert.Equal(LegendaryGlobals.SCENE_IDENTIFIER.MAIN_MENU_SCENE, ImmortalUIManager.instance.ActiveScene);
+                Assert.Equal(30, GameInfoManager.instance.PlayerCurrecy.GetVCBalance(LegendaryGlobals.VC_TYPE.ENERGY));
+
+                server.Answer("event_StartMission", "{}");
+                session.Execute("click TeamChooserPanel.BattleButtonClicked");
+                Assert.Equal(2, Sent("event_StartMission"));
+                Assert.Contains("BattleStatsUISection/Wave_Text: 1/1", session.Show());
+            }
+        }
+
+        [Fact]
         public void CombosClimbOneTierPerCollectionUpToTheRankAndLapseWhenTheMeterEmpties()
         {
             using (TestServer server = new TestServer())

@@ -61,6 +61,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARefusedStartLeavesTheBattleButtonOnForAnotherTry()
+        {
+            using (TestServer server = new TestServer().Answer("event_StartDungeon", "{\"error\": {\"dungeonId\": \"CLOSED\"}}"))
+            {
+                Session session = OpenFirstDungeon();
+                session.Execute("click DungeonMissionEntryUI.ButtonClicked");
+                session.Execute("click TeamChooserPanel.BattleButtonClicked");
+                Assert.Equal(2, StoreTests.Balance(VC_TYPE.DUNGEON_KEYS));
+
+                server.Answer("event_StartDungeon", "{}");
+                session.Execute("click TeamChooserPanel.BattleButtonClicked");
+                Assert.Equal(2, GS.StandInSent.Count(s => s.Name == "event_StartDungeon"));
+                Assert.Equal(1, StoreTests.Balance(VC_TYPE.DUNGEON_KEYS));
+            }
+        }
+
+        [Fact]
         public void OnlyDungeonsOpenTodayForThePlayersRankAndTheEventAreListed()
         {
             Session session = Session.Start();
