@@ -24,5 +24,7 @@ public class BasicGuildInfo
         // Copies the list, so later changes to the caller's list don't show here; a null
         // _memberIDs throws.
         MemberIDs = new List<string>(_memberIDs);
+        // A date that does not parse, such as an empty string, leaves the default.
+        DateTime.TryParse(_created, out created);
     }
 }

@@ -304,13 +304,13 @@ public class DungeonDefinitions
         }
 
         /// <summary>
-        /// The first result other than MinValue is cached and returned on every later call without
-        /// reading the clock again. While the dungeon is unavailable or has no calendar window, the
-        /// result stays MinValue and is recomputed on each call.
+        /// A close date still ahead of server time is cached and returned on later calls; once it
+        /// has passed, it is recomputed for the next calendar window. While the dungeon is
+        /// unavailable or has no calendar window, nothing new is cached.
         /// </summary>
         public DateTime GetDateWhenDungeonClose()
         {
-            if (DateWhenDungeonClose == DateTime.MinValue)
+            if (DateWhenDungeonClose <= GameInfoManager.instance.ServerTime.GetSoftTime())
             {
                 if(IsDungeonAvailable())
                 {

@@ -50,8 +50,8 @@ Debug.Log("Google play auth failed...");
   authReq.SetUserName(_username);
   authReq.SetPassword(_pass);
   Debug.Log("CLIENT VERISON: " + Application.version);
-  // The version is inserted without quotes into the JSON text passed to GSRequestData.
-  authReq.SetScriptData(new GSRequestData(" {\"clientVersionAndroid\":" + Application.version + "}"));
+  // The version goes in as a JSON string, so a dotted version such as 1.2.3 stays valid JSON.
+  authReq.SetScriptData(new GSRequestData(" {\"clientVersionAndroid\":\"" + Application.version + "\"}"));
   authReq.Send(AuthenticatePlayerWithPassCallback);
  }
 	//Authenticate Player Callback
@@ -111,8 +111,8 @@ Debug.Log("TIME PASSED: " + response.ScriptData.GetLong("timePassedForNextEnergy
  }
 
  /// <summary>
- /// On a failed time request serverTime arrives as -1, and it is still stored and the ServerTime
- /// flag is still set.
+ /// Runs only for a server time the request returned; a failed request leaves the ServerTime flag
+ /// unset.
  /// </summary>
  private void OnServerTimeRetrieved(ObscuredLong serverTime) {
   // The hard time must be set before GetSoftTime is read, so the login date comes from the server
@@ -142,8 +142,7 @@ Debug.Log("TIME PASSED: " + response.ScriptData.GetLong("timePassedForNextEnergy
  }
 
  void GetServerTimeCallback(LogEventResponse response) {
-  // -1 is passed on when the request fails, so the time callback runs with -1 rather than being
-  // skipped.
+  // The time callback runs only when the request succeeds; -1 never reaches it.
   long serverTime = -1;
   if (!response.HasErrors) {
    serverTime = response.ScriptData.GetLong("results_Data").Value;
@@ -152,7 +151,7 @@ Debug.Log("TIME PASSED: " + response.ScriptData.GetLong("timePassedForNextEnergy
    Debug.LogError("Error retrieving Server Time...");
   }
 
-		if(OnGetServerTime != null) {
+		if(OnGetServerTime != null && !response.HasErrors) {
    OnGetServerTime(serverTime);
   }
 
@@ -380,7 +379,7 @@ Debug.Log("TIME PASSED: " + response.ScriptData.GetLong("timePassedForNextEnergy
   DeviceAuthenticationRequest deviceAuthenticationRequest = new DeviceAuthenticationRequest();
   // Every device login sends the same display name.
   deviceAuthenticationRequest.SetDisplayName("Guest");
-  deviceAuthenticationRequest.SetScriptData(new GSRequestData(" {\"clientVersionAndroid\":" + Application.version + "}"));
+  deviceAuthenticationRequest.SetScriptData(new GSRequestData(" {\"clientVersionAndroid\":\"" + Application.version + "\"}"));
   deviceAuthenticationRequest.Send(AuthenticatePlayerWithDeviceIDCallback);
 
  }

@@ -562,10 +562,18 @@ public partial class GameSparksManager : MonoBehaviour
         if (OnGetGuild != null) OnGetGuild(guildInfo);
 
         // Chat history is requested on the first load, or when a reload is in progress with
-        // authentication already reported. Other guild refreshes update only the guild info.
+        // authentication already reported. Other guild refreshes update only the guild info. A
+        // player left without guild info has no chat to fetch, so its flag is set instead.
         if (!GameInfoManager.instance.AllDataLoaded || EverythingLoaded_Authentication)
         {
-            GetGuildChatHistory();
+            if (GameInfoManager.instance.PlayerInfo.GuildInfo != null)
+            {
+                GetGuildChatHistory();
+            }
+            else
+            {
+                EverythingLoaded_GuildChat = true;
+            }
         }
 
         // This runs for every GetGuild reply, including failed ones, so a failed request does not

@@ -256,7 +256,8 @@ public partial class GameSparksManager : MonoBehaviour {
 
 
     /// <summary>
-    /// Keeps a single manager alive across scene loads. Any later copy destroys its own GameObject.
+    /// Keeps a single manager alive across scene loads. Any later copy destroys its own GameObject
+    /// and attaches no listeners.
     /// </summary>
     void Awake()
     {
@@ -267,7 +268,10 @@ public partial class GameSparksManager : MonoBehaviour {
             DontDestroyOnLoad(gameObject);
         }
         else
+        {
             Destroy(gameObject);
+            return;
+        }
 
         // Server message listeners are attached in Awake, so pushes can arrive before Start runs.
         GlobalRankChangedMessage.Listener += GlobalRankChangedMessageHandler;
@@ -706,9 +710,9 @@ public partial class GameSparksManager : MonoBehaviour {
             gpcRequest.SetRedirectUri("https://www.gamesparks.com/oauth2callback");
             ImmortalUIManager.instance.LoadingScreen.PushLoadingBar();
             Debug.Log("CLIENT VERISON: " + Application.version);
-            // The version is inserted without quotes. For example, version 1.5 becomes
-            // {"clientVersionAndroid":1.5}.
-            gpcRequest.SetScriptData(new GSRequestData(" {\"clientVersionAndroid\":"+Application.version +"}"));
+            // The version is inserted as a JSON string. For example, version 1.5.2 becomes
+            // {"clientVersionAndroid":"1.5.2"}.
+            gpcRequest.SetScriptData(new GSRequestData(" {\"clientVersionAndroid\":\""+Application.version +"\"}"));
             gpcRequest.Send(AuthenticateWithGooglePlayCallback);
         });
     }

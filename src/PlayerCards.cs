@@ -599,9 +599,16 @@ public class PlayerCards
                
                 
 
-                // Level is the rounded fourth root of Exp/0.017. Exp 200 gives 200/0.017 ≈ 11765,
-                // whose fourth root ≈ 10.4, so level 10.
-                return (ObscuredInt)(Mathf.RoundToInt(Mathf.Sqrt(Mathf.Sqrt((this.Exp / 0.017f)))));
+                // Level is the floored fourth root of Exp/0.02, the inverse of GetExpNeededForLevel.
+                // Exp 230 gives 230/0.02 = 11500, whose fourth root ≈ 10.36, so level 10. Those
+                // thresholds are floored too, so exp 292 already reaches level 11's 292; exp 0
+                // stays level 0.
+                int level = Mathf.FloorToInt(Mathf.Sqrt(Mathf.Sqrt((this.Exp / 0.02f))));
+                if (level > 0 && GetExpNeededForLevel(level + 1) <= this.Exp)
+                {
+                    level++;
+                }
+                return (ObscuredInt)level;
             }
            
         }

@@ -61,7 +61,7 @@ public class PlayerCurrecy
 
         if (OnVCAdded != null)
         {
-            OnVCAdded(_vcType, (int)_amount);
+            OnVCAdded(_vcType, -(int)_amount);
         }
     }
 }

@@ -169,10 +169,9 @@ public class PlayerInbox {
         if (inboxItemToRemove != null)
         {
             InboxItems.Remove(inboxItemToRemove);
+            // The shared badge counter is lowered only when an entry was removed.
+            ImmortalUIManager.instance.InboxMessageCountLabel.MessageCount--;
         }
-
-        // The shared badge counter is lowered by each removal call.
-        ImmortalUIManager.instance.InboxMessageCountLabel.MessageCount--;
     }
 
     public void RemoveMessage(string itemUID)
@@ -188,8 +187,7 @@ public class PlayerInbox {
         if (inboxMessageToRemove != null)
         {
             MessagesItems.Remove(inboxMessageToRemove);
+            ImmortalUIManager.instance.InboxMessageCountLabel.MessageCount--;
         }
-
-        ImmortalUIManager.instance.InboxMessageCountLabel.MessageCount--;
     }
 }

@@ -232,9 +232,14 @@ public class PlayerInfo
             ImmortalUIManager.instance.LoadingScreen.Show();
             GameSparksManager.instance.GetGuild(this.PlayerDataExtended.GuildId, OnGetGuild);
         }
-        else if (OnGetAllInfoFromGS != null)
+        else
         {
-            OnGetAllInfoFromGS();
+            // No guild id means no guild any more, so the old guild info goes too.
+            this.GuildInfo = null;
+            if (OnGetAllInfoFromGS != null)
+            {
+                OnGetAllInfoFromGS();
+            }
         }
     }
 

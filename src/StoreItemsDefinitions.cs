@@ -22,6 +22,7 @@ public class StoreItemsDefinitions
             ItemUID = _itemUID;
             StoreId = (LegendaryGlobals.STORE_ID)Enum.Parse(typeof(LegendaryGlobals.STORE_ID), _storeID);
             ItemId = (LegendaryGlobals.ITEM_ID)Enum.Parse(typeof(LegendaryGlobals.ITEM_ID), _itemId);
+            ItemType = (LegendaryGlobals.ITEM_TYPE)Enum.Parse(typeof(LegendaryGlobals.ITEM_TYPE), _itemType);
             Price = _price;
             Count = _count;
             PriceCurrecy = (LegendaryGlobals.VC_TYPE)Enum.Parse(typeof(LegendaryGlobals.VC_TYPE), _priceCurrecy);

@@ -78,7 +78,7 @@ public class Utils : MonoBehaviour
         GameObject result = UnityEngine.Object.Instantiate<GameObject>(goToCreate);
 
         result.transform.SetParent(parent, worldPositionStays);
-        result.transform.localPosition = Vector3.one;
+        result.transform.localPosition = Vector3.zero;
         if (repartentAfterCreation) {
             result.transform.SetParent(parent.parent);
         }
@@ -339,10 +339,10 @@ public class Utils : MonoBehaviour
         string text;
         if (attributes != null && attributes.Length > 0) {
             if (groupID == string.Empty) {
-                text = string.Format(ScriptLocalization.Get(termID), attributes);
+                text = string.Format(ScriptLocalization.Get(termID) ?? termID, attributes);
             }
             else {
-                text = string.Format(ScriptLocalization.Get(groupID + "/" + termID), attributes);
+                text = string.Format(ScriptLocalization.Get(groupID + "/" + termID) ?? termID, attributes);
             }
         }
         else

@@ -50,9 +50,9 @@ namespace Game.Tests
 
             session.Execute("click FortuneFavorOffer.BackClicked");
             Assert.Equal(65, (int)Card("card-0001").Exp);
-            Assert.Contains("PowerUpEffectUIPrefab(Clone)/CardParentGO/Prefab_HeroCardMediumUI(Clone)/Level: 8", session.Show());
+            Assert.Contains("PowerUpEffectUIPrefab(Clone)/CardParentGO/Prefab_HeroCardMediumUI(Clone)/Level: 7", session.Show());
             session.Execute("click CardPowerUpEffectUI.CloseButton_Clicked");
-            Assert.Contains("CardInfoPlace_GO/HeroCardPrefab(Clone)/Level: 8", session.Show());
+            Assert.Contains("CardInfoPlace_GO/HeroCardPrefab(Clone)/Level: 7", session.Show());
         }
 
         [Fact]
@@ -131,8 +131,8 @@ namespace Game.Tests
             Assert.Equal(2, (int)Card("card-0004").Rarity);
             Assert.Equal(0, (int)GameInfoManager.instance.PlayerItems.GetItem("MATERIAL_ORC_BONE").Count);
             Assert.Contains("Gold_Label/Amount_Text: 2,000", screen);
-            Assert.Contains("EvolveEffectUIPrefab(Clone)/CardParentGO/Prefab_HeroCardMediumUI(Clone)/Power_Text: 94", screen);
-            Assert.Contains("CardInfoPlace_GO/HeroCardPrefab(Clone)/Power_Text: 94", screen);
+            Assert.Contains("EvolveEffectUIPrefab(Clone)/CardParentGO/Prefab_HeroCardMediumUI(Clone)/Power_Text: 90", screen);
+            Assert.Contains("CardInfoPlace_GO/HeroCardPrefab(Clone)/Power_Text: 90", screen);
         }
 
         [Fact]

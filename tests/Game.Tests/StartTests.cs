@@ -72,6 +72,69 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachLoginRouteSendsADottedAppVersion()
+        {
+            string version = Application.version;
+            Application.version = "1.2.3";
+            try
+            {
+                using (TestServer server = new TestServer())
+                {
+                    Session session = Session.Start();
+                    Assert.True(GameInfoManager.instance.AllDataLoaded);
+                    Assert.Contains("\"clientVersionAndroid\":\"1.2.3\"", TestServer.LastSent("DeviceAuthenticationRequest"));
+                    session.Execute("click GameSparksManager.AuthenticatePlayerWithPass ayla secret");
+                    Assert.Contains("\"clientVersionAndroid\":\"1.2.3\"", TestServer.LastSent("AuthenticationRequest"));
+
+                    server.Answer("GooglePlayConnectRequest", server.Read("DeviceAuthenticationRequest"));
+                    Session.Start(() =>
+                    {
+                        PlayerPrefs.SetString("LOGGED_WITH", "GOOGLE_PLAY");
+                        PlayerPrefs.SetString("GOOGLE_PLAY_PLAYER_ID", "player-0001");
+                    });
+                    Assert.True(GameInfoManager.instance.AllDataLoaded);
+                    Assert.Contains("\"clientVersionAndroid\":\"1.2.3\"", TestServer.LastSent("GooglePlayConnectRequest"));
+                }
+            }
+            finally
+            {
+                Application.version = version;
+            }
+        }
+
+        [Fact]
+        public void AGuildThatIsGoneLoadsAsNoGuild()
+        {
+            using (new TestServer()
+                .Answer("AccountDetailsRequest", Account.Replace("\"Guild\": \"\"", "\"Guild\": \"G1\""))
+                .Answer("GetTeamRequest", "{\"error\": {\"teamId\": \"NOT_FOUND\"}}"))
+            {
+                Session.Start();
+
+                Assert.True(GameInfoManager.instance.AllDataLoaded);
+                Assert.False(GameInfoManager.instance.PlayerInfo.IsInGuild);
+                Assert.Equal(0, TestServer.Sent("ListTeamChatRequest"));
+            }
+        }
+
+        [Fact]
+        public void AReloadThatFindsNoGuildForgetsTheOldOne()
+        {
+            using (TestServer server = new TestServer("server-returning"))
+            {
+                Session session = Session.Start();
+                Assert.True(GameInfoManager.instance.PlayerInfo.IsInGuild);
+
+                // The guild dropped the player; a pack's card reloads the player's data.
+                server.Answer("event_GetPlayerDataOther", server.Read("event_GetPlayerDataOther").Replace("\"guild\": \"G1\"", "\"guild\": \"\""));
+                session.Execute("click RewardPackButtonUI.ButtonClicked");
+                session.Execute("click PackInfoPanel.OpenButton_Clicked");
+
+                Assert.False(GameInfoManager.instance.PlayerInfo.IsInGuild);
+            }
+        }
+
+        [Fact]
         public void DeniedLoginShowsTheReasonAndThePlayerId()
         {
             using (new TestServer().Answer("DeviceAuthenticationRequest", "{\"error\": {\"loginDenied\": \"MAINTENANCE\", \"playerId\": \"player-0001\"}}"))
