@@ -72,7 +72,7 @@ namespace Game.Tests
 
                 server.Answer("event_StartDungeon", "{}");
                 session.Execute("click TeamChooserPanel.BattleButtonClicked");
-                Assert.Equal(2, GS.StandInSent.Count(s => s.Name == "event_StartDungeon"));
+                Assert.Equal(2, TestServer.Sent("event_StartDungeon"));
                 Assert.Equal(1, StoreTests.Balance(VC_TYPE.DUNGEON_KEYS));
             }
         }
