@@ -46,7 +46,7 @@ public class PlayerProfilePanel : MenuPanel {
 
     ObscuredBool IsDirty = false;
 
-    ObscuredInt PromotionEnumSize;
+    ObscuredInt LowestMemberPromotion;
 
     LegendaryGlobals.GUILD_PROMOTION GuildPromotion;
 
@@ -63,7 +63,7 @@ public class PlayerProfilePanel : MenuPanel {
     public void Start() {
         // The lowest promotion a member holds, SLAVE (NONE and MEMBER are no member's promotion).
         // Demotion is allowed only below this value.
-        PromotionEnumSize = (int)LegendaryGlobals.GUILD_PROMOTION.SLAVE;
+        LowestMemberPromotion = (int)LegendaryGlobals.GUILD_PROMOTION.SLAVE;
     }
 
     public override void HidePanel() {
@@ -184,13 +184,13 @@ public class PlayerProfilePanel : MenuPanel {
             GuildCountry_Image.sprite = AssetManager.instance.CountryManager.GetCountry(PlayerInfo.GuildInfo.CountryId).Flag_Icon;
             GuildPromotion_Text.text = Utils.GetLocalizedText("GuildPromotion", GuildPromotion.ToString());
             GuildInviteType_Text.text = Utils.GetLocalizedText("RecruitmentType", PlayerInfo.GuildInfo.Recruitment_Type.ToString());
-            Debug.Log("PromotionEnumSize:" + PromotionEnumSize.ToString());
+            Debug.Log("LowestMemberPromotion:" + LowestMemberPromotion.ToString());
             // A lower value is a higher rank, and promotion subtracts 1. Requiring more than 1
             // means promotion never produces 0, and a member at 0 can never be promoted.
             Promotion_Button.interactable = ((int)GuildPromotion > 1);
             // A member at 0 or at the highest value cannot be demoted. For example, with
-            // PromotionEnumSize 3, only values 1 and 2 can be demoted.
-            Demotion_Button.interactable = ((int)GuildPromotion > 0 && (int)GuildPromotion < (int)PromotionEnumSize);
+            // LowestMemberPromotion SLAVE (4), only values 1 to 3 can be demoted.
+            Demotion_Button.interactable = ((int)GuildPromotion > 0 && (int)GuildPromotion < (int)LowestMemberPromotion);
         }
         else {
             GuildInfo_GO.SetActive(false);
