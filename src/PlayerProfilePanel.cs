@@ -187,10 +187,10 @@ public class PlayerProfilePanel : MenuPanel {
             Debug.Log("LowestMemberPromotion:" + LowestMemberPromotion.ToString());
             // A lower value is a higher rank, and promotion subtracts 1. Requiring more than 1
             // means promotion never produces 0, and a member at 0 can never be promoted.
-            Promotion_Button.interactable = ((int)GuildPromotion > 1);
+            Promotion_Button.interactable = (GuildPromotion > LegendaryGlobals.GUILD_PROMOTION.JUDGE);
             // A member at 0 or at the highest value cannot be demoted. For example, with
             // LowestMemberPromotion SLAVE (4), only values 1 to 3 can be demoted.
-            Demotion_Button.interactable = ((int)GuildPromotion > 0 && (int)GuildPromotion < (int)LowestMemberPromotion);
+            Demotion_Button.interactable = (GuildPromotion > LegendaryGlobals.GUILD_PROMOTION.GUILDMASTER && (int)GuildPromotion < (int)LowestMemberPromotion);
         }
         else {
             GuildInfo_GO.SetActive(false);
