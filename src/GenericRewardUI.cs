@@ -102,14 +102,14 @@ public class GenericRewardUI : MonoBehaviour
 			// other one.
 			if (Sendable_GO != null && Particle_SendableOnly != null && Particle_SendableAndConsumable != null )
 			{
-				Sendable_GO.SetActive ((bool)Item.ItemDefinition.IsSendable);
+				Sendable_GO.SetActive (Item.ItemDefinition.IsSendable);
 				Particle_SendableOnly.SetActive (
-					(bool)!Item.ItemDefinition.IsConsumable && 
-					(bool)Item.ItemDefinition.IsSendable
+					!Item.ItemDefinition.IsConsumable && 
+					Item.ItemDefinition.IsSendable
 				);
 				Particle_SendableAndConsumable.SetActive (
-					(bool)Item.ItemDefinition.IsConsumable && 
-					(bool)Item.ItemDefinition.IsSendable
+					Item.ItemDefinition.IsConsumable && 
+					Item.ItemDefinition.IsSendable
 				);
 
 			}
