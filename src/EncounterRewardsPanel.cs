@@ -76,17 +76,17 @@ public class EncounterRewardsPanel : MenuPanel
     private void CreateConditions()
     {
 
-        EncounterVictoryCondition condition_Participation = Utils.CreateGameObject
+        EncounterVictoryCondition condition_Founder = Utils.CreateGameObject
             <EncounterVictoryCondition>(VictoryConditionPrefab, VictoryConditionsList_GO.transform);
         // ParentPanel must be set before Type, because the Type setter runs RefreshUI, which reads
         // ParentPanel.
-        condition_Participation.ParentPanel = this;
-        condition_Participation.Type = EncounterVictoryCondition.CONDITION_TYPE.FOUNDER;
+        condition_Founder.ParentPanel = this;
+        condition_Founder.Type = EncounterVictoryCondition.CONDITION_TYPE.FOUNDER;
         // Each new row is inserted at sibling index 1, pushing earlier ones down, so the final
         // order is reversed. From index 1 it reads PARTICIPATION, MVP, RALLY, FINSIHER, FOUNDER,
         // and index 0 keeps whatever child was already first.
-        condition_Participation.gameObject.transform.SetSiblingIndex(1);
-        VictoryConditions.Add(condition_Participation);
+        condition_Founder.gameObject.transform.SetSiblingIndex(1);
+        VictoryConditions.Add(condition_Founder);
 
         EncounterVictoryCondition condition_Finisher = Utils.CreateGameObject
              <EncounterVictoryCondition>(VictoryConditionPrefab, VictoryConditionsList_GO.transform);
@@ -112,12 +112,12 @@ public class EncounterRewardsPanel : MenuPanel
         condition_MVP.gameObject.transform.SetSiblingIndex(1);
         VictoryConditions.Add(condition_MVP);
 
-        EncounterVictoryCondition condition_encounter = Utils.CreateGameObject
+        EncounterVictoryCondition condition_Participation = Utils.CreateGameObject
              <EncounterVictoryCondition>(VictoryConditionPrefab, VictoryConditionsList_GO.transform);
-        condition_encounter.ParentPanel = this;
-        condition_encounter.Type = EncounterVictoryCondition.CONDITION_TYPE.PARTICIPATION;
-        condition_encounter.gameObject.transform.SetSiblingIndex(1);
-        VictoryConditions.Add(condition_encounter);
+        condition_Participation.ParentPanel = this;
+        condition_Participation.Type = EncounterVictoryCondition.CONDITION_TYPE.PARTICIPATION;
+        condition_Participation.gameObject.transform.SetSiblingIndex(1);
+        VictoryConditions.Add(condition_Participation);
 
 
     }
