@@ -180,12 +180,12 @@ public class EncounterRewardsPanel : MenuPanel
         // Ranks shown start at 1 for the top damage dealer.
         int i = 1;
 
-        foreach(EncounterInfo.DamageDoneInfo damageDoneUI in Encounter.DamageDoneList)
+        foreach(EncounterInfo.DamageDoneInfo damageDoneInfo in Encounter.DamageDoneList)
         {
             DamageDoneInfoEntryUI doneInfoUI = Utils.CreateGameObject
                 <DamageDoneInfoEntryUI>(DamageDoneInfo_Prefab, DamageDoneInfoList_GO.transform);
             
-            doneInfoUI.SetDamageDoneInfo(damageDoneUI,Encounter,i);
+            doneInfoUI.SetDamageDoneInfo(damageDoneInfo,Encounter,i);
             doneInfoUI.OnButtonClicked += OnDamageDoneButtonClicked;
             i++; 
         }
