@@ -258,19 +258,19 @@ public class EncounterFightPanel : MenuPanel
         {
             if (ralliedAllies.Count > 0)
             {
-                GuildmemberInfo tmp = null;
+                GuildmemberInfo guildmate = null;
                 string ralliedAlliesNames = "<color=\"green\">";
 
                 //Add Allies to Encounter:
                 foreach (string ally in ralliedAllies)
                 {
-                    tmp = GameInfoManager.instance.PlayerInfo.GuildInfo.GetGuildMember(ally);
+                    guildmate = GameInfoManager.instance.PlayerInfo.GuildInfo.GetGuildMember(ally);
                     // An ID not found in the guild is listed as "Guest" and is not added to
                     // Rallies.
-                    if (tmp != null)
+                    if (guildmate != null)
                     {
-                        ralliedAlliesNames += tmp.PlayerName + ", ";
-                        Encounter.Rallies.Add(tmp.PlayerID);
+                        ralliedAlliesNames += guildmate.PlayerName + ", ";
+                        Encounter.Rallies.Add(guildmate.PlayerID);
                     }
                     else
                     {
