@@ -66,7 +66,7 @@ public class GuildMarket {
             // Tries a date string first, converted to UTC; anything that fails to parse is read as
             // epoch milliseconds instead.
             try {
-                Timestamp = DateTime.Parse((string) _timestamp).ToUniversalTime();
+                Timestamp = DateTime.Parse(_timestamp).ToUniversalTime();
             }
             catch (Exception) {
                 Timestamp = Utils.GetUTCDateTimeFromMiliseconds(_timestamp);

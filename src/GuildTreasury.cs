@@ -27,11 +27,11 @@ public class GuildTreasury{
             // milliseconds.
             try
             {
-                Timestamp = DateTime.Parse((string)_timestamp).ToUniversalTime();
+                Timestamp = DateTime.Parse(_timestamp).ToUniversalTime();
             }
             catch (Exception)
             {
-                Timestamp = Utils.GetUTCDateTimeFromMiliseconds((string)_timestamp);
+                Timestamp = Utils.GetUTCDateTimeFromMiliseconds(_timestamp);
             }
         }
     }
