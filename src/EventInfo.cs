@@ -112,31 +112,31 @@ public class EventInfo : MonoBehaviour {
         // Each call starts a fresh deal list.
         EventPromoDeals = new List<LegendaryGlobals.PROMO_DEAL>();
 
-        Division = (ObscuredInt) _division;
+        Division = _division;
         // An unknown league or affinity name throws here, leaving earlier fields already set.
         League = (LegendaryGlobals.LEAGUE) Enum.Parse(typeof(LegendaryGlobals.LEAGUE), _league);
 
-        DivisionLast = (ObscuredInt) _divisionLast;
+        DivisionLast = _divisionLast;
         LeagueLast = (LegendaryGlobals.LEAGUE) Enum.Parse(typeof(LegendaryGlobals.LEAGUE), _leagueLast);
 
         EventAffinity = (LegendaryGlobals.AFFINITY) Enum.Parse(typeof(LegendaryGlobals.AFFINITY), _eventAffinity);
 
         EndTimeRawInLongFormat = _endTime.ToString();
         // Inputs are millisecond timestamps turned into UTC times.
-        EndTime = Utils.GetUTCDateTimeFromMiliseconds((double)_endTime);
-        StartTime = Utils.GetUTCDateTimeFromMiliseconds((double)_startTime);
+        EndTime = Utils.GetUTCDateTimeFromMiliseconds(_endTime);
+        StartTime = Utils.GetUTCDateTimeFromMiliseconds(_startTime);
         EventNumber = _eventNumber;
         EventName = _eventName;
 
-        EndTime_LastEvent = Utils.GetUTCDateTimeFromMiliseconds((double)_endTimeLast);
-        StartTime_LastEvent = Utils.GetUTCDateTimeFromMiliseconds((double) _startTimeLast);
+        EndTime_LastEvent = Utils.GetUTCDateTimeFromMiliseconds(_endTimeLast);
+        StartTime_LastEvent = Utils.GetUTCDateTimeFromMiliseconds(_startTimeLast);
         EventNumber_LastEvent = _eventNumberLast;
         EventName_LastEvent = _eventNameLast;
         EventAffinity_LastEvent = (LegendaryGlobals.AFFINITY) Enum.Parse(typeof(LegendaryGlobals.AFFINITY),
             _eventAffinityLast);
 
-        EndTime_NextEvent = Utils.GetUTCDateTimeFromMiliseconds((double)_endTimeNext);
-        StartTime_NextEvent = Utils.GetUTCDateTimeFromMiliseconds((double)_startTimeNext);
+        EndTime_NextEvent = Utils.GetUTCDateTimeFromMiliseconds(_endTimeNext);
+        StartTime_NextEvent = Utils.GetUTCDateTimeFromMiliseconds(_startTimeNext);
         EventNumber_NextEvent = _eventNumberNext;
         EventName_NextEvent = _eventNameNext;
         EventAffinity_NextEvent = (LegendaryGlobals.AFFINITY) Enum.Parse(typeof(LegendaryGlobals.AFFINITY),
@@ -152,24 +152,24 @@ public class EventInfo : MonoBehaviour {
     {
         // For division 3 and event 12 this gives
         // "<League>_LEAGUE_LEADERBOARDS.DIVISION.3.EVENT_NUMBER.12".
-        get { return (ObscuredString) (League + "_LEAGUE_LEADERBOARDS.DIVISION." + Division.ToString() + ".EVENT_NUMBER." + EventNumber.ToString()); }
+        get { return League + "_LEAGUE_LEADERBOARDS.DIVISION." + Division.ToString() + ".EVENT_NUMBER." + EventNumber.ToString(); }
     }
 
     public ObscuredString AllPlayerLeaderboardShortCode
     {
-        get { return (ObscuredString) ("ALL_LEAGUE_LEADERBOARDS.EVENT_NUMBER." + EventNumber.ToString()); }
+        get { return "ALL_LEAGUE_LEADERBOARDS.EVENT_NUMBER." + EventNumber.ToString(); }
     }
 
     public ObscuredString GuildLeaderboardShortCode
     {
-        get { return (ObscuredString) ("GUILD_POINTS_LEADERBOARDS.MAX-EVENT_NUMBER." + EventNumber.ToString()); }
+        get { return "GUILD_POINTS_LEADERBOARDS.MAX-EVENT_NUMBER." + EventNumber.ToString(); }
     }
 
     public ObscuredString GuildSoloLeaderboardShortCode
     {
         // Needs the player's guild info to be present.
-        get { return (ObscuredString) ("GUILD_SOLO_POINTS_LEADERBOARDS.EVENT_NUMBER." + EventNumber.ToString() + ".GUILD_ID." +
-                                       GameInfoManager.instance.PlayerInfo.GuildInfo.GuildID); }
+        get { return "GUILD_SOLO_POINTS_LEADERBOARDS.EVENT_NUMBER." + EventNumber.ToString() + ".GUILD_ID." +
+                                       GameInfoManager.instance.PlayerInfo.GuildInfo.GuildID; }
     }
 
     public string TimeLeftToEndString()
