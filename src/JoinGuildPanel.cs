@@ -176,12 +176,12 @@ public class JoinGuildPanel : MenuPanel
     public void NextRecruitmentType_Clicked(bool next)
     {
         //casting to int because obscured enum can cause Arraysize + Arrayout of bounds error
-        int LastEnumIndex = Enum.GetNames(typeof(LegendaryGlobals.RECRUITMENT_TYPE)).Length;
+        int count = Enum.GetNames(typeof(LegendaryGlobals.RECRUITMENT_TYPE)).Length;
         // Wraps both ways. With three types, next from index 2 goes to 0, and previous from 0 goes
         // to 2.
         if (next)
         {
-            if (ChoosenRecruitmentEnumIndex < LastEnumIndex - 1)
+            if (ChoosenRecruitmentEnumIndex < count - 1)
             {
                 ChoosenRecruitmentEnumIndex++;
             }
@@ -198,7 +198,7 @@ public class JoinGuildPanel : MenuPanel
             }
             else
             {
-                ChoosenRecruitmentEnumIndex = LastEnumIndex - 1;
+                ChoosenRecruitmentEnumIndex = count - 1;
             }
         }
 
