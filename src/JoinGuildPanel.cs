@@ -156,7 +156,7 @@ public class JoinGuildPanel : MenuPanel
         // A placeholder row when no guild came back.
         if (OfferedGuilds.Count == 0)
         {
-            JoinGuildEntryUI entry = Utils.CreateGameObject<JoinGuildEntryUI>(NoGuildFound_Prefab, OfferedGuildsToJoinList_GO.transform);
+            Utils.CreateGameObject<JoinGuildEntryUI>(NoGuildFound_Prefab, OfferedGuildsToJoinList_GO.transform);
         }
         Button refreshButton = Utils.CreateGameObject<Button>(RefreshGuild_Button_Prefab, OfferedGuildsToJoinList_GO.transform);
         refreshButton.onClick.AddListener(RefreshButton_Clicked);
