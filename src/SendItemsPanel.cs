@@ -117,10 +117,10 @@ public class SendItemsPanel : MenuPanel
 		GuildID = _guildInfo.GuildID;
 		// Each promotion gets a heading, which is destroyed when no member was listed under it.
 		// Inventory sends leave out the local player; treasury sends list every member.
-		bool allChildrenDestroyed = true;
+		bool promotionIsEmpty = true;
 		foreach (LegendaryGlobals.GUILD_PROMOTION promo in Utils.GetEnumValues<LegendaryGlobals.GUILD_PROMOTION>())
 		{
-			allChildrenDestroyed = true;
+			promotionIsEmpty = true;
 			PromotionTitle newTitle = Utils.CreateGameObject<PromotionTitle>(PromotionTitle_Prefab, Guildmembers_List_GO.transform);
 			newTitle.TitleName = Utils.GetLocalizedText("GuildPromotion", promo.ToString());
 			foreach (GuildmemberInfo gMemberInfo in _guildInfo.Members)
@@ -132,7 +132,7 @@ public class SendItemsPanel : MenuPanel
 					{
 						GuildmemberEntryUI newEntry = Utils.CreateGameObject<GuildmemberEntryUI>(GuildmemberEntry_Prefab, Guildmembers_List_GO.transform);
 						newEntry.GuildmemberInfo = gMemberInfo;
-						allChildrenDestroyed = false;
+						promotionIsEmpty = false;
 						newEntry.OnButtonClicked = OnGuildMemberButtonClicked;
 					}
 				}
@@ -142,13 +142,13 @@ public class SendItemsPanel : MenuPanel
 					{
 						GuildmemberEntryUI newEntry = Utils.CreateGameObject<GuildmemberEntryUI>(GuildmemberEntry_Prefab, Guildmembers_List_GO.transform);
 						newEntry.GuildmemberInfo = gMemberInfo;
-						allChildrenDestroyed = false;
+						promotionIsEmpty = false;
 						newEntry.OnButtonClicked = OnGuildMemberButtonClicked;
 					}
 				}
 
 			}
-			if (allChildrenDestroyed)
+			if (promotionIsEmpty)
 			{
 				Destroy(newTitle.gameObject);
 			}
