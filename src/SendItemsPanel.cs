@@ -155,7 +155,7 @@ public class SendItemsPanel : MenuPanel
 		}
 	}
 
-	void OnGuildMemberButtonClicked(GuildmemberEntryUI memberInfo)
+	void OnGuildMemberButtonClicked(GuildmemberEntryUI entry)
 	{
 		// The remaining count is read back from the displayed amount text. NumberStyles.Number
 		// accepts the thousands separators used when it was written.
@@ -166,9 +166,9 @@ public class SendItemsPanel : MenuPanel
 			numberOfItemsLeft--;
 			ItemUI.Reward_Amount_Text.text = numberOfItemsLeft.ToString(Utils.MyStringFormat);
 
-			SendItemsData.IncreasePlayerSendAmount(memberInfo.GuildmemberInfo.PlayerID,ItemUI.Item.ItemId.ToString());
+			SendItemsData.IncreasePlayerSendAmount(entry.GuildmemberInfo.PlayerID,ItemUI.Item.ItemId.ToString());
 	
-			memberInfo.AddCount();
+			entry.AddCount();
 		}
 	}
 
