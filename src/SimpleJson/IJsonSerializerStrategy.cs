@@ -1,7 +1,7 @@
 using System;
 using System.CodeDom.Compiler;
 
-namespace SimpleJson2
+namespace SimpleJson
 {
 	[GeneratedCode("simple-json", "1.0.0")]
 	public interface IJsonSerializerStrategy
