@@ -705,7 +705,7 @@ public class PlayerCards
             {
                 // Only a consumer of the same affinity adds 50 * (rarity + 1), so rarity 2 adds
                 // 150.
-                _affinityBonus = Mathf.RoundToInt(50 * ((int)rarity + 1));
+                _affinityBonus = Mathf.RoundToInt(Utils.AFFINITY_PER_RARITY_EXP_BONUS * ((int)rarity + 1));
                 Debug.Log("Afinity bonus: " + _affinityBonus);
 
             }
@@ -717,7 +717,7 @@ public class PlayerCards
 
                 // With rarity 2, exp 400 and the same affinity: 150 + round(200 + 100 + 50) = 500.
                 _exp = 
-                    _affinityBonus + Mathf.RoundToInt((int)Rarity * 100f + (int)Exp/4f + 50f);
+                    _affinityBonus + Mathf.RoundToInt((int)Rarity * Utils.EXP_PER_RARITY + (int)Exp/Utils.EXP_DEPRECIATION_DIVIDER + Utils.BASE_EXP_BONUS);
    
 
 
@@ -728,7 +728,7 @@ public class PlayerCards
                 // 150 + 480 + 50 = 680, and 0 otherwise.
                 if (CardDefinition.Affinity == _cardWhichIsConsumingMe.CardDefinition.Affinity)
                 {
-                    _exp = _affinityBonus + Mathf.RoundToInt(Mathf.Pow((int)Rarity, 3) * 60) + 50;
+                    _exp = _affinityBonus + Mathf.RoundToInt(Mathf.Pow((int)Rarity, 3) * 60) + Utils.BASE_EXP_BONUS;
                 }
             }
             Debug.Log("exp:" + _exp);
