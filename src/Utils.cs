@@ -107,8 +107,8 @@ public class Utils : MonoBehaviour
     /// </summary>
     public static bool RollDice(float probability)
     {
-        float _probability = EXP_PER_RARITY * probability;
-        float random = UnityEngine.Random.Range(0, EXP_PER_RARITY);
+        float _probability = 100f * probability;
+        float random = UnityEngine.Random.Range(0, 100f);
         return (random <= _probability);
     }
 
