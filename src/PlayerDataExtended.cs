@@ -224,7 +224,7 @@ public class PlayerDataExtended
              *       EXP 50 => Level 5
              * 
              */
-            return (int)System.Math.Floor(System.Math.Sqrt((int)this.XP / 2.0f));
+            return (int)System.Math.Floor(System.Math.Sqrt((int)this.XP / Utils.LEVEL_CALCULATION_COEFICIENT));
         }
     }
 
@@ -234,7 +234,7 @@ public class PlayerDataExtended
     public int GetExpNeededForNextRank()
     {
         int level = (int)this.PlayerRank + 1;
-        int expected = (int)System.Math.Floor(level * level * 2.0f); ;
+        int expected = (int)System.Math.Floor(level * level * Utils.LEVEL_CALCULATION_COEFICIENT);
         return expected;
     }
 
@@ -245,7 +245,7 @@ public class PlayerDataExtended
     public int GetExpNeededForLastRank()
     {
         int level = (int)this.PlayerRank;
-        int expected = (int)System.Math.Floor(level * level * 2.0f);
+        int expected = (int)System.Math.Floor(level * level * Utils.LEVEL_CALCULATION_COEFICIENT);
         return expected;
     }
 }
