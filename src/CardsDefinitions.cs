@@ -128,8 +128,8 @@ public class CardsDefinitions {
 			// Enum.Parse throws ArgumentException on an unknown name. Either a bad active skill or
 			// a bad passive skill aborts the whole definition.
 			ActiveSkillId = (LegendaryGlobals.ACTIVE_SKILL_TYPE)System.Enum.Parse(typeof(LegendaryGlobals.ACTIVE_SKILL_TYPE), _activeSkill);
-			foreach (string activeSkill in _passiveSkills) {	
-				PassiveSkillIds.Add((LegendaryGlobals.PASSIVE_SKILL_TYPE)System.Enum.Parse(typeof(LegendaryGlobals.PASSIVE_SKILL_TYPE), activeSkill));
+			foreach (string passiveSkill in _passiveSkills) {	
+				PassiveSkillIds.Add((LegendaryGlobals.PASSIVE_SKILL_TYPE)System.Enum.Parse(typeof(LegendaryGlobals.PASSIVE_SKILL_TYPE), passiveSkill));
 			}
 			// The caller's list is stored, not copied, so later changes to it show up here.
 			EvolveRequirements = _evolveRequirements;
