@@ -137,7 +137,7 @@ public class CardsDefinitions {
 
 
 		public string Name {
-			get { string _name = Utils.GetLocalizedText ("CardName", CardId.ToString(), null); return _name; }
+			get { return Utils.GetLocalizedText ("CardName", CardId.ToString(), null); }
 		}
 
 		public CardUIData UIData {
