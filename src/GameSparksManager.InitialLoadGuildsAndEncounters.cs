@@ -704,9 +704,9 @@ public partial class GameSparksManager : MonoBehaviour
         {
             Debug.Log("Received random encounters list from GameSparks..." + response.ScriptData.JSON);
 
-            GSData guildsdataobj = response.ScriptData;
-            List<GSData> guildsdatalist = guildsdataobj.GetGSDataList("results_Data");
-            foreach (GSData encounterDataObj in guildsdatalist)
+            GSData encountersdataobj = response.ScriptData;
+            List<GSData> encountersdatalist = encountersdataobj.GetGSDataList("results_Data");
+            foreach (GSData encounterDataObj in encountersdatalist)
             {
                 // Each entry is parsed independently. A failure in one entry throws and discards
                 // the whole list.
