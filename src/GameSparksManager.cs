@@ -236,9 +236,9 @@ public partial class GameSparksManager : MonoBehaviour {
                     }
                     else if ((field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>)) || field.FieldType.IsArray)
                     {
-                        System.Collections.IList X = field.GetValue(obj) as System.Collections.IList;
+                        System.Collections.IList list = field.GetValue(obj) as System.Collections.IList;
                         List<GSData> data = new List<GSData>();
-                        foreach (var el in X)
+                        foreach (var el in list)
                         {
                             data.Add(ObjectToGSData(el));
                         }
