@@ -194,9 +194,8 @@ public partial class GameSparksManager : UnityEngine.MonoBehaviour
 			serverDefinitions.GuildMarketItemsMax = serverDefinitionData.GetInt("guildMarketItemsMax").Value;
 			serverDefinitions.MinimumRankForGuildCreate = serverDefinitionData.GetInt("minimumRankForGuildCreate").Value;
 			serverDefinitions.MinimumRankForRateMeToShow = serverDefinitionData.GetInt("minimumRankForRateMeToShow").Value;
-			// The explicit cast requires GetStringList to return a List<string>. A missing
-			// "promoDeals" key makes the Count call throw.
-			System.Collections.Generic.List<string> promoDeals = (System.Collections.Generic.List<string>)serverDefinitionData.GetStringList("promoDeals");
+			// A missing "promoDeals" key makes the Count call throw.
+			System.Collections.Generic.List<string> promoDeals = serverDefinitionData.GetStringList("promoDeals");
 			for (int i = 0; i < promoDeals.Count; i++)
 			{
 				serverDefinitions.AddPromoDeal(promoDeals[i]);
