@@ -373,9 +373,9 @@ public partial class GameSparksManager : MonoBehaviour {
 				// An entry without PLAYER_PORTRAIT is treated as an unknown player and shown with
 				// the common portrait. When PLAYER_PORTRAIT is present, PLAYER_CLASS must be
 				// present too, or the indexer throws.
-				if ((entry.JSONData as IDictionary<string,object>).ContainsKey ("PLAYER_PORTRAIT")) {
-					_playerAvatar = (entry.JSONData as IDictionary<string,object>)["PLAYER_PORTRAIT"].ToString ();
-					_playerClass = (entry.JSONData as IDictionary<string, object>)["PLAYER_CLASS"].ToString();
+				if (entry.JSONData.ContainsKey ("PLAYER_PORTRAIT")) {
+					_playerAvatar = entry.JSONData["PLAYER_PORTRAIT"].ToString ();
+					_playerClass = entry.JSONData["PLAYER_CLASS"].ToString();
 				} else {
 					//Unknown player
 					_playerClass = "NONE";
@@ -390,9 +390,9 @@ public partial class GameSparksManager : MonoBehaviour {
 						entry.Country,
 						entry.UserName,
 						(int)entry.Rank,
-						long.Parse((entry.JSONData as IDictionary<string,object>)["SCORE"].ToString()),
-						(entry.JSONData as IDictionary<string,object>)["LEAGUE"].ToString(),
-						long.Parse((entry.JSONData as IDictionary<string,object>)["DIVISION"].ToString()),
+						long.Parse(entry.JSONData["SCORE"].ToString()),
+						entry.JSONData["LEAGUE"].ToString(),
+						long.Parse(entry.JSONData["DIVISION"].ToString()),
 						_playerAvatar,
 						_playerClass
 					)
@@ -436,7 +436,7 @@ public partial class GameSparksManager : MonoBehaviour {
 						entry.GetStringValue ("teamName"),
 						entry.Country,
 						(int)entry.Rank,
-						long.Parse((entry.JSONData as IDictionary<string,object>)["SUM-SCORE"].ToString())
+						long.Parse(entry.JSONData["SUM-SCORE"].ToString())
 					)
 				);
 			}
@@ -461,7 +461,7 @@ public partial class GameSparksManager : MonoBehaviour {
 		string _printableErrors = string.Empty;
 		// Each error key and value pair gets its own notification and log line; the string is
 		// overwritten on every pass, not appended.
-		foreach (KeyValuePair<string,object> _errorPart in (_errorsData.BaseData as IDictionary<string, object>)) {
+		foreach (KeyValuePair<string,object> _errorPart in _errorsData.BaseData) {
 			_printableErrors = _errorPart.Key.ToString () + " : " + _errorPart.Value.ToString ();
 			ImmortalUIManager.instance.NotificationPanel.Show ("SERVER ERROR: " + _printableErrors, 3);
 			Debug.Log (_printableErrors);
@@ -526,7 +526,7 @@ public partial class GameSparksManager : MonoBehaviour {
 						entry.Country,
 						entry.UserName,
 						(int)entry.Rank,
-						long.Parse((entry.JSONData as IDictionary<string,object>)["SCORE"].ToString()),
+						long.Parse(entry.JSONData["SCORE"].ToString()),
 						"NONE",
 						-1,
 						"NONE",
