@@ -60,9 +60,9 @@ public class DungeonMissions
         }
         
         Debug.Log("Nemam  zazanymy o teto misi : " + dungeonId + " : " + _id);
-        DungeonMission waveOfMonster = new DungeonMission(dungeonId.ToString(),_id,false);
-        AddMission(waveOfMonster);
-        return waveOfMonster;
+        DungeonMission newMission = new DungeonMission(dungeonId.ToString(),_id,false);
+        AddMission(newMission);
+        return newMission;
     }
 
     public void AddMission(DungeonMission _missionToAdd)
