@@ -32,14 +32,14 @@ public class ActiveSkillBehavior_BoostToken : ActiveSkillBehavior_Base
 
 			if (currentOnRail < max)
 			{
-				RailElement newConstructor = BattleManager.instance.CombatRail.SpawnRailElement (LegendaryGlobals.RAIL_ELEMENT_TYPE.BOOST_TOKEN,null,this);
+				RailElement newToken = BattleManager.instance.CombatRail.SpawnRailElement (LegendaryGlobals.RAIL_ELEMENT_TYPE.BOOST_TOKEN,null,this);
 				// The token stays hidden until the guided particle lands on it, and
 				// OnParticleLanded then shows it.
-				newConstructor.gameObject.SetActive (false);
-				newConstructor.CreatorOwner = caster.BattleBehaviour;
-				createdElements.Add (newConstructor);
+				newToken.gameObject.SetActive (false);
+				newToken.CreatorOwner = caster.BattleBehaviour;
+				createdElements.Add (newToken);
 				GuidedParticle particle = Utils.CreateGameObject<GuidedParticle> (BattleManager.instance.Prefab_GuidedParticle, caster.gameObject.transform.position);
-				particle.LaunchParticle (.5f, newConstructor.gameObject, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Projectile_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Impact_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Init_Particle, Owner.CardDefinition.ActiveSkill.UIData.Color, OnParticleLanded);
+				particle.LaunchParticle (.5f, newToken.gameObject, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Projectile_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Impact_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Init_Particle, Owner.CardDefinition.ActiveSkill.UIData.Color, OnParticleLanded);
 				// Mana is spent only when a token was actually spawned.
 				base.ApplyEffect ();
 			}
