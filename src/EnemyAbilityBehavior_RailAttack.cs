@@ -48,7 +48,7 @@ public class EnemyAbilityBehavior_RailAttack : EnemyAbilityBehaviorBase
         particle.LaunchParticle(0.35f, BattleManager.instance.CombatRail.SpawnPoint_GO, BattleManager.instance.Prefab_Particle_Attack_Prefab, BattleManager.instance.Prefab_Particle_AttackImpact_Prefab, BattleManager.instance.Prefab_Particle_AttackInit_Prefab, Utils.GetColorByToken(EnemyCardBattleBehavior.OwnerHeroCard.BattleBehaviour.OwnerHeroCard.PlayerCard.CardDefinition.Affinity, true), OnParticleLanded_Atack, true, false);
     }
 
-    private void OnParticleLanded_Atack(GameObject OnParticleLanded)
+    private void OnParticleLanded_Atack(GameObject _target)
     {
         // Unity's == reports a destroyed component as null, so a particle that lands after its
         // enemy has died spawns nothing.

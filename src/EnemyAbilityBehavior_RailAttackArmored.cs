@@ -44,7 +44,7 @@ public class EnemyAbilityBehavior_RailAttackArmored : EnemyAbilityBehaviorBase
         particle.LaunchParticle(0.35f, BattleManager.instance.CombatRail.SpawnPoint_GO, BattleManager.instance.Prefab_Particle_Attack_Prefab, BattleManager.instance.Prefab_Particle_AttackImpact_Prefab, BattleManager.instance.Prefab_Particle_AttackInit_Prefab, Utils.GetColorByToken(EnemyCardBattleBehavior.OwnerHeroCard.BattleBehaviour.OwnerHeroCard.PlayerCard.CardDefinition.Affinity, true), OnParticleLanded_Atack, true, false);
     }
 
-    private void OnParticleLanded_Atack(GameObject OnParticleLanded)
+    private void OnParticleLanded_Atack(GameObject _target)
     {
         // Skips spawning if the enemy was destroyed while the particle was in flight.
         if (this == null || gameObject == null)

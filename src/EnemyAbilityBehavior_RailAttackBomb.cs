@@ -58,10 +58,10 @@ public class EnemyAbilityBehavior_RailAttackBomb : EnemyAbilityBehaviorBase
         particle.LaunchParticle(0.35f, newElement.gameObject, BattleManager.instance.Prefab_Particle_Attack_Prefab, BattleManager.instance.Prefab_Particle_AttackImpact_Prefab, BattleManager.instance.Prefab_Particle_AttackInit_Prefab, Utils.GetColorByToken(EnemyCardBattleBehavior.OwnerHeroCard.BattleBehaviour.OwnerHeroCard.PlayerCard.CardDefinition.Affinity, true), OnParticleLanded_Atack, true, false);
     }
 
-    private void OnParticleLanded_Atack(GameObject OnParticleLanded)
+    private void OnParticleLanded_Atack(GameObject _target)
     {
         // The bomb this particle flew to, which a later bomb's spawn may have replaced in newElement.
-        OnParticleLanded.SetActive(true);
+        _target.SetActive(true);
     }
 
     /// <summary>
