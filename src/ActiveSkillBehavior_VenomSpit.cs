@@ -70,7 +70,7 @@ public class ActiveSkillBehavior_VenomSpit : ActiveSkillBehavior_Base
                         if (enemyUI.BattleBehaviour.OwnerHeroCard.PlayerCard.CardDefinition.Type == Owner.CardDefinition.ActiveSkill.SpecialEffectCardType)
                             damage = Mathf.RoundToInt(damage * Owner.CardDefinition.ActiveSkill.SpecialEffectMultiplier);
 
-                        BattleManager.instance.DealDamageToEnemy((ObscuredInt)damage, playerUI, enemyUI);
+                        BattleManager.instance.DealDamageToEnemy(damage, playerUI, enemyUI);
                         GuidedParticle gp = Utils.CreateGameObject<GuidedParticle>(BattleManager.instance.Prefab_GuidedParticle, playerUI.gameObject.transform.position);
                         gp.LaunchParticle(0.5f, enemyUI.gameObject, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Projectile_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Impact_Particle, Owner.CardDefinition.ActiveSkill.UIData.SpellEffect_Init_Particle, Owner.CardDefinition.ActiveSkill.UIData.Color);
                     }

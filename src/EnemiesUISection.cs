@@ -195,7 +195,7 @@ public class EnemiesUISection : MonoBehaviour
             battleEnemy_UI.PlayerCard = new PlayerCards.PlayerCard(string.Empty, _enemiesList[i].EnemyId.ToString(), 1, 0, 0);
             // Health is scaled by the server multiplier and rounded, e.g. 201 × 1.25 = 251.25
             // becomes 251.
-            battleEnemy_UI.BattleBehaviour.MaxHealth = (ObscuredInt) Mathf.RoundToInt((int)_enemiesList[i].Health * (float)GameInfoManager.instance.ServerDefinitions.EnemyCampaignHealthMultiplier);
+            battleEnemy_UI.BattleBehaviour.MaxHealth = Mathf.RoundToInt(_enemiesList[i].Health * GameInfoManager.instance.ServerDefinitions.EnemyCampaignHealthMultiplier);
             battleEnemy_UI.BattleBehaviour.CurrentHealth = battleEnemy_UI.BattleBehaviour.MaxHealth;
             battleEnemy_UI.BattleBehaviour.SetAbilities(_enemiesList[i].Abilities);
             EnemyPlaces[i].GetComponent<DOTweenAnimation>().DORestartById("show");

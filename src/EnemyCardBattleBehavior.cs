@@ -154,35 +154,35 @@ public class EnemyCardBattleBehavior : MonoBehaviour {
             // ×3 (1.5 rounds to 2), and 40 gives ×1.
             if (_target.PlayerCard.CardDefinition.Type == GameInfoManager.instance.HeroClassDefinitions.GetHeroClassDefinition(GameInfoManager.instance.PlayerInfo.PlayerDataExtended.HeroClass).TalentEnemyTypeAffected)
             {
-                _amount = (ObscuredInt)((int)_amount * (Mathf.RoundToInt((int)GameInfoManager.instance.HeroClassDefinitions.GetHeroClassDefinition(GameInfoManager.instance.PlayerInfo.PlayerDataExtended.HeroClass).TalentEffectAmount / 100f) + 1));
+                _amount = _amount * (Mathf.RoundToInt(GameInfoManager.instance.HeroClassDefinitions.GetHeroClassDefinition(GameInfoManager.instance.PlayerInfo.PlayerDataExtended.HeroClass).TalentEffectAmount / 100f) + 1);
             }
 
             // Boss multipliers stack. A strong boss gives ×5, then the guild or world slayer bonus
             // from server definitions applies on top.
             if (BattleManager.instance.BattleOrigin == SceneTransportData.BATTLE_ORIGIN.BOSS) {
                 if (GameInfoManager.instance.SceneTransportData.Battle_Type == LegendaryGlobals.BATTLE_TYPE.STRONG) {// big bonus for strong bosses
-                    _amount = (ObscuredInt)((int)_amount * 5);
+                    _amount = _amount * 5;
                 }
                 if (GameInfoManager.instance.SceneTransportData.EventType == LegendaryGlobals.EVENT_GROUP_TYPE.GUILD && _attacker.BattleBehaviour.OwnerHeroCard.PlayerCard.CardDefinition.IsGuildSlayerBonusActive()) {
-                    _amount = (ObscuredInt)((int)_amount * GameInfoManager.instance.ServerDefinitions.GuildBossSlayerBonus);
+                    _amount = _amount * GameInfoManager.instance.ServerDefinitions.GuildBossSlayerBonus;
                 }
                     if (GameInfoManager.instance.SceneTransportData.EventType == LegendaryGlobals.EVENT_GROUP_TYPE.WORLD && _attacker.BattleBehaviour.OwnerHeroCard.PlayerCard.CardDefinition.IsWorldSlayerBonusActive()) {
-                    _amount = (ObscuredInt)((int)_amount * GameInfoManager.instance.ServerDefinitions.WorldBossSlayerBonus);
+                    _amount = _amount * GameInfoManager.instance.ServerDefinitions.WorldBossSlayerBonus;
                 }
             }
 
             // Vulnerable doubles and resistant halves with integer division. An odd amount loses
             // its remainder, so 7 resistant becomes 3.
             if (_target.PlayerCard.CardDefinition.IsVulnerable(_attackerAffinity)) {
-                _amount = (ObscuredInt)((int)_amount * 2);
+                _amount = _amount * 2;
             }
             if (_target.PlayerCard.CardDefinition.IsResistant(_attackerAffinity)) {
-                _amount = (ObscuredInt)((int)_amount / 2);
+                _amount = _amount / 2;
             }
             // Combo and rail boost are fractional bonuses, and each step rounds to the nearest
             // int. Example: 30 with boost 0.2 becomes 36.
-            _amount = (ObscuredInt)Mathf.RoundToInt((int)_amount * (1f + BattleManager.instance.ComboBar.GetComboBonus()));
-            _amount = (ObscuredInt)Mathf.RoundToInt((int)_amount * (BattleManager.instance.CombatRail.GetBoostAmount(_attackerAffinity) + 1));
+            _amount = Mathf.RoundToInt(_amount * (1f + BattleManager.instance.ComboBar.GetComboBonus()));
+            _amount = Mathf.RoundToInt(_amount * (BattleManager.instance.CombatRail.GetBoostAmount(_attackerAffinity) + 1));
             // No label in simplified combat. When it is shown, it has the amount before clamping
             // to the remaining health.
             if (GameInfoManager.instance.PlayerInfo.PlayerInfoLocal.IsCombatSimplified == 0) {
